@@ -1,0 +1,49 @@
+using System;
+
+namespace BIMS_DBA.Model
+{
+    /// <summary>
+    /// Same fields and defaults as NDBRecord_HitRecord; only the base type differs.
+    /// </summary>
+    public class NDBQuery_HitRecord : NDBQuery_Model
+    {
+
+        int RecordKey_;
+
+        /// <summary>
+        /// 记录唯一标识
+        /// </summary>
+        public  int RecordKey { get { return RecordKey_; } set { RecordKey_ = value; } }
+
+        string SourceId_;
+
+        /// <summary>
+        /// 记录来源（终端ID）
+        /// </summary>
+        public  string SourceId { get { return SourceId_; } set { SourceId_ = value; } }
+
+        byte[] QueryImage_;
+
+        /// <summary>
+        /// 查询照片（存储原始图像）
+        /// </summary>
+        public byte[] QueryImage { get { return QueryImage_; } set { QueryImage_ = value; } }
+
+        DateTime QueryTime_;
+
+        /// <summary>
+        /// 记录写入时间
+        /// </summary>
+        public DateTime QueryTime { get { return QueryTime_; } set { QueryTime_ = value; } }
+
+        /// <summary>
+        /// QueryTime is not set here and stays DateTime.MinValue.
+        /// </summary>
+        public NDBQuery_HitRecord()
+        {
+            RecordKey = -1;
+            SourceId = "";
+            QueryImage = null;
+        }
+    }//class NDBQuery_HitRecord<<<
+}

@@ -1,0 +1,8 @@
+namespace BIMS_DBA.Model
+{
+    /// <summary>
+    /// 报表model集合
+    /// </summary>
+    public abstract class NDBReport_Model
+    { }
+}
