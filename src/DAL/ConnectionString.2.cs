@@ -12,7 +12,7 @@ namespace BIMS_DBA.DAL
     /// <summary>
     /// 连接字符串及helper的使用地址
     /// </summary>
-    public class ConnectionString
+    public partial class ConnectionString
     {
 
         /// <summary>
@@ -23,7 +23,7 @@ namespace BIMS_DBA.DAL
         /// mysql数据库连接通用参数
         /// </summary>
         public static readonly string conStr_mySQL =
-            "Data Source={0};Port=3306;database={1};User Id={2};password={3};CharSet=utf8;Pooling=true;";
+            "Data Source={0};Port=3306;database={1};User Id={2};password={3};CharSet=utf8;Pooling=true;Allow User Variables=True;";
         /// <summary>
         /// sqlserver数据库连接通用参数
         /// </summary>
@@ -35,7 +35,32 @@ namespace BIMS_DBA.DAL
         /// </summary>
         public static readonly string check_prefix = "Check_", TABEmployeeDetails = "EmployeeDetails",
             TABTableModify = "TableModify", TABIDBinding = "IDBinding",
-            TABAssessIndex = "EMAssessIndex", TABEmployeeStationRT = "EmployeeStationRT";
+            TABAssessIndex = "EMAssessIndex", TABEmployeeStationRT = "EmployeeStationRT",
+            TABManualCheckMain = "ManualCheckMain", TABManualCheckDetail = "ManualCheckDetail",
+            TABManualCheckSample = "ManualCheckSample", TABManualCheckTask = "ManualCheckTask",
+            TABAccountBehavior = "AccountBehavior", TABNoteDeatils = "NoteDetails",
+            TABPermissionDistribution = "PermissionDistribution", TABPermissionPreset = "PermissionPreset",
+            TABFailedSql = "FailedSql", TABEmployeeStandard = "EmployeeStandard",
+            TABEmployeeStandardDetail = "EmployeeStandardDetail", TABManagement = "Management",
+            TABCardDetail = "CardDetail", TABCardImage = "CardImage", TABStationInfo = "StationInfo",
+            TABDutyInfo = "DutyInfo", TABClassGroupInfo = "ClassGroupInfo",
+            TABSTDVideoFileBackup = "STDVideoFileBackup", TABEmployeePhotoInfo = "EmployeePhotoInfo",
+            TABOutsideScreenShowInfo = "OutsideScreenShowInfo", TABServerMonitorStation = "ServerMonitorStation",
+            TABServerMonitorStationScene = "ServerMonitorStationScene",
+            TABServerMonitorStationSceneView = "ServerMonitorStationSceneView",
+            TABEmployeeFaceInfo = "EmployeeFaceInfo", TABEmployeeHitRecord = "EmployeeHitRecord",
+            TABEmployeeHitRecordDetail = "EmployeeHitRecordDetail", TABEmployeeNotHitRecord = "EmployeeNotHitRecord",
+            TABEmployeeItemsRecord = "EmployeeItemsRecord", TABEmployeeItemsRecordDetail = "EmployeeItemsRecordDetail";
+
+        /// <summary>
+        /// 本地数据库连接字符串
+        /// </summary>
+        public static string LocalConnectionString;
+
+        /// <summary>
+        /// 班长职务名称（职务表中 CaculateAVGFlag = 1 的职务）
+        /// </summary>
+        public static string BANZHANGName;
 
         public static bool CreateTriggerIDBinding(string dbname, string _connectString = "")
         {
