@@ -326,8 +326,8 @@ namespace BIMS_DBA.BLL
                 // real timestamp.
                 if (model.UpdateTime == DateTime.MinValue) model.UpdateTime = DateTime.Now;
                 DataTable dt = iFaceRecognition.UpdateFaceInfo(model,conn);
-                // Success means the update returned at least one row. An update that reports
-                // nothing counts as failed even if rows changed.
+                // Success means the DAL returned a row, which it does when the update matched at
+                // least one row.
                 if(dt != null && dt.Rows.Count > 0)
                 {
                     return true;

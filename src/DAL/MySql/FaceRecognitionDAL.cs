@@ -186,11 +186,11 @@ namespace BIMS_DBA.DAL.MySql
             }
 
 
-            // This condition is appended after the closing parenthesis of the derived table, so it
-            // is tested on the outer query, after RowNo has been assigned.
+            // This condition joins the derived table's WHERE, so RowNo numbers only the rows that
+            // GetFaceInfoCount counts.
             if (!string.IsNullOrEmpty(factor))
             {
-                sbSql.Append(" And EmployeeId like CONCAT(@factor, '%')");
+                sbSql.Replace("tmpt where 1=1", "tmpt where 1=1 And EmployeeId like CONCAT(@factor, '%')");
             }
 
             DataTable dr = SqlHelper.ExecuteDataset(conn, CommandType.Text, sbSql.ToString(), parameters).Tables[0];
@@ -214,12 +214,12 @@ namespace BIMS_DBA.DAL.MySql
             StringBuilder sbSql = new StringBuilder();
             if (getfullimage == true)
             {
-                sbSql.Append(string.Format(@"select EmployeeId, EmployeeName, FeatureData, FullImage, ThumbnailImage, CreateTime, UpdateTime, ContextReserve from 
+                sbSql.Append(string.Format(@"select OnlyKey, EmployeeId, EmployeeName, FeatureData, FullImage, ThumbnailImage, CreateTime, UpdateTime, ContextReserve from 
                                                   {0} where 1=1", ConnectionString.TABEmployeeFaceInfo));
             }
             else
             {
-                sbSql.Append(string.Format(@"select EmployeeId, EmployeeName, FeatureData, ThumbnailImage, CreateTime, UpdateTime, ContextReserve from 
+                sbSql.Append(string.Format(@"select OnlyKey, EmployeeId, EmployeeName, FeatureData, ThumbnailImage, CreateTime, UpdateTime, ContextReserve from 
                                                   {0} where 1=1", ConnectionString.TABEmployeeFaceInfo));
             }
             // Unlike GetFaceInfo, this is a prefix match on EmployeeId, so several employees can
@@ -316,6 +316,8 @@ namespace BIMS_DBA.DAL.MySql
             {
                 sbSql.Append(" and EmployeeId = @EmployeeId");
             }
+            // The UPDATE yields no result set; the SELECT returns one row when it matched a row.
+            sbSql.Append("; select 1 from dual where ROW_COUNT() > 0");
             DataTable dt = SqlHelper.ExecuteDataset(conn, CommandType.Text, sbSql.ToString(), parameters).Tables[0];
             return dt;
         }
@@ -401,9 +403,8 @@ namespace BIMS_DBA.DAL.MySql
                 new MySqlParameter("@beginrowindex", beginrowindex),
                 new MySqlParameter("@endrowindex", endrowindex)
             };
-            // This is the same paging scheme as the face query: @mycnt is reset per batch, rows
-            // are numbered over the time-filtered set, and the SourceId condition is appended to
-            // the outer WHERE.
+            // This is the same paging scheme as the face query: @mycnt is reset per batch, and rows
+            // are numbered over the set filtered by time and SourceId.
             sbSql.Append(string.Format(@"Set @mycnt = 0;
                                               select RecordKey, SourceId, QueryImage, QueryTime from (select *, (@mycnt := @mycnt + 1) AS RowNo from 
                                               (select * from {0} where QueryTime BETWEEN @begintime AND @endtime) tmpt where 1=1 order by RecordKey ASC) tmp 
@@ -411,7 +412,7 @@ namespace BIMS_DBA.DAL.MySql
 
             if (!string.IsNullOrEmpty(factor))
             {
-                sbSql.Append(" And SourceId like CONCAT(@factor, '%')");
+                sbSql.Replace("tmpt where 1=1", "tmpt where 1=1 And SourceId like CONCAT(@factor, '%')");
             }
             DataTable dr = SqlHelper.ExecuteDataset(conn, CommandType.Text, sbSql.ToString(), parameters).Tables[0];
             return dr;
@@ -549,7 +550,7 @@ namespace BIMS_DBA.DAL.MySql
 
             if (!string.IsNullOrEmpty(factor))
             {
-                sbSql.Append(" And SourceId like CONCAT(@factor, '%')");
+                sbSql.Replace("tmpt where 1=1", "tmpt where 1=1 And SourceId like CONCAT(@factor, '%')");
             }
             DataTable dr = SqlHelper.ExecuteDataset(conn, CommandType.Text, sbSql.ToString(), parameters).Tables[0];
             return dr;

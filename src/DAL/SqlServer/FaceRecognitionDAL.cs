@@ -77,7 +77,7 @@ namespace BIMS_DBA.DAL.SqlServer
             {
                 strSql.Append(" And EmployeeId = @EmployeeId");
             }
-            strSql.Append(" And EmployeeId = @CreateTime");
+            strSql.Append(" And CreateTime = @CreateTime");
             // True when at least one row was removed, false when none matched.
             return SqlHelper.ExecuteNonQuery(conn, CommandType.Text, strSql.ToString(), param) > 0 ? true : false;
         }
@@ -177,7 +177,7 @@ namespace BIMS_DBA.DAL.SqlServer
             }
             if (!string.IsNullOrEmpty(factor))
             {
-                strSql.Append(" And EmployeeId like @factor + '%'");
+                strSql.Replace("tmpt where 1=1", "tmpt where 1=1 And EmployeeId like @factor + '%'");
             }
             DataTable dt = SqlHelper.ExecuteDataset(conn, CommandType.Text, strSql.ToString(), param).Tables[0];
             return dt;
@@ -197,13 +197,13 @@ namespace BIMS_DBA.DAL.SqlServer
             // in both branches.
             if (getfullimage)
             {
-                strSql.Append(string.Format(@"select EmployeeId, EmployeeName, FeatureData, FullImage, ThumbnailImage, CreateTime, UpdateTime, ContextReserve from 
+                strSql.Append(string.Format(@"select OnlyKey, EmployeeId, EmployeeName, FeatureData, FullImage, ThumbnailImage, CreateTime, UpdateTime, ContextReserve from 
                                                   {0} where 1=1",
                       ConnectionString.TABEmployeeFaceInfo));
             }
             else
             {
-                strSql.Append(string.Format(@"select EmployeeId, EmployeeName, FeatureData, ThumbnailImage, CreateTime, UpdateTime, ContextReserve from 
+                strSql.Append(string.Format(@"select OnlyKey, EmployeeId, EmployeeName, FeatureData, ThumbnailImage, CreateTime, UpdateTime, ContextReserve from 
                                                   {0} where 1=1",
                      ConnectionString.TABEmployeeFaceInfo));
             }
@@ -301,6 +301,8 @@ namespace BIMS_DBA.DAL.SqlServer
             {
                 strSql.Append(" and EmployeeId = @EmployeeId");
             }
+            // The UPDATE yields no result set; the SELECT returns one row when it matched a row.
+            strSql.Append("; select 1 where @@ROWCOUNT > 0");
             DataTable dt = SqlHelper.ExecuteDataset(conn, CommandType.Text, strSql.ToString(), param).Tables[0];
             return dt;
         }
@@ -405,7 +407,7 @@ namespace BIMS_DBA.DAL.SqlServer
                               ConnectionString.TABEmployeeHitRecord));
             if (!string.IsNullOrEmpty(factor))
             {
-                strSql.Append(" And SourceId like @factor + '%'");
+                strSql.Replace("tmpt where 1=1", "tmpt where 1=1 And SourceId like @factor + '%'");
             }
             DataTable dt = SqlHelper.ExecuteDataset(conn, CommandType.Text, strSql.ToString(), param).Tables[0];
             return dt;
@@ -525,7 +527,7 @@ namespace BIMS_DBA.DAL.SqlServer
                               ConnectionString.TABEmployeeNotHitRecord));
             if (!string.IsNullOrEmpty(factor))
             {
-                strSql.Append(" And SourceId like @factor + '%'");
+                strSql.Replace("tmpt where 1=1", "tmpt where 1=1 And SourceId like @factor + '%'");
             }
             DataTable dt = SqlHelper.ExecuteDataset(conn, CommandType.Text, strSql.ToString(), param).Tables[0];
             return dt;
