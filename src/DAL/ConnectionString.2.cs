@@ -51,6 +51,7 @@ namespace BIMS_DBA.DAL
             TABEmployeeFaceInfo = "EmployeeFaceInfo", TABEmployeeHitRecord = "EmployeeHitRecord",
             TABEmployeeHitRecordDetail = "EmployeeHitRecordDetail", TABEmployeeNotHitRecord = "EmployeeNotHitRecord",
             TABEmployeeItemsRecord = "EmployeeItemsRecord", TABEmployeeItemsRecordDetail = "EmployeeItemsRecordDetail";
+        public static readonly string TABWorkNumberCardInfo = "WorkNumberCardInfo";
 
         /// <summary>
         /// 本地数据库连接字符串

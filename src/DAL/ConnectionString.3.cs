@@ -552,7 +552,7 @@ CREATE TABLE [dbo].[{30}](
                         break;
                     // The MySQL script covers a different set of tables from the SQL Server one,
                     // including server-monitor and item-record tables, so its placeholders run
-                    // from {0} to {34}.
+                    // from {0} to {35}.
                     case BIMS_RuntimeObject.DBSqlType.MYSQL:
                         // This is a multi-statement MySQL script sent as one command text,
                         // starting with USE on the database name in {0}. Like the SQL Server
@@ -1199,6 +1199,16 @@ CREATE TABLE IF NOT EXISTS `{34}` (
 ) ENGINE = INNODB DEFAULT CHARACTER
 SET = utf8 COLLATE = utf8_general_ci;
 
+-- 身份证读卡器读卡记录（管理机与读卡器的匹配）
+CREATE TABLE IF NOT EXISTS `{35}` (
+	`OnlyKey` INT NOT NULL AUTO_INCREMENT,
+	`WorkID` VARCHAR (128) NULL,
+	`CardID` VARCHAR (32) NULL,
+	`CreatedTime` datetime NULL,
+	PRIMARY KEY (`OnlyKey`)
+) ENGINE = INNODB DEFAULT CHARACTER
+SET = utf8 COLLATE = utf8_general_ci;
+
 ";
 
 
@@ -1242,6 +1252,7 @@ SET = utf8 COLLATE = utf8_general_ci;
                                     , TABEmployeeNotHitRecord
                                     , TABEmployeeItemsRecord
                                     , TABEmployeeItemsRecordDetail
+                                    , TABWorkNumberCardInfo
                                 ));
 
                         // This follows the same connection fallback as the SQL Server branch. It
