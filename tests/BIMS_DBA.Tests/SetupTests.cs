@@ -13,7 +13,7 @@ namespace BIMS_DBA.Tests
 
             ConnectionString.CreateTable("bims_setup");
 
-            Assert.Equal(34, TestDb.TableCount("bims_setup"));
+            Assert.Equal(35, TestDb.TableCount("bims_setup"));
             Assert.Equal(1L, System.Convert.ToInt64(TestDb.Scalar(
                 "SELECT COUNT(*) FROM information_schema.TABLES WHERE TABLE_SCHEMA='bims_setup' AND TABLE_NAME='" + ConnectionString.TABEmployeeFaceInfo + "'")));
         }

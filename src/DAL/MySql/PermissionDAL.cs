@@ -21,11 +21,17 @@ namespace BIMS_DBA.DAL.MySql
             return string.IsNullOrWhiteSpace(conn) ? ConnectionString.connectionString : conn;
         }
 
+        /// <summary>
+        /// 执行查询，返回第一个结果集
+        /// </summary>
         private static DataTable GetDataTable(string conn, string sql, params MySqlParameter[] parameters)
         {
             return SqlHelper.ExecuteDataset(ConnOrDefault(conn), CommandType.Text, sql, parameters).Tables[0];
         }
 
+        /// <summary>
+        /// 执行命令，有受影响行时返回true
+        /// </summary>
         private static bool ExecuteSql(string conn, string sql, params MySqlParameter[] parameters)
         {
             return SqlHelper.ExecuteNonQuery(ConnOrDefault(conn), CommandType.Text, sql, parameters) > 0;
@@ -220,7 +226,7 @@ namespace BIMS_DBA.DAL.MySql
         }
 
         /// <summary>
-        /// 人员细目的参数（工号之外的列）
+        /// 人员细目各列的参数（插入与修改共用）
         /// </summary>
         private static MySqlParameter[] EmployeeParameters(NDBRecord_EmployeeDetails model)
         {
