@@ -5,6 +5,7 @@ using MySql.Data.MySqlClient;
 using System;
 using System.Collections.Generic;
 using BIMS_DBA.Model;
+using BIMS_DBA.Helper;
 
 namespace BIMS_DBA.BLL {
     /// <summary>
@@ -185,6 +186,9 @@ namespace BIMS_DBA.BLL {
         /// 获取某时刻执勤班次
         /// </summary>
         public static void GetHourScore(DateTime _Time, string WorkID, ref List<NDBRecord_Model> list) {
+            DataTable dt = iEmployee.GetHourScore(_Time, WorkID);
+            // Each record of that hour, in time order, becomes one model; columns map by name.
+            list = new List<NDBRecord_Model>(new ModelHandler<NDBRecord_HARFSObjectAssessment>().FillModel(dt));
         }
     }
 }

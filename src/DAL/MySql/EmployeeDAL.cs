@@ -25,14 +25,7 @@ namespace BIMS_DBA.DAL.MySql
             strSql.Append(string.Format(@"
                                             SELECT
 	                                            std.WorkID em_id,
-	                                            std.isValidDay flag_day,
-	                                            std.SlopeDay slope_day,
-	                                            std.InterceptDay intercept_day,
-	                                            std.isValidNight flag_night,
-	                                            std.SlopeNight slope_night,
-	                                            std.InterceptNight intercept_night,
-	                                            std.avgDesiredValue desired_value,
-	                                            std.innerFlag flag_inner,
+	                                            std.A0, std.A1, std.A2, std.A3, std.A4, std.AddItem1, std.AddItem2,
 	                                            dtl.WorkName em_name,
 	                                            dtl.Station em_station
                                             FROM
@@ -105,9 +98,9 @@ namespace BIMS_DBA.DAL.MySql
             // Groups one day's records by hour, so each row is the average score of one hour that
             // has data. Hours with no records produce no row.
             strSql.Append(string.Format(@"select avg(TotalScore) as 'Score', year(RecordTime) as 'year' ,
-month(RecordTime) as 'month',day(RecordTime) as 'day',DATE_FORMAT(RecordTime,'%H') as 'hour'
+month(RecordTime) as 'month',day(RecordTime) as 'day',HOUR(RecordTime) as 'hour'
 from {0} where year(RecordTime)=@Year and month(RecordTime)=@Month and day(RecordTime)=@Day 
-group by year(RecordTime),month(RecordTime),day(RecordTime),DATE_FORMAT(RecordTime,'%H')", QuoteIdentifier(ConnectionString.check_prefix + WorkID)));
+group by year(RecordTime),month(RecordTime),day(RecordTime),HOUR(RecordTime)", QuoteIdentifier(ConnectionString.check_prefix + WorkID)));
             #endregion
 
             DataTable dt = SqlHelper.ExecuteDataset(ConnectionString.connectionString, CommandType.Text, strSql.ToString(), parameters).Tables[0];
@@ -136,9 +129,9 @@ group by year(RecordTime),month(RecordTime),day(RecordTime),DATE_FORMAT(RecordTi
             // Monday. The filter compares only the week number, with no year, so the same week
             // number from other years also matches.
             strSql.Append(string.Format(@"select avg(TotalScore) as 'Score', year(RecordTime) as 'year' ,
-month(RecordTime) as 'month',day(RecordTime) as 'day',DATE_FORMAT(DATE_ADD(RecordTime,INTERVAL -1 DAY),'%u') as 'week',datepart(weekday,DATE_ADD(RecordTime,INTERVAL -1 DAY)) as 'weekday'
+month(RecordTime) as 'month',day(RecordTime) as 'day',DATE_FORMAT(DATE_ADD(RecordTime,INTERVAL -1 DAY),'%u') as 'week',DAYOFWEEK(DATE_ADD(RecordTime,INTERVAL -1 DAY)) as 'weekday'
 from {0} where  DATE_FORMAT(DATE_ADD(RecordTime,INTERVAL -1 DAY),'%u')=DATE_FORMAT(DATE_ADD(@_Time,INTERVAL -1 DAY),'%u')
-group by year(RecordTime),month(RecordTime),day(RecordTime),DATE_FORMAT(DATE_ADD(RecordTime,INTERVAL -1 DAY),'%u'),datepart(weekday,DATE_ADD(RecordTime,INTERVAL -1 DAY))", QuoteIdentifier(ConnectionString.check_prefix + WorkID)));
+group by year(RecordTime),month(RecordTime),day(RecordTime),DATE_FORMAT(DATE_ADD(RecordTime,INTERVAL -1 DAY),'%u'),DAYOFWEEK(DATE_ADD(RecordTime,INTERVAL -1 DAY))", QuoteIdentifier(ConnectionString.check_prefix + WorkID)));
             #endregion
 
             DataTable dt = SqlHelper.ExecuteDataset(ConnectionString.connectionString, CommandType.Text, strSql.ToString(), parameters).Tables[0];
@@ -244,7 +237,7 @@ DECLARE CONTINUE HANDLER FOR NOT FOUND SET done = TRUE;
 
 -- 查询出班长的名称
 SET @banzhangName = NULL;
-SET @banzhangName = IFNULL((SELECT DutyName FROM `table_duty_info` WHERE CaculateAVGFlag=1),'班长');
+SET @banzhangName = IFNULL((SELECT DutyName FROM `{10}` WHERE CaculateAVGFlag=1),'班长');
 
 DROP VIEW IF EXISTS tmp_view;
 SET @sql1 = CONCAT('CREATE VIEW `tmp_view` AS SELECT WorkID FROM `{5}` WHERE IfCheck=\'1\' AND Duty<>\'',@banzhangName,
@@ -278,7 +271,7 @@ OPEN cursor_emp;
 				    IF @ass_key1 >= 0 and @ass_key2 >= @ass_key1 THEN
 
 						    set @sql1 = CONCAT('select AVG(TotalScore), COUNT(OnlyKey), MAX(RecordTime) INTO @avg_score,@num_record,@time_final',
-							    ' from em', work_id,
+							    ' from {7}', work_id,
 							    ' where  OnlyKey between ',@ass_key1,' and ',@ass_key2,
                                 ' and TotalScore > 0 and RecordTime BETWEEN ', '\'{3}\'', ' and ', '\'{4}\'',
                                 ' and DATE_FORMAT(RecordTime,\'%T\') BETWEEN ','\'{8}\'', ' and ', '\'{9}\'');
@@ -372,7 +365,7 @@ DROP PROCEDURE IF EXISTS proc;
             // Station ranking uses only the date part of time1 and time2, through date_flag, with
             // no time-of-day window. Only employees whose average is above 0 are included. Each
             // station's score is the plain mean of its employees' averages, cast to DECIMAL with
-            // scale 0. ST_RANK is numbered in descending score order by the @rank counter.
+            // scale 0. ST_RANK is numbered in descending score order by ROW_NUMBER.
             string strSql = string.Format(@"
 DROP PROCEDURE IF EXISTS proc;
 CREATE PROCEDURE proc()
@@ -426,8 +419,8 @@ BEGIN
 	    END LOOP	myLoop;
     CLOSE cursor_emp;
 
-    SELECT @rank :=@rank + 1 AS ST_RANK, STATION as ST_NAME, CAST(AVG(AVG_SCORE) AS DECIMAL) as AVG_SCORE from `#TEMP_ASSESS` r,
-    (SELECT @rank := 0) t group by STATION ORDER BY AVG(AVG_SCORE) DESC;
+    SELECT ROW_NUMBER() OVER(ORDER BY AVG(AVG_SCORE) DESC) AS ST_RANK, STATION as ST_NAME, CAST(AVG(AVG_SCORE) AS DECIMAL) as AVG_SCORE from `#TEMP_ASSESS` r
+        group by STATION ORDER BY AVG(AVG_SCORE) DESC;
 
 END;
 
@@ -453,8 +446,8 @@ DROP PROCEDURE IF EXISTS proc;", time1.ToString("yyyy-MM-dd HH:mm:ss"), time2.To
         public DataTable ClassRankInStation(DateTime time1, DateTime time2, string _station)
         {
             // Class ranking is limited to one station, matched exactly; a null station becomes
-            // empty text. The employee list here is read from table_employee_details by name, not
-            // from the {3} table argument. CS_RANK follows the descending average per class.
+            // empty text. The employee list is read from the {3} table argument. CS_RANK follows
+            // the descending average per class.
             string strSql = string.Format(@"
 DROP PROCEDURE IF EXISTS proc;
 CREATE PROCEDURE proc()
@@ -477,7 +470,7 @@ SET @date_flag1 = YEAR(@dst_date1)*10000+MONTH(@dst_date1)*100+DAY(@dst_date1);
 SET @date_flag2 = YEAR(@dst_date2)*10000+MONTH(@dst_date2)*100+DAY(@dst_date2);
 
 DROP TEMPORARY TABLE IF EXISTS `#TEMP_EMP`;
-CREATE TEMPORARY TABLE `#TEMP_EMP` ENGINE=MEMORY AS (SELECT WorkID,Class FROM table_employee_details WHERE Station = @dst_station);
+CREATE TEMPORARY TABLE `#TEMP_EMP` ENGINE=MEMORY AS (SELECT WorkID,Class FROM `{3}` WHERE Station = @dst_station);
 
 DROP TEMPORARY TABLE IF EXISTS `#TEMP_ASSESS`;
 CREATE  TEMPORARY TABLE `#TEMP_ASSESS`(
@@ -511,8 +504,8 @@ OPEN cursor_emp;
 	END LOOP	myLoop;
 CLOSE cursor_emp;
 
-SELECT @rank :=@rank + 1 AS CS_RANK, CLASS as CS_NAME, CAST(AVG(AVG_SCORE) AS DECIMAL) as CS_SCORE from `#TEMP_ASSESS` r,
-(SELECT @rank := 0) t group by CLASS ORDER BY AVG(AVG_SCORE) DESC;
+SELECT ROW_NUMBER() OVER(ORDER BY AVG(AVG_SCORE) DESC) AS CS_RANK, CLASS as CS_NAME, CAST(AVG(AVG_SCORE) AS DECIMAL) as CS_SCORE from `#TEMP_ASSESS` r
+    group by CLASS ORDER BY AVG(AVG_SCORE) DESC;
 
 END;
 
@@ -561,7 +554,7 @@ SET @date_flag2 = YEAR(@dst_date2)*10000+MONTH(@dst_date2)*100+DAY(@dst_date2);
 SET @avg_score=0;
 
 DROP TEMPORARY TABLE IF EXISTS `#TEMP_EMP`;
-CREATE TEMPORARY TABLE `#TEMP_EMP` ENGINE=MEMORY AS (SELECT WorkID,WorkName FROM table_employee_details WHERE Station = @dst_station);
+CREATE TEMPORARY TABLE `#TEMP_EMP` ENGINE=MEMORY AS (SELECT WorkID,WorkName FROM `{3}` WHERE Station = @dst_station);
 
 DROP TEMPORARY TABLE IF EXISTS `#TEMP_ASSESS`;
 CREATE TEMPORARY TABLE `#TEMP_ASSESS`(

@@ -27,9 +27,7 @@ DROP TABLE #TEMP_STD
 END
 select 
     std.WorkID em_id, dtl.WorkName em_name, dtl.Station em_station,
-    std.isValidDay flag_day, std.SlopeDay slope_day, std.InterceptDay intercept_day,
-    std.isValidNight flag_night, std.SlopeNight slope_night, std.InterceptNight intercept_night,
-    std.avgDesiredValue desired_value, std.innerFlag flag_inner
+    std.A0, std.A1, std.A2, std.A3, std.A4, std.AddItem1, std.AddItem2
 into #TEMP_STD
 from {0} std, {1} dtl
 where std.WorkID = dtl.WorkID 
@@ -275,7 +273,7 @@ DROP TABLE #TEMP_UNION
 END
 select d.WorkID as WorkID, d.WorkName as WorkName,d.Management,  d.Duty as Duty, d.Station as Station, d.Class as Class, a.AVG_SCORE as AvgScore, a.NUM_RECORD as RecordNum, a.TIME_FINAL as FinalTime into #TEMP_UNION from {4} d, #TEMP_ASSESS a 
 where d.WorkID = a.EM_ID
-insert into #TEMP_UNION(WorkID,WorkName,d.Management,  Duty,Station,Class,AvgScore,RecordNum,FinalTime) select d.WorkID,d.WorkName,d.Management, d.Duty,d.Station,d.Class,0,0,'1970-01-01' from {4} d where d.Duty= @banzhangName and (d.Station = '不限' or '不限' = '不限' or charindex(d.Station+';','不限')>0)
+insert into #TEMP_UNION(WorkID,WorkName,d.Management,  Duty,Station,Class,AvgScore,RecordNum,FinalTime) select d.WorkID,d.WorkName,d.Management, d.Duty,d.Station,d.Class,0,0,'1970-01-01' from {4} d where d.Duty= @banzhangName and (d.Station = @station or @station = '不限' or charindex(d.Station+';',@station)>0)
 
 
 --将重名员工信息保存到临时表#TEMP_RENAME中
