@@ -188,7 +188,10 @@ namespace BIMS_DBA.BLL {
         public static void GetHourScore(DateTime _Time, string WorkID, ref List<NDBRecord_Model> list) {
             DataTable dt = iEmployee.GetHourScore(_Time, WorkID);
             // Each record of that hour, in time order, becomes one model; columns map by name.
-            list = new List<NDBRecord_Model>(new ModelHandler<NDBRecord_HARFSObjectAssessment>().FillModel(dt));
+            // The rows carry no work ID, so every model is stamped with the WorkID passed in.
+            List<NDBRecord_HARFSObjectAssessment> rows = new ModelHandler<NDBRecord_HARFSObjectAssessment>().FillModel(dt);
+            rows.ForEach(x => x.WorkID = WorkID);
+            list = new List<NDBRecord_Model>(rows);
         }
     }
 }

@@ -16,22 +16,20 @@ namespace BIMS_DBA.Tests
 
         void Employee(string id, string name, string station, string cls, string duty = "收费员")
         {
-            TestDb.Execute(string.Format("INSERT INTO EmployeeDetails(WorkID,WorkName,Duty,IfCheck,Station,Class,Management) VALUES('{0}','{1}','{4}','1','{2}','{3}','M')",
-                id, name, station, cls, duty), Db);
+            Assert.True(PermissionBLL.InsertEmployeeDetails(new NDBRecord_EmployeeDetails { WorkID = id, WorkName = name, Duty = duty, IfCheck = "1", Station = station, Class = cls }, conn));
         }
 
         /// <summary>Check_&lt;id&gt; with its index trigger, then one record per "yyyy-MM-dd HH:mm", score pair, in time order.</summary>
         void Records(string id, params object[] timeScore)
         {
-            TestDb.Execute("CREATE TABLE `Check_" + id + "`(OnlyKey INT AUTO_INCREMENT PRIMARY KEY, Name VARCHAR(50), ServerIP VARCHAR(50), DeviceIP VARCHAR(50), ChannelID INT, RoadID INT, RecordTime DATETIME, TotalScore INT)", Db);
-            ConnectionString.CreateTrggerForEMCheck(Db, id, conn);
+            Assert.True(PermissionBLL.AddEmployeeAssessTable(id, conn));
             for (int i = 0; i < timeScore.Length; i += 2)
             {
-                TestDb.Execute(string.Format("INSERT INTO `Check_{0}`(Name,ServerIP,DeviceIP,ChannelID,RoadID,RecordTime,TotalScore) VALUES('{0}','10.0.0.1','10.0.0.2',1,2,'{1}',{2})",
-                    id, timeScore[i], timeScore[i + 1]), Db);
+                Assert.True(PermissionBLL.InsertEmployeeAssess(new NDBRecord_HARFSObjectAssessment { Name = id, DeviceIP = "10.0.0.2", RecordTime = DateTime.Parse((string)timeScore[i]), TotalScore = (int)timeScore[i + 1] }, id, conn));
             }
         }
 
+        /// <summary>Raw SQL: PermissionBLL.InsertEmployeeStandard has no MySQL body yet.</summary>
         void Standard(string id, float a0)
         {
             TestDb.Execute(string.Format("INSERT INTO EmployeeStandard(WorkID,Name,A0) VALUES('{0}','{0}',{1})", id, a0), Db);
@@ -133,6 +131,7 @@ namespace BIMS_DBA.Tests
             var r1 = e1.Cast<NDBRecord_HARFSObjectAssessment>().ToList();
             Assert.Equal(new[] { 80, 81, 81 }, r1.Select(r => r.TotalScore));
             Assert.Equal(new[] { 10, 40, 50 }, r1.Select(r => r.RecordTime.Minute));
+            Assert.Equal(new[] { "E1", "E1", "E1" }, r1.Select(r => r.WorkID));
             Assert.Equal("10.0.0.2", r1[0].DeviceIP);
             Assert.Equal(99, ((NDBRecord_HARFSObjectAssessment)e2.Single()).TotalScore);
             Assert.Empty(none);
