@@ -103,7 +103,7 @@ UPDATE [{2}] SET ModifyTime=GETDATE() WHERE TabName='{1}'
 END
 
 ", SqlServerName(dbname), TABIDBinding, TABTableModify));
-                        flag = SqlServer.SqlHelper.ExecuteNonQuery(String.IsNullOrWhiteSpace(_connectString) ? connectionString : _connectString, CommandType.Text, string_build.ToString(), null) > 0;
+                        flag = SqlServer.SqlHelper.ExecuteNonQuery(String.IsNullOrWhiteSpace(_connectString) ? connectionString : _connectString, CommandType.Text, string_build.ToString(), null) >= -1;
 
                         break;
                     case 1:
@@ -133,7 +133,7 @@ VALUES
 	('{1}', NOW());
 
 ", MySqlName(dbname), TABIDBinding, TABTableModify));
-                        flag = MySql.SqlHelper.ExecuteNonQuery(String.IsNullOrWhiteSpace(_connectString) ? connectionString : _connectString, CommandType.Text, string_build.ToString(), null) > 0;
+                        flag = MySql.SqlHelper.ExecuteNonQuery(String.IsNullOrWhiteSpace(_connectString) ? connectionString : _connectString, CommandType.Text, string_build.ToString(), null) >= 0;
                         break;
                 }
 
@@ -190,7 +190,7 @@ END
 ", SqlServerName(dbname), TABEmployeeDetails, TABEmployeeStationRT));
 
 
-                        flag = SqlServer.SqlHelper.ExecuteNonQuery(String.IsNullOrWhiteSpace(_connectString) ? connectionString : _connectString, CommandType.Text, string_build.ToString()) > 0;
+                        flag = SqlServer.SqlHelper.ExecuteNonQuery(String.IsNullOrWhiteSpace(_connectString) ? connectionString : _connectString, CommandType.Text, string_build.ToString()) >= -1;
                         break;
                     case 1:
 
@@ -220,7 +220,7 @@ BEGIN
     end if;
 END;
 ", MySqlName(dbname), TABEmployeeDetails, TABEmployeeStationRT));
-                        flag = MySql.SqlHelper.ExecuteNonQuery(String.IsNullOrWhiteSpace(_connectString) ? connectionString : _connectString, CommandType.Text, string_build.ToString()) > 0;
+                        flag = MySql.SqlHelper.ExecuteNonQuery(String.IsNullOrWhiteSpace(_connectString) ? connectionString : _connectString, CommandType.Text, string_build.ToString()) >= 0;
                         break;
                 }
             }
@@ -233,8 +233,8 @@ END;
 
         /// <summary>
         /// Installs the per-employee insert trigger on Check_&lt;workid&gt; that keeps
-        /// EMAssessIndex current. It returns true only when the create statement reports affected
-        /// rows. Errors are traced and give false.
+        /// EMAssessIndex current. It returns true when the create statement runs (DDL affects no
+        /// rows). Errors are traced and give false.
         /// </summary>
         public static bool CreateTrggerForEMCheck(string dbname, string workid,string _connectString ="")
         {
@@ -298,7 +298,7 @@ END
 ", SqlServerName(dbname), SqlServerName(check_prefix + workid), TABAssessIndex, SqlServerName(workid), SqlServerText(workid)));
                         #endregion
 
-                        flag = SqlServer.SqlHelper.ExecuteNonQuery(String.IsNullOrWhiteSpace(_connectString) ? connectionString : _connectString, CommandType.Text, string_build.ToString()) > 0;
+                        flag = SqlServer.SqlHelper.ExecuteNonQuery(String.IsNullOrWhiteSpace(_connectString) ? connectionString : _connectString, CommandType.Text, string_build.ToString()) >= -1;
 
                         break;
                     case 1:
@@ -324,7 +324,7 @@ BEGIN
 		END IF;
 END;
 ", MySqlName(dbname), MySqlName(workid), MySqlName(check_prefix + workid), TABAssessIndex, MySqlText(workid)));
-                        flag = MySql.SqlHelper.ExecuteNonQuery(String.IsNullOrWhiteSpace(_connectString) ? connectionString : _connectString, CommandType.Text, string_build.ToString()) > 0;
+                        flag = MySql.SqlHelper.ExecuteNonQuery(String.IsNullOrWhiteSpace(_connectString) ? connectionString : _connectString, CommandType.Text, string_build.ToString()) >= 0;
                         break;
                 }
             }
@@ -411,7 +411,7 @@ DEALLOCATE cursor_emp
             }
             // Only case 0 fills the builder, so for other database types an empty command is run.
             // Exceptions are not caught here and reach the caller.
-            return SqlServer.SqlHelper.ExecuteNonQuery(String.IsNullOrWhiteSpace(_connectString) ? connectionString : _connectString, CommandType.Text, string_build.ToString(), null) > 0;
+            return SqlServer.SqlHelper.ExecuteNonQuery(String.IsNullOrWhiteSpace(_connectString) ? connectionString : _connectString, CommandType.Text, string_build.ToString(), null) >= -1;
         }
 
         /// <summary>

@@ -24,8 +24,8 @@ namespace BIMS_DBA.DAL
             // the duty table already exists when it is queried. The query returns every duty whose
             // CaculateAVGFlag is 1, but only the first returned row is used further down.
             string sql = string.Format("SELECT DutyName FROM {0} WHERE CaculateAVGFlag = 1;", TABDutyInfo);
-            // This stays false unless a create script runs and reports a positive affected-row
-            // count. A DBSqlType with no matching case also leaves it false, and so does an
+            // This stays false unless a create script runs without error (DDL affects no rows).
+            // A DBSqlType with no matching case also leaves it false, and so does an
             // exception thrown before the assignment.
             bool Success = false;
             try
@@ -527,7 +527,7 @@ CREATE TABLE [dbo].[{30}](
                         // An empty, null or whitespace-only _connectString falls back to the
                         // class-level connectionString. Success depends only on this create batch.
                         // The duty lookup that follows never changes it.
-                        Success = SqlServer.SqlHelper.ExecuteNonQuery(string.IsNullOrWhiteSpace(_connectString) ? connectionString : _connectString, CommandType.Text, sb.ToString()) > 0;
+                        Success = SqlServer.SqlHelper.ExecuteNonQuery(string.IsNullOrWhiteSpace(_connectString) ? connectionString : _connectString, CommandType.Text, sb.ToString()) >= -1;
 
                         // Tables[0] assumes the SELECT produced a result set. If this call throws,
                         // the catch keeps whatever Success the create step already set, so the
@@ -1248,7 +1248,7 @@ SET = utf8 COLLATE = utf8_general_ci;
                         // uses MySql.SqlHelper rather than SqlServer.SqlHelper, so the two helpers
                         // must agree on the signature ExecuteNonQuery(string, CommandType,
                         // string).
-                        Success = MySql.SqlHelper.ExecuteNonQuery(string.IsNullOrWhiteSpace(_connectString) ? connectionString : _connectString, CommandType.Text, sb.ToString()) > 0;
+                        Success = MySql.SqlHelper.ExecuteNonQuery(string.IsNullOrWhiteSpace(_connectString) ? connectionString : _connectString, CommandType.Text, sb.ToString()) >= 0;
 
                         // The duty query text is shared by both dialects. It uses only plain
                         // SELECT/WHERE syntax with an unquoted table name, so a duty table name
@@ -1277,7 +1277,7 @@ SET = utf8 COLLATE = utf8_general_ci;
                 // so callers learn of problems only through the returned flag.
                 Trace.TraceError(ex.ToString());
             }
-            // A true result means the create batch reported a positive affected-row count. It does
+            // A true result means the create batch ran without error. It does
             // not confirm that the duty lookup succeeded or that BANZHANGName was set.
             return Success;
         }

@@ -336,15 +336,15 @@ CREATE DATABASE [{1}] ON  PRIMARY
             // MySQL allows IF ... THEN only inside stored programs, so the checks are wrapped in a
             // temporary procedure, called once and dropped. RENAME TABLE and ALTER TABLE commit
             // implicitly in MySQL, so BEGIN/COMMIT does not undo earlier steps when a later one
-            // fails. A rerun continues from what is left. The order matters: tab@account@behavior
-            // is first renamed to {1} (TABAccountBehavior), and near the end {1} is renamed again
-            // to {10} (TABEmployeeStandard). table@employee@details is renamed without adding a
-            // primary key. The OnlyKey column for {11} (TABTableModify) is checked by column only,
+            // fails. A rerun continues from what is left. {10} (TABEmployeeStandard) is unused:
+            // renaming {1} to it moved the behaviour table onto that name and failed once both
+            // existed. Autocommit stays on: the pooled session kept it off for later callers.
+            // table@employee@details is renamed without adding a primary key. The OnlyKey column
+            // for {11} (TABTableModify) is checked by column only,
             // so that table must already exist. {12} (TABCardImage) is checked for the table
             // first.
             sb.AppendFormat(@"
 /* 修改表名 */
-SET @@AUTOCOMMIT = 0;
 BEGIN;
 DROP PROCEDURE IF EXISTS `proc`;
 CREATE PROCEDURE `proc`()
@@ -391,9 +391,6 @@ ALTER TABLE `{7}` ADD PRIMARY KEY (`OnlyKey`);
 	THEN 
 RENAME TABLE `table@failed_sql` TO `{9}`;
 ALTER TABLE `{9}` ADD PRIMARY KEY (`OnlyKey`);
-	END IF;
-	IF EXISTS (SELECT 1 FROM information_schema.`TABLES` WHERE table_schema='{0}' AND table_name='{1}')
-	THEN RENAME TABLE `{1}` TO `{10}`;
 	END IF;
 
 	IF NOT EXISTS (SELECT 1 FROM information_schema.`COLUMNS` WHERE table_schema='{0}' AND table_name='{11}' AND COLUMN_NAME='OnlyKey')
@@ -476,9 +473,8 @@ UPDATE [{2}] SET ModifyTime=GETDATE() WHERE TabName='{1}'
 END
 ", dbname, TABEmployeeStandard, TABTableModify));
                         //第二步 再重新生成对应的触发器
-                        result = SqlServer.SqlHelper.ExecuteNonQuery(string.IsNullOrWhiteSpace(_connectString) ? connectionString : _connectString, CommandType.Text, sbCreateTrigger.ToString(), (SqlParameter[])null) > 0;
-                        // result reflects only whether the create reported more than zero affected
-                        // rows.
+                        result = SqlServer.SqlHelper.ExecuteNonQuery(string.IsNullOrWhiteSpace(_connectString) ? connectionString : _connectString, CommandType.Text, sbCreateTrigger.ToString(), (SqlParameter[])null) >= -1;
+                        // result reflects only whether the create ran without error (DDL gives -1).
                         break;
                     case (int)SqlTypeEnum.MySql:
                         // MySQL allows one event per trigger, so insert, update and delete each
@@ -520,7 +516,7 @@ VALUES
 
 ", dbname, TABEmployeeStandard, TABTableModify));
                         //注：这种方式必须指定表的key值INT类型以及IDENTITY,MySql才认为是刷新.非常诡异？！
-                        result = MySql.SqlHelper.ExecuteNonQuery(string.IsNullOrWhiteSpace(_connectString) ? connectionString : _connectString, CommandType.Text, sbCreateTrigger.ToString(), (MySqlParameter[])null) > 0;
+                        result = MySql.SqlHelper.ExecuteNonQuery(string.IsNullOrWhiteSpace(_connectString) ? connectionString : _connectString, CommandType.Text, sbCreateTrigger.ToString(), (MySqlParameter[])null) >= 0;
                         break;
 
                     default:
@@ -587,7 +583,7 @@ END
 
 ", dbname, TABEmployeeDetails, TABTableModify));
                         //第二步 再重新生成对应的触发器
-                        result = SqlServer.SqlHelper.ExecuteNonQuery(string.IsNullOrWhiteSpace(_connectString) ? connectionString : _connectString, CommandType.Text, sbCreateTrigger.ToString(), (SqlParameter[])null) > 0;
+                        result = SqlServer.SqlHelper.ExecuteNonQuery(string.IsNullOrWhiteSpace(_connectString) ? connectionString : _connectString, CommandType.Text, sbCreateTrigger.ToString(), (SqlParameter[])null) >= -1;
                         break;
                     case (int)SqlTypeEnum.MySql:
                         // The trigger names differ from the Standard ones, so both tables can
@@ -627,7 +623,7 @@ VALUES
 
 ", dbname, TABEmployeeDetails, TABTableModify));
                         //注：这种方式必须指定表的key值INT类型以及IDENTITY,MySql才认为是刷新.非常诡异？！
-                        result = MySql.SqlHelper.ExecuteNonQuery(string.IsNullOrWhiteSpace(_connectString) ? connectionString : _connectString, CommandType.Text, sbCreateTrigger.ToString(), (MySqlParameter[])null) > 0;
+                        result = MySql.SqlHelper.ExecuteNonQuery(string.IsNullOrWhiteSpace(_connectString) ? connectionString : _connectString, CommandType.Text, sbCreateTrigger.ToString(), (MySqlParameter[])null) >= 0;
                         break;
                     default:
                         break;
@@ -693,7 +689,7 @@ END
 
 ", dbname, TABCardDetail, TABTableModify));
                         //第二步 再重新生成对应的触发器
-                        result = SqlServer.SqlHelper.ExecuteNonQuery(string.IsNullOrWhiteSpace(_connectString) ? connectionString : _connectString, CommandType.Text, sbCreateTrigger.ToString(), (SqlParameter[])null) > 0;
+                        result = SqlServer.SqlHelper.ExecuteNonQuery(string.IsNullOrWhiteSpace(_connectString) ? connectionString : _connectString, CommandType.Text, sbCreateTrigger.ToString(), (SqlParameter[])null) >= -1;
                         break;
                     case (int)SqlTypeEnum.MySql:
                         // These are three per-row triggers, one per event, each recreated after
@@ -724,7 +720,7 @@ VALUES
 
 ", dbname, TABCardDetail, TABTableModify));
                         //注：这种方式必须指定表的key值INT类型以及IDENTITY,MySql才认为是刷新.非常诡异？！
-                        result = MySql.SqlHelper.ExecuteNonQuery(string.IsNullOrWhiteSpace(_connectString) ? connectionString : _connectString, CommandType.Text, sbCreateTrigger.ToString(), (MySqlParameter[])null) > 0;
+                        result = MySql.SqlHelper.ExecuteNonQuery(string.IsNullOrWhiteSpace(_connectString) ? connectionString : _connectString, CommandType.Text, sbCreateTrigger.ToString(), (MySqlParameter[])null) >= 0;
                         break;
                     default:
                         break;
