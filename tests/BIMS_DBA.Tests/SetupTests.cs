@@ -26,7 +26,7 @@ namespace BIMS_DBA.Tests
                 "SELECT COUNT(*) FROM information_schema.TABLES WHERE TABLE_SCHEMA='bims_setup' AND TABLE_NAME='" + ConnectionString.TABEmployeeFaceInfo + "'")));
             // A second run keeps the tables and reports success again.
             Assert.True(ConnectionString.CreateTable("bims_setup", ConnectionString.connectionString));
-            Assert.Equal(34, TestDb.TableCount("bims_setup"));
+            Assert.Equal(35, TestDb.TableCount("bims_setup"));
         }
 
         [Fact]
@@ -133,7 +133,7 @@ namespace BIMS_DBA.Tests
             // and leaves later writes on the same connection string committed.
             Assert.True(ConnectionString.CreateTable(db, conn));
             ConnectionString.RenameTables(db, conn);
-            Assert.Equal(34, TestDb.TableCount(db));
+            Assert.Equal(35, TestDb.TableCount(db));
             Assert.True(BLL.FaceRecognitionBLL.InsertFaceInfo(new Model.NDBRecord_FaceInfo { EmployeeId = "E1", FeatureData = new byte[] { 1 } }, conn) > 0);
             Assert.Equal(1L, Count("SELECT COUNT(*) FROM EmployeeFaceInfo", db));
         }
