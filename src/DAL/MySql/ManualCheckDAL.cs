@@ -297,18 +297,14 @@ namespace BIMS_DBA.DAL.MySql
             NDBRecord_ManualCheckSample _model = (NDBRecord_ManualCheckSample)_NDBRecord_Model;
 
             StringBuilder strSql = new StringBuilder();
-            // A temporary procedure is created, called and dropped in one batch. It inserts only
+            // The batch holds no DDL, so it stays inside the caller's transaction. It inserts only
             // when no row exists for the same cCode and cIndex, so calling this again for a sample
             // does not duplicate it. When the row already exists nothing is inserted, and
             // @@IDENTITY reports the last identity generated on this connection instead of the
-            // existing row's key.
+            // existing row's key. RecordTime is written in a culture-free format.
             strSql.Append(string.Format
-                    (@"DROP PROCEDURE  IF EXISTS proc;
-                                            CREATE PROCEDURE proc ()
-                                            BEGIN
-                                                SELECT  COUNT(*) INTO @num  FROM  {0} WHERE cCode='{1}' AND cIndex={2} ;
+                    (@"SELECT  COUNT(*) INTO @num  FROM  {0} WHERE cCode='{1}' AND cIndex={2} ;
 
-                                                IF @num = 0 THEN
 	                                                INSERT INTO `{0}` (
 		                                                cCode,
 		                                                cIndex,
@@ -318,17 +314,11 @@ namespace BIMS_DBA.DAL.MySql
 		                                                TotalScore,
 		                                                ServerIP
 	                                                )
-                                                VALUES
-	                                                (
+                                                SELECT
 		                                                '{1}' ,{2} ,{3} ,'{4}' ,'{5}' ,'{6}' ,'{7}'
-	                                                );
-
-                                                END IF;
-                                                SELECT @@IDENTITY;
-                                            END;
-                                            CALL proc();
-                                            DROP PROCEDURE  IF EXISTS proc;"
-                                                , ConnectionString.TABManualCheckSample, EscapeValue(_model.cCode), _model.cIndex, _model.SmileOnlyKey, EscapeValue(_model.RecordPath), EscapeValue(_model.RecordTime), EscapeValue(_model.TotalScore), EscapeValue(_model.ServerIP)));
+	                                                FROM DUAL WHERE @num = 0;
+                                                SELECT @@IDENTITY;"
+                                                , ConnectionString.TABManualCheckSample, EscapeValue(_model.cCode), _model.cIndex, _model.SmileOnlyKey, EscapeValue(_model.RecordPath), _model.RecordTime.ToString("yyyy-MM-dd HH:mm:ss"), EscapeValue(_model.TotalScore), EscapeValue(_model.ServerIP)));
 
             // No parameter list is passed, because every value is already written into the SQL
             // text.
@@ -521,7 +511,8 @@ namespace BIMS_DBA.DAL.MySql
 LEFT JOIN {1} d ON m.OnlyKey=d.cMainKey WHERE m.cScore IS NOT NULL AND m.cScore <> '' GROUP BY m.WorkID,m.WorkName,m.cYear,m.cMonth,m.cScore,m.cCheckman) T ", ConnectionString.TABManualCheckMain, ConnectionString.TABManualCheckDetail));
 
             // These filters apply to the derived table T, after the per-header sums are built. An
-            // empty value means "no filter".
+            // empty value means "no filter". cMonth is compared as a number, so "03" finds the "3"
+            // that InsertMain stores.
             string strWhere = string.Empty;
             if (!string.IsNullOrEmpty(_hmodel.WorkID))
             {
@@ -537,7 +528,7 @@ LEFT JOIN {1} d ON m.OnlyKey=d.cMainKey WHERE m.cScore IS NOT NULL AND m.cScore 
             {
                 if (strWhere.Length > 0)
                     strWhere += " AND ";
-                strWhere += " cMonth = @cMonth";
+                strWhere += " cMonth+0 = @cMonth";
             }
             if (strWhere.Length > 0)
                 strSql.Append(" WHERE ").Append(strWhere);
@@ -625,7 +616,8 @@ where a.status='已考核' and ((CheckManID=@CheckManID or @CheckManID='')  or (
             // fourth table, PermitRange 2, 11 and 1 feed the companyscore, managescore and
             // stationscore columns as named. A is the driving table, so only workers with at least
             // one PermitRange 2 score appear. Checkers with no employee record get a NULL
-            // PermitRange and fall into no column.
+            // PermitRange and fall into no column. GROUP BY names the alias, because inside the
+            // procedure a bare WorkID would mean the local variable workid.
             strSql.Append(@"); 
 
 CREATE TEMPORARY TABLE `#TEMP_MANUALCHECK2` ENGINE=MEMORY AS SELECT * FROM `#TEMP_MANUALCHECK`;
@@ -634,11 +626,11 @@ CREATE TEMPORARY TABLE `#TEMP_MANUALCHECK3` ENGINE=MEMORY AS SELECT * FROM `#TEM
 CREATE TEMPORARY TABLE `#TEMP_MANUALCHECK4` ENGINE=MEMORY AS (SELECT A.WorkID,A.WorkName,IFNULL(A.avgscore,0) as companyscore,
 IFNULL(B.avgscore,0) as managescore,IFNULL(C.avgscore,0) as stationscore  from 
 (select aa.WorkID,aa.WorkName,avg(aa.cScore) as avgscore from `#TEMP_MANUALCHECK` aa
-where PermitRange=2 group by WorkID,WorkName) A
+where PermitRange=2 group by aa.WorkID,aa.WorkName) A
 left join (select bb.WorkID,bb.WorkName,avg(bb.cScore) as avgscore from `#TEMP_MANUALCHECK2` bb
-where PermitRange=11 group by WorkID,WorkName) B on A.WorkID=B.WorkID
+where PermitRange=11 group by bb.WorkID,bb.WorkName) B on A.WorkID=B.WorkID
 left join (select cc.WorkID,cc.WorkName,avg(cc.cScore) as avgscore from `#TEMP_MANUALCHECK3` cc
-where PermitRange=1 group by WorkID,WorkName) C on A.WorkID=C.WorkID); 
+where PermitRange=1 group by cc.WorkID,cc.WorkName) C on A.WorkID=C.WorkID); 
 
 CREATE TEMPORARY TABLE `#TEMP_MANUALCHECK5`(
 	WorkID VARCHAR(50),

@@ -451,7 +451,7 @@ namespace BIMS_DBA.DAL.SqlServer
             SqlParameter[] parameters = {                                    
                                      new SqlParameter("@WorkID",_param.WorkID),                        
                                      new SqlParameter("@cYear",_param.cYear),
-                                     new SqlParameter("@cMonth",Convert.ToInt32(_param.cMonth))
+                                     new SqlParameter("@cMonth",_param.cMonth)
                                     };
 
             StringBuilder sb = new StringBuilder();
@@ -473,8 +473,7 @@ LEFT JOIN {1} d ON m.OnlyKey=d.cMainKey WHERE m.cScore IS NOT NULL AND m.cScore 
             if (!string.IsNullOrEmpty(_param.cMonth))
             {
                 // cMonth is compared as an integer, so stored "03" and "3" both match. The @cMonth
-                // parameter is built with Convert.ToInt32, which throws if the month text is not
-                // numeric.
+                // text is converted by the server, so an empty month (no filter) is never parsed.
                 sb.Append(" and CAST(cMonth AS INT) = @cMonth");
             }            
             sb.Append(" GROUP BY WorkID,WorkName,cYear,cMonth ");
@@ -532,7 +531,7 @@ CREATE TABLE #TEMP_MANUALCHECK1(
 insert into #TEMP_MANUALCHECK select a.WorkID,a.WorkName,CEILING(cast(isnull(c.cScore,0) as numeric(18,1))) as cscore,b.PermitRange  from {0} a 
 left join {1} b on a.CheckManID=b.WorkID
 left join {2} c on c.cCode=a.cCode and c.cCheckman=a.CheckManID
-where a.status='已确认' and ((CheckManID=@CheckManID or @CheckManID='')  or (HandoutManID=@HandoutManID or @HandoutManID=''))  ", ConnectionString.TABManualCheckTask, ConnectionString.TABEmployeeDetails, ConnectionString.TABManualCheckMain));
+where a.status='已考核' and ((CheckManID=@CheckManID or @CheckManID='')  or (HandoutManID=@HandoutManID or @HandoutManID=''))  ", ConnectionString.TABManualCheckTask, ConnectionString.TABEmployeeDetails, ConnectionString.TABManualCheckMain));
             // @Station may be a single station or a list of stations, each followed by ';'. For
             // example "A;B;" matches stations A and B through charindex. An empty @Station matches
             // every station.
