@@ -79,7 +79,7 @@ namespace BIMS_DBA.Tests
 
         static void Employee(string workID, int permitRange)
         {
-            TestDb.Execute(string.Format("INSERT INTO EmployeeDetails (WorkID,WorkName,CreateTime,PermitRange) VALUES ('{0}','{0}-name',NOW(),'{1}')", workID, permitRange), Db);
+            Assert.True(PermissionBLL.InsertEmployeeDetails(new NDBRecord_EmployeeDetails { WorkID = workID, WorkName = workID + "-name", CreateTime = DateTime.Now, PermitRange = permitRange }, Conn));
         }
 
         #region M1 record a spot check
@@ -173,6 +173,8 @@ namespace BIMS_DBA.Tests
         [Fact]
         public void BrowsingFindsTheRecordedCheck()
         {
+            Employee("C1", 2);
+            Employee("C2", 11);
             int k1 = 0, k2 = 0;
             InTran(tran =>
             {
@@ -186,6 +188,9 @@ namespace BIMS_DBA.Tests
                 ManualCheckBLL.InsertDetail(Detail(k1, 1, "1"), tran);
                 ManualCheckBLL.InsertDetail(Detail(k2, 1, "1"), tran);
                 Assert.Equal(new[] { k1, k2 }, ManualCheckBLL.SelectOnlyKeysInMain("B1", tran).OrderBy(k => k));
+                var checkers = ManualCheckBLL.SelectCheckersInMain("B1", tran).Cast<NDBRecord_EmployeeDetails>().OrderBy(e => e.WorkID).ToList();
+                Assert.Equal(new[] { "C1-name", "C2-name" }, checkers.Select(e => e.WorkName));
+                Assert.Equal(11, checkers[1].PermitRange);
             });
 
             var mains = ManualCheckBLL.SelectMain(new NDBQuery_ManualCheckMain { cCode = "B1" }).Cast<NDBRecord_ManualCheckMain>().OrderBy(m => m.OnlyKey).ToList();
