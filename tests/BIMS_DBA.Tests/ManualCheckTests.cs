@@ -318,12 +318,15 @@ namespace BIMS_DBA.Tests
         [Fact]
         public void AssessDetailReadsOneRowOfTheWorkersTable()
         {
-            TestDb.Execute("DROP TABLE IF EXISTS Check_W1; CREATE TABLE Check_W1 (OnlyKey INT AUTO_INCREMENT PRIMARY KEY, Name VARCHAR(50), ServerIP VARCHAR(50), DeviceIP VARCHAR(50), ChannelID INT, RoadID INT, TotalScore INT);"
-                + "INSERT INTO Check_W1 (Name,ServerIP,DeviceIP,ChannelID,RoadID,TotalScore) VALUES ('a','10.0.0.1','10.0.1.1',1,2,88),('b','10.0.0.2','10.0.1.2',3,4,77)", Db);
+            PermissionBLL.DelEmployeeAssessTable("W1", Conn);
+            Assert.True(PermissionBLL.AddEmployeeAssessTable("W1", Conn));
+            foreach (int i in new[] { 1, 2 })
+                Assert.True(PermissionBLL.InsertEmployeeAssess(new NDBRecord_HARFSObjectAssessment { Name = "n" + i, ServerIP = "10.0.0." + i, DeviceIP = "10.0.1." + i,
+                    ChannelID = i, RoadID = 10 + i, TotalScore = 80 + i, RecordTime = new DateTime(2015, 3, 2, 9, i, 0) }, "W1", Conn));
 
             var row = (NDBRecord_HARFSObjectAssessment)ManualCheckBLL.SelectAssessDetail("W1", 2).Single();
 
-            Assert.Equal(new object[] { "W1", "b", "10.0.0.2", "10.0.1.2", 3, 4, 77 }, new object[] { row.WorkID, row.Name, row.ServerIP, row.DeviceIP, row.ChannelID, row.RoadID, row.TotalScore });
+            Assert.Equal(new object[] { "W1", "n2", "10.0.0.2", "10.0.1.2", 2, 12, 82 }, new object[] { row.WorkID, row.Name, row.ServerIP, row.DeviceIP, row.ChannelID, row.RoadID, row.TotalScore });
         }
 
         #endregion
