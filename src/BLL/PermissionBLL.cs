@@ -1579,9 +1579,7 @@ namespace BIMS_DBA.BLL
                         NDBRecord_ItemsRecordDetail itemDetail = new NDBRecord_ItemsRecordDetail();
                         itemDetail.RecordKey = Convert.ToInt32(dt.Rows[i]["RecordKey"]);
                         itemDetail.ItemsRecordkey = Convert.ToInt32(dt.Rows[i]["ItemsRecordkey"]);
-                        // The source column is read under the name ExMag, while the model property
-                        // it fills is ExMsg.
-                        itemDetail.ExMsg = dt.Rows[i]["ExMag"].ToString();
+                        itemDetail.ExMsg = dt.Rows[i]["ExMsg"].ToString();
                         itemDetail.F_ItemsType = Convert.ToInt32(dt.Rows[i]["F_ItemsType"]);
                         itemDetail.ItemsPolygon = dt.Rows[i]["ItemsPolygon"].ToString();
                         itemDetail.SerialNum = Convert.ToInt32(dt.Rows[i]["SerialNum"]);

@@ -1,7 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Linq;
+using System.Text;
 using MySql.Data.MySqlClient;
 using BIMS_DBA.Model;
 
@@ -12,7 +14,7 @@ namespace BIMS_DBA.DAL.MySql
     /// </summary>
     public partial class PermissionDAL
     {
-        #region 人员定级
+        #region 辅助方法
         /// <summary>
         /// 考核表 Check_&lt;WorkID&gt; 的列（NDBRecord_HARFSObjectAssessment 中除 OnlyKey、WorkID 外的属性）
         /// </summary>
@@ -23,6 +25,16 @@ namespace BIMS_DBA.DAL.MySql
             "ADDItem1", "ADDItem2", "ADDItem3", "ADDItem4", "ADDItem5", "FileHasDelete", "guId", "hitWorkID" };
 
         /// <summary>
+        /// 分页查询员工考核记录、人员基本信息的每页条数
+        /// </summary>
+        private const int PageRows = 20;
+
+        /// <summary>
+        /// 采集回采表名
+        /// </summary>
+        private const string TR2Table = "TR2_EMCHECKDETAILS";
+
+        /// <summary>
         /// 空连接串取当前连接串
         /// </summary>
         private static string UseConn(string conn)
@@ -31,13 +43,107 @@ namespace BIMS_DBA.DAL.MySql
         }
 
         /// <summary>
-        /// 员工考核表名，反引号转义
+        /// 反引号引用标识符，内部反引号加倍
+        /// </summary>
+        private static string Quote(string name)
+        {
+            return "`" + (name ?? string.Empty).Replace("`", "``") + "`";
+        }
+
+        /// <summary>
+        /// 员工考核表名 Check_&lt;WorkID&gt;
         /// </summary>
         private static string CheckTable(string WorkID)
         {
-            return "`" + (ConnectionString.check_prefix + WorkID).Replace("`", "``") + "`";
+            return Quote(ConnectionString.check_prefix + WorkID);
         }
 
+        /// <summary>
+        /// use 为真时加入过滤条件 condition（{0}、{1} 为各值的参数名）
+        /// </summary>
+        private static void Filter(List<string> where, List<MySqlParameter> ps, bool use, string condition, params object[] values)
+        {
+            if (!use)
+                return;
+            string[] names = values.Select((v, i) => "@p" + (ps.Count + i)).ToArray();
+            ps.AddRange(values.Select((v, i) => new MySqlParameter(names[i], v)));
+            where.Add(string.Format(condition, names));
+        }
+
+        private static string WhereText(List<string> where)
+        {
+            return where.Count > 0 ? " where " + string.Join(" and ", where) : "";
+        }
+
+        /// <summary>
+        /// limit @limit 的参数，n 不大于0时不限
+        /// </summary>
+        private static MySqlParameter Limit(int n)
+        {
+            return new MySqlParameter("@limit", n > 0 ? n : int.MaxValue);
+        }
+
+        /// <summary>
+        /// 模型同名属性的参数
+        /// </summary>
+        private static List<MySqlParameter> ModelParameters(object model, params string[] columns)
+        {
+            return columns.Select(c => new MySqlParameter("@" + c, model.GetType().GetProperty(c).GetValue(model))).ToList();
+        }
+
+        private static string InsertSql(string table, params string[] columns)
+        {
+            return string.Format("insert into {0} ({1}) values (@{2})", table, string.Join(", ", columns), string.Join(", @", columns));
+        }
+
+        /// <summary>
+        /// 插入，唯一键重复时改写其余列
+        /// </summary>
+        private static string UpsertSql(string table, params string[] columns)
+        {
+            return InsertSql(table, columns) + " on duplicate key update " + string.Join(", ", columns.Select(c => c + " = VALUES(" + c + ")"));
+        }
+
+        /// <summary>
+        /// 返回 from 中第 pageIndex 页（从0开始，pageSize 不大于0时全部），total 为总条数
+        /// </summary>
+        private static DataTable SelectPage(string conn, string from, string order, List<MySqlParameter> ps, int pageIndex, int pageSize, ref int total)
+        {
+            ps.Add(new MySqlParameter("@offset", pageSize > 0 ? pageIndex * pageSize : 0));
+            ps.Add(Limit(pageSize));
+            DataSet ds = SqlHelper.ExecuteDataset(conn, CommandType.Text, string.Format("select count(*) from {0}; select * from {0} order by {1} limit @offset, @limit", from, order), ps.ToArray());
+            total = Convert.ToInt32(ds.Tables[0].Rows[0][0]);
+            return ds.Tables[1];
+        }
+
+        private static DataTable SelectAll(string table, string conn)
+        {
+            return SqlHelper.ExecuteDataset(UseConn(conn), CommandType.Text, string.Format("select * from {0} order by OnlyKey", table)).Tables[0];
+        }
+
+        /// <summary>
+        /// 考核记录的过滤条件（NDBQuery_HARFSObjectAssessment）：OnlyKey、ChannelID 为-1及空串不过滤，
+        /// bUse 标志打开时按记录时间、每日有效时段、IsStandard 过滤，FileHasDelete 非0时过滤
+        /// </summary>
+        private static List<string> AssessFilters(NDBQuery_Model _QueryModel, List<MySqlParameter> ps)
+        {
+            NDBQuery_HARFSObjectAssessment q = (NDBQuery_HARFSObjectAssessment)_QueryModel;
+            List<string> where = new List<string>();
+            Filter(where, ps, q.OnlyKey != -1, "OnlyKey = {0}", q.OnlyKey);
+            Filter(where, ps, !string.IsNullOrEmpty(q.ServerIP), "ServerIP = {0}", q.ServerIP);
+            Filter(where, ps, !string.IsNullOrEmpty(q.DeviceIP), "DeviceIP = {0}", q.DeviceIP);
+            Filter(where, ps, q.ChannelID != -1, "ChannelID = {0}", q.ChannelID);
+            Filter(where, ps, q.bUseDateTime, "RecordTime between {0} and {1}", q.recordTime1, q.recordTime2);
+            Filter(where, ps, q.bUseValidDateTime, "TIME(RecordTime) between {0} and {1}", q.validDateTime1.TimeOfDay, q.validDateTime2.TimeOfDay);
+            Filter(where, ps, q.bUseStandardFlag, "IsStandard = {0}", q.IsStandard);
+            Filter(where, ps, q.FileHasDelete != 0, "FileHasDelete = {0}", q.FileHasDelete);
+            Filter(where, ps, !string.IsNullOrEmpty(q.guid), "guId = {0}", q.guid);
+            return where;
+        }
+
+        #endregion
+
+        #region 人员定级
         /// <summary>
         /// 给新员工增加考核表 Check_&lt;WorkID&gt; 及其索引触发器；表存在即返回true
         /// </summary>
@@ -100,24 +206,47 @@ SET = utf8 COLLATE = utf8_general_ci;", CheckTable(newWorkID)));
             return true;
         }
 
+        /// <summary>
+        /// 查询员工考核记录（NDBQuery_HARFSObjectAssessment），按 OnlyKey 排序
+        /// </summary>
         public DataTable SelectEmployeeAssess(NDBQuery_Model _QueryModel, string WorkID, string conn)
         {
-            throw new NotImplementedException();
+            List<MySqlParameter> ps = new List<MySqlParameter>();
+            string strSql = string.Format("select * from {0}{1} order by OnlyKey", CheckTable(WorkID), WhereText(AssessFilters(_QueryModel, ps)));
+            return SqlHelper.ExecuteDataset(UseConn(conn), CommandType.Text, strSql, ps.ToArray()).Tables[0];
         }
 
+        /// <summary>
+        /// 分页查询员工考核记录：每页 PageRows 条，pageIndex 从0开始
+        /// </summary>
         public DataTable SelectEmployeeAssess(NDBQuery_Model _QueryModel, string WorkID, string conn, ref int totalCount, int pageIndex = 0)
         {
-            throw new NotImplementedException();
+            List<MySqlParameter> ps = new List<MySqlParameter>();
+            string from = CheckTable(WorkID) + WhereText(AssessFilters(_QueryModel, ps));
+            return SelectPage(UseConn(conn), from, "OnlyKey", ps, pageIndex, PageRows, ref totalCount);
         }
 
+        /// <summary>
+        /// 随机列出最多 RandomNum 条符合条件的考核记录，RandomNum 为0列出全部
+        /// </summary>
         public DataTable SelectRandomNumEmployeeAssess(NDBQuery_Model _QueryModel, string WorkID, int RandomNum, string conn)
         {
-            throw new NotImplementedException();
+            List<MySqlParameter> ps = new List<MySqlParameter> { Limit(RandomNum) };
+            string strSql = string.Format("select * from {0}{1} order by RAND() limit @limit", CheckTable(WorkID), WhereText(AssessFilters(_QueryModel, ps)));
+            return SqlHelper.ExecuteDataset(UseConn(conn), CommandType.Text, strSql, ps.ToArray()).Tables[0];
         }
 
+        /// <summary>
+        /// 条件查询再加调用方的 SQL 条件 add_condition_filter，最多 count 条（count 不大于0不限）
+        /// </summary>
         public DataTable ReSelectEmployeeAssess(NDBQuery_Model _QueryModel, string WorkID, string add_condition_filter, int count, string conn)
         {
-            throw new NotImplementedException();
+            List<MySqlParameter> ps = new List<MySqlParameter> { Limit(count) };
+            List<string> where = AssessFilters(_QueryModel, ps);
+            if (!string.IsNullOrWhiteSpace(add_condition_filter))
+                where.Add("(" + add_condition_filter + ")");
+            string strSql = string.Format("select * from {0}{1} order by OnlyKey limit @limit", CheckTable(WorkID), WhereText(where));
+            return SqlHelper.ExecuteDataset(UseConn(conn), CommandType.Text, strSql, ps.ToArray()).Tables[0];
         }
 
         /// <summary>
@@ -126,69 +255,153 @@ SET = utf8 COLLATE = utf8_general_ci;", CheckTable(newWorkID)));
         public bool InsertEmployeeAssess(NDBRecord_Model _NDBRecord_Model, string WorkID, string conn)
         {
             NDBRecord_HARFSObjectAssessment model = (NDBRecord_HARFSObjectAssessment)_NDBRecord_Model;
-            string strSql = string.Format("insert into {0} ({1}) values (@{2})", CheckTable(WorkID),
-                string.Join(", ", AssessColumns), string.Join(", @", AssessColumns));
-            return SqlHelper.ExecuteNonQuery(UseConn(conn), CommandType.Text, strSql, AssessParameters(model)) > 0;
+            string strSql = InsertSql(CheckTable(WorkID), AssessColumns);
+            return SqlHelper.ExecuteNonQuery(UseConn(conn), CommandType.Text, strSql, ModelParameters(model, AssessColumns).ToArray()) > 0;
         }
 
         /// <summary>
-        /// 考核记录各列的参数
+        /// 用记录的全部列更新符合条件的考核记录
         /// </summary>
-        private static MySqlParameter[] AssessParameters(NDBRecord_HARFSObjectAssessment model)
-        {
-            return AssessColumns.Select(c => new MySqlParameter("@" + c, typeof(NDBRecord_HARFSObjectAssessment).GetProperty(c).GetValue(model))).ToArray();
-        }
-
         public bool UpdateEmployeeAssess(NDBRecord_Model _NDBRecord_Model, string WorkID, NDBQuery_Model _QueryModel, string conn)
         {
-            throw new NotImplementedException();
+            NDBRecord_HARFSObjectAssessment model = (NDBRecord_HARFSObjectAssessment)_NDBRecord_Model;
+            List<MySqlParameter> ps = ModelParameters(model, AssessColumns);
+            string strSql = string.Format("update {0} set {1}{2}", CheckTable(WorkID),
+                string.Join(", ", AssessColumns.Select(c => c + " = @" + c)), WhereText(AssessFilters(_QueryModel, ps)));
+            return SqlHelper.ExecuteNonQuery(UseConn(conn), CommandType.Text, strSql, ps.ToArray()) > 0;
         }
 
+        /// <summary>
+        /// 删除符合条件的考核记录（无条件时删除全部）
+        /// </summary>
         public bool DelEmployeeAssess(NDBQuery_Model _QueryModel, string WorkID, string conn)
         {
-            throw new NotImplementedException();
+            List<MySqlParameter> ps = new List<MySqlParameter>();
+            string strSql = string.Format("delete from {0}{1}", CheckTable(WorkID), WhereText(AssessFilters(_QueryModel, ps)));
+            return SqlHelper.ExecuteNonQuery(UseConn(conn), CommandType.Text, strSql, ps.ToArray()) > 0;
         }
 
+        /// <summary>
+        /// fieldName 列在符合条件记录上的平均值（四舍五入取整，无记录为0）
+        /// </summary>
         public int AvgValueOfEmployeeAssess(string fieldName, NDBQuery_Model _QueryModel, string WorkID, string conn)
         {
-            throw new NotImplementedException();
+            List<MySqlParameter> ps = new List<MySqlParameter>();
+            string strSql = string.Format("select IFNULL(ROUND(AVG({0})), 0) from {1}{2}", Quote(fieldName), CheckTable(WorkID), WhereText(AssessFilters(_QueryModel, ps)));
+            return Convert.ToInt32(SqlHelper.ExecuteDataset(UseConn(conn), CommandType.Text, strSql, ps.ToArray()).Tables[0].Rows[0][0]);
         }
 
         #endregion
 
+        #region 定级管理与考证
+        /// <summary>
+        /// 标准表头中除 WorkID 外可写的列
+        /// </summary>
+        private static readonly string[] StandardColumns = { "Name", "A0", "A1", "A2", "A3", "A4", "AddItem1", "AddItem2" };
+
+        /// <summary>
+        /// 人员基本信息的表及过滤条件（NDBQuery_HARFSObjectBaseInfo）
+        /// </summary>
+        private static string BaseInfoFrom(NDBQuery_Model _QueryModel, List<MySqlParameter> ps)
+        {
+            NDBQuery_HARFSObjectBaseInfo q = (NDBQuery_HARFSObjectBaseInfo)_QueryModel;
+            List<string> where = new List<string>();
+            Filter(where, ps, q.OnlyKey != -1, "OnlyKey = {0}", q.OnlyKey);
+            Filter(where, ps, !string.IsNullOrEmpty(q.WorkID), "WorkID = {0}", q.WorkID);
+            Filter(where, ps, !string.IsNullOrEmpty(q.Name), "WorkName = {0}", q.Name);
+            Filter(where, ps, !string.IsNullOrEmpty(q.Station), "Station = {0}", q.Station);
+            Filter(where, ps, !string.IsNullOrEmpty(q.ManageMent), "Management = {0}", q.ManageMent);
+            Filter(where, ps, !string.IsNullOrEmpty(q.IfCheck), "IfCheck = {0}", q.IfCheck);
+            return ConnectionString.TABEmployeeDetails + WhereText(where);
+        }
+
+        /// <summary>
+        /// 以 details 替换该人员的标准帧明细
+        /// </summary>
+        private static void ReplaceStandardDetails(List<NDBRecord_STD_HARFS_Detail> details, string WorkID, string conn)
+        {
+            List<MySqlParameter> ps = new List<MySqlParameter> { new MySqlParameter("@WorkID", WorkID) };
+            StringBuilder strSql = new StringBuilder(string.Format("delete from {0} where WorkID = @WorkID;", ConnectionString.TABEmployeeStandardDetail));
+            for (int i = 0; i < details.Count; i++)
+            {
+                strSql.AppendFormat(" insert into {0} (WorkID, CapturePath, BotAngle, LipRatio, DesiredScore, FrameIndex) values (@WorkID, @c{1}, @b{1}, @l{1}, @d{1}, @f{1});", ConnectionString.TABEmployeeStandardDetail, i);
+                ps.AddRange(new[] { new MySqlParameter("@c" + i, details[i].CapturePath), new MySqlParameter("@b" + i, details[i].BotAngle),
+                    new MySqlParameter("@l" + i, details[i].LipRatio), new MySqlParameter("@d" + i, details[i].DesiredScore), new MySqlParameter("@f" + i, details[i].FrameIndex) });
+            }
+            SqlHelper.ExecuteNonQuery(conn, CommandType.Text, strSql.ToString(), ps.ToArray());
+        }
+
+        /// <summary>
+        /// 查询人员基本信息（NDBQuery_HARFSObjectBaseInfo，null 或空串不过滤）
+        /// </summary>
         public DataTable SelectEmployeeBaseInfo(NDBQuery_Model _QueryModel, string conn)
         {
-            throw new NotImplementedException();
+            List<MySqlParameter> ps = new List<MySqlParameter>();
+            string strSql = "select * from " + BaseInfoFrom(_QueryModel, ps) + " order by OnlyKey";
+            return SqlHelper.ExecuteDataset(UseConn(conn), CommandType.Text, strSql, ps.ToArray()).Tables[0];
         }
 
+        /// <summary>
+        /// 分页查询人员基本信息：每页 PageRows 条，pageIndex 从0开始
+        /// </summary>
         public DataTable SelectEmployeeBaseInfo(NDBQuery_Model _QueryModel, string conn, ref int totalCount, int pageIndex = 0)
         {
-            throw new NotImplementedException();
+            List<MySqlParameter> ps = new List<MySqlParameter>();
+            return SelectPage(UseConn(conn), BaseInfoFrom(_QueryModel, ps), "OnlyKey", ps, pageIndex, PageRows, ref totalCount);
         }
 
+        /// <summary>
+        /// 全部考核标准（查询类为默认值，不作过滤）
+        /// </summary>
         public DataTable SelectHarfsStandard(NDBQuery_Model _QueryModel, string conn)
         {
-            throw new NotImplementedException();
+            return SqlHelper.ExecuteDataset(UseConn(conn), CommandType.Text, string.Format("select * from {0} order by OnlyKey", ConnectionString.TABEmployeeStandard)).Tables[0];
         }
 
         public DataTable SelectHarfsStandardDetail(string work_id, string conn)
         {
-            throw new NotImplementedException();
+            List<MySqlParameter> ps = new List<MySqlParameter>();
+            List<string> where = new List<string>();
+            Filter(where, ps, !string.IsNullOrEmpty(work_id), "WorkID = {0}", work_id);
+            string strSql = string.Format("select * from {0}{1} order by WorkID, FrameIndex", ConnectionString.TABEmployeeStandardDetail, WhereText(where));
+            return SqlHelper.ExecuteDataset(UseConn(conn), CommandType.Text, strSql, ps.ToArray()).Tables[0];
         }
 
+        /// <summary>
+        /// 修改标准表头（按 WorkID），并以 DetailList 替换其标准帧明细
+        /// </summary>
         public bool UpdateEmployeeStandard(NDBRecord_Model _NDBRecord_Model, string WorkID, string conn)
         {
-            throw new NotImplementedException();
+            NDBRecord_STD_HARFS model = (NDBRecord_STD_HARFS)_NDBRecord_Model;
+            List<MySqlParameter> ps = ModelParameters(model, StandardColumns);
+            ps.Add(new MySqlParameter("@WorkID", WorkID));
+            string strSql = string.Format("update {0} set {1} where WorkID = @WorkID", ConnectionString.TABEmployeeStandard, string.Join(", ", StandardColumns.Select(c => c + " = @" + c)));
+            if (SqlHelper.ExecuteNonQuery(UseConn(conn), CommandType.Text, strSql, ps.ToArray()) == 0)
+                return false;
+            ReplaceStandardDetails(model.DetailList, WorkID, UseConn(conn));
+            return true;
         }
 
+        /// <summary>
+        /// 添加标准表头及其 DetailList 明细
+        /// </summary>
         public bool InsertEmployeeStandard(NDBRecord_Model _NDBRecord_Model, string conn)
         {
-            throw new NotImplementedException();
+            NDBRecord_STD_HARFS model = (NDBRecord_STD_HARFS)_NDBRecord_Model;
+            string[] columns = new[] { "WorkID" }.Concat(StandardColumns).ToArray();
+            bool rlt = SqlHelper.ExecuteNonQuery(UseConn(conn), CommandType.Text, InsertSql(ConnectionString.TABEmployeeStandard, columns), ModelParameters(model, columns).ToArray()) > 0;
+            ReplaceStandardDetails(model.DetailList, model.WorkID, UseConn(conn));
+            return rlt;
         }
 
+        /// <summary>
+        /// 删除人员的标准表头及明细
+        /// </summary>
         public bool DeleteEmployeeStandard(string work_id, string conn)
         {
-            throw new NotImplementedException();
+            bool rlt = SqlHelper.ExecuteNonQuery(UseConn(conn), CommandType.Text, string.Format("delete from {0} where WorkID = @WorkID", ConnectionString.TABEmployeeStandard), new MySqlParameter("@WorkID", work_id)) > 0;
+            ReplaceStandardDetails(new List<NDBRecord_STD_HARFS_Detail>(), work_id, UseConn(conn));
+            return rlt;
         }
 
         /// <summary>
@@ -202,144 +415,368 @@ SET = utf8 COLLATE = utf8_general_ci;", CheckTable(newWorkID)));
             return dt.Rows.Count > 0;
         }
 
+        #endregion
+
+        #region 身份证卡片信息
+        /// <summary>
+        /// 证件过滤条件（NDBQuery_CardDetail）
+        /// </summary>
+        private static List<string> CardFilters(NDBQuery_Model _QueryModel, List<MySqlParameter> ps)
+        {
+            NDBQuery_CardDetail q = (NDBQuery_CardDetail)_QueryModel;
+            List<string> where = new List<string>();
+            Filter(where, ps, !string.IsNullOrEmpty(q.CardID), "CardID = {0}", q.CardID);
+            Filter(where, ps, !string.IsNullOrEmpty(q.WorkID), "WorkID = {0}", q.WorkID);
+            return where;
+        }
+
+        /// <summary>
+        /// 查询证件（NDBQuery_CardDetail，空串不过滤）
+        /// </summary>
         public DataTable SelectEmployeeCardInfo(NDBQuery_Model _QueryModel, string conn)
         {
-            throw new NotImplementedException();
+            List<MySqlParameter> ps = new List<MySqlParameter>();
+            string strSql = string.Format("select * from {0}{1} order by OnlyKey", ConnectionString.TABCardDetail, WhereText(CardFilters(_QueryModel, ps)));
+            return SqlHelper.ExecuteDataset(UseConn(conn), CommandType.Text, strSql, ps.ToArray()).Tables[0];
         }
 
+        /// <summary>
+        /// 为人员办理证件：按 CardID 新增或改写（NDBRecord_CardDetail）
+        /// </summary>
         public bool UpdateEmployeeCardInfo(NDBRecord_Model _NDBRecord_Model, string conn)
         {
-            throw new NotImplementedException();
+            string[] columns = { "CardID", "WorkID", "StationName", "RegisterTime" };
+            return SqlHelper.ExecuteNonQuery(UseConn(conn), CommandType.Text, UpsertSql(ConnectionString.TABCardDetail, columns),
+                ModelParameters((NDBRecord_CardDetail)_NDBRecord_Model, columns).ToArray()) > 0;
         }
 
+        /// <summary>
+        /// 为人员销证：按 CardID/WorkID 删除；两者皆空不删除
+        /// </summary>
         public bool DelEmployeeCardInfo(NDBQuery_Model _QueryModel, string conn)
         {
-            throw new NotImplementedException();
+            List<MySqlParameter> ps = new List<MySqlParameter>();
+            List<string> where = CardFilters(_QueryModel, ps);
+            if (where.Count == 0)
+                return false;
+            string strSql = string.Format("delete from {0}{1}", ConnectionString.TABCardDetail, WhereText(where));
+            return SqlHelper.ExecuteNonQuery(UseConn(conn), CommandType.Text, strSql, ps.ToArray()) > 0;
         }
 
+        #endregion
+
+        #region 生成考核报表数据统计
+        /// <summary>
+        /// 考核定级报表：每个参与考核人员的平均分（向上取整）、记录数与最后记录时间
+        /// </summary>
         public DataTable CreateAssessReport(NDBQuery_Model _QueryModel, string station, string con)
         {
-            throw new NotImplementedException();
+            string conn = UseConn(con);
+            // 参与考核（IfCheck = '1'）且有考核表的人员，station 为空不限站点
+            DataTable dt = SqlHelper.ExecuteDataset(conn, CommandType.Text, string.Format(@"select d.WorkID, d.WorkName, d.Management, d.Duty, d.Station, d.Class,
+0 as AvgScore, 0 as RecordNum, CAST(NULL AS DATETIME) as FinalTime from {0} d
+join information_schema.TABLES t on t.TABLE_SCHEMA = DATABASE() and t.TABLE_NAME = CONCAT(@prefix, d.WorkID)
+where d.IfCheck = '1' and (@station = '' or d.Station = @station) order by d.OnlyKey", ConnectionString.TABEmployeeDetails),
+                new MySqlParameter("@prefix", ConnectionString.check_prefix), new MySqlParameter("@station", station ?? "")).Tables[0];
+            foreach (DataRow row in dt.Rows)
+            {
+                // 只统计已评分（TotalScore > 0）的记录
+                List<MySqlParameter> ps = new List<MySqlParameter>();
+                List<string> where = AssessFilters(_QueryModel, ps);
+                where.Add("TotalScore > 0");
+                DataRow a = SqlHelper.ExecuteDataset(conn, CommandType.Text, string.Format("select IFNULL(CEILING(AVG(TotalScore)), 0), COUNT(*), MAX(RecordTime) from {0}{1}",
+                    CheckTable(row["WorkID"].ToString()), WhereText(where)), ps.ToArray()).Tables[0].Rows[0];
+                row["AvgScore"] = a[0];
+                row["RecordNum"] = a[1];
+                row["FinalTime"] = a[2];
+            }
+            return dt;
         }
 
+        #endregion
+
+        #region 单位管理
+        /// <summary>
+        /// 查询单位，名称为空时查询全部
+        /// </summary>
         public DataTable SelectManagement(string ManageName)
         {
-            throw new NotImplementedException();
+            List<MySqlParameter> ps = new List<MySqlParameter>();
+            List<string> where = new List<string>();
+            Filter(where, ps, !string.IsNullOrEmpty(ManageName), "ManageName = {0}", ManageName);
+            string strSql = string.Format("select * from {0}{1} order by OnlyKey", ConnectionString.TABManagement, WhereText(where));
+            return SqlHelper.ExecuteDataset(ConnectionString.connectionString, CommandType.Text, strSql, ps.ToArray()).Tables[0];
         }
 
+        /// <summary>
+        /// 更新单位的站点列表，单位不存在则新增
+        /// </summary>
         public bool UpdateManagement(string ManageName, string StationList, string conn)
         {
-            throw new NotImplementedException();
+            MySqlParameter[] parameters = { new MySqlParameter("@ManageName", ManageName), new MySqlParameter("@StationList", StationList) };
+            return SqlHelper.ExecuteNonQuery(UseConn(conn), CommandType.Text, UpsertSql(ConnectionString.TABManagement, "ManageName", "StationList"), parameters) > 0;
         }
 
         public bool DelManagement(string ManageName, string conn)
         {
-            throw new NotImplementedException();
+            return SqlHelper.ExecuteNonQuery(UseConn(conn), CommandType.Text, string.Format("delete from {0} where ManageName = @ManageName", ConnectionString.TABManagement),
+                new MySqlParameter("@ManageName", ManageName)) > 0;
         }
 
+        #endregion
+
+        #region 基本信息维护表
         public DataTable SelectDuty(string conn)
         {
-            throw new NotImplementedException();
+            return SelectAll(ConnectionString.TABDutyInfo, conn);
         }
 
         public DataTable SelectClassGroup(string conn)
         {
-            throw new NotImplementedException();
+            return SelectAll(ConnectionString.TABClassGroupInfo, conn);
         }
 
         public DataTable SelectStation(string conn)
         {
-            throw new NotImplementedException();
+            return SelectAll(ConnectionString.TABStationInfo, conn);
         }
 
         public DataTable SelectStationIPByName(string stationName, string conn)
         {
-            throw new NotImplementedException();
+            return SqlHelper.ExecuteDataset(UseConn(conn), CommandType.Text, string.Format("select StationIP from {0} where StationName = @StationName", ConnectionString.TABStationInfo),
+                new MySqlParameter("@StationName", stationName)).Tables[0];
         }
 
+        #endregion
+
+        #region 视频备案表、RT 数据库远程IP表
+        /// <summary>
+        /// 查询视频备案（NDBQuery_STDVideoFileBackup）
+        /// </summary>
         public DataTable SelectSTDVideoFileBackup(NDBQuery_Model _QueryModel, string conn)
         {
-            throw new NotImplementedException();
+            NDBQuery_STDVideoFileBackup q = (NDBQuery_STDVideoFileBackup)_QueryModel;
+            List<MySqlParameter> ps = new List<MySqlParameter>();
+            List<string> where = new List<string>();
+            Filter(where, ps, !string.IsNullOrEmpty(q.cCode), "cCode = {0}", q.cCode);
+            Filter(where, ps, !string.IsNullOrEmpty(q.WorkID), "WorkID = {0}", q.WorkID);
+            Filter(where, ps, q.Flag != -1, "Flag = {0}", q.Flag);
+            string strSql = string.Format("select * from {0}{1} order by OnlyKey", ConnectionString.TABSTDVideoFileBackup, WhereText(where));
+            return SqlHelper.ExecuteDataset(UseConn(conn), CommandType.Text, strSql, ps.ToArray()).Tables[0];
         }
 
+        /// <summary>
+        /// 人员到过的站点（RT表）的 IP
+        /// </summary>
         public DataTable SelectEmployeeStationRT(string WorkID, string conn)
         {
-            throw new NotImplementedException();
+            // RT 表只记站点名称，StationIP 取自站点表
+            string strSql = string.Format(@"select distinct s.StationIP from {0} r join {1} s on s.StationName = r.StationName
+where r.WorkID = @WorkID order by s.StationIP", ConnectionString.TABEmployeeStationRT, ConnectionString.TABStationInfo);
+            return SqlHelper.ExecuteDataset(UseConn(conn), CommandType.Text, strSql, new MySqlParameter("@WorkID", WorkID)).Tables[0];
         }
 
+        #endregion
+
+        #region 采集存储 采集查询
+        /// <summary>
+        /// 监控表按 NDBQuery_ServerMonitor 中 columns 同名字段过滤并分页
+        /// </summary>
+        private static DataTable SelectMonitor(string table, NDBQuery_Model _QueryModel, string conn, ref int total, params string[] columns)
+        {
+            NDBQuery_ServerMonitor q = (NDBQuery_ServerMonitor)_QueryModel;
+            List<MySqlParameter> ps = new List<MySqlParameter>();
+            List<string> where = new List<string>();
+            foreach (string c in columns)
+            {
+                string value = (string)typeof(NDBQuery_ServerMonitor).GetField(c).GetValue(q);
+                Filter(where, ps, !string.IsNullOrEmpty(value), c + " = {0}", value);
+            }
+            return SelectPage(UseConn(conn), table + WhereText(where), "OnlyKey", ps, q.PageIndex, q.PageSize, ref total);
+        }
+
+        /// <summary>
+        /// 写入场景的一项状态（status 列、其 Descb 列与时间列）；分析文本写入场景的 Descb，为 null 时不改
+        /// </summary>
+        private static bool UpdateSceneStatus(string status, string time, string _uniqueID, int _status, string descb, string analysisTxt, string conn)
+        {
+            MySqlParameter[] parameters = { new MySqlParameter("@UniqueID", _uniqueID), new MySqlParameter("@status", _status),
+                new MySqlParameter("@descb", descb), new MySqlParameter("@analysisTxt", analysisTxt) };
+            string strSql = string.Format("update {0} set {1} = @status, {1}Descb = @descb, {2} = NOW(), Descb = IFNULL(@analysisTxt, Descb) where UniqueID = @UniqueID",
+                ConnectionString.TABServerMonitorStationScene, status, time);
+            return SqlHelper.ExecuteNonQuery(UseConn(conn), CommandType.Text, strSql, parameters) > 0;
+        }
+
+        /// <summary>
+        /// 创建采集回采表 TR2_EMCHECKDETAILS：待截图的考核记录（WorkID + Check_ 表中的 OnlyKey）
+        /// </summary>
         public void CreateTR2EmcheckTB(string conn)
         {
-            throw new NotImplementedException();
+            SqlHelper.ExecuteNonQuery(UseConn(conn), CommandType.Text, string.Format(@"CREATE TABLE IF NOT EXISTS `{0}` (
+	`WorkID` VARCHAR (128) NOT NULL,
+	`OnlyKey` INT NOT NULL,
+	`SceneViewID` INT NOT NULL DEFAULT 0,
+	`RecordTime` datetime NULL,
+	`RecordPath` VARCHAR (500) NULL,
+	`CapturePath` VARCHAR (500) NULL,
+	PRIMARY KEY (`WorkID`, `OnlyKey`),
+	INDEX `IX_RecordTime` (`RecordTime`) USING BTREE
+) ENGINE = INNODB DEFAULT CHARACTER
+SET = utf8 COLLATE = utf8_general_ci;", TR2Table));
         }
 
+        /// <summary>
+        /// 抓取要截图的数据（NDBQuery_HARFSObjectAssessment2），跳过 SkipOnlyKeyList；count 不大于0不限条数
+        /// </summary>
         public DataTable SelectNeedCaptureAssessRecord(NDBQuery_Model _QueryModel, string conn, int count = -1)
         {
-            throw new NotImplementedException();
+            NDBQuery_HARFSObjectAssessment2 q = (NDBQuery_HARFSObjectAssessment2)_QueryModel;
+            List<MySqlParameter> ps = new List<MySqlParameter> { Limit(count) };
+            List<string> where = new List<string>();
+            Filter(where, ps, !string.IsNullOrEmpty(q.WorkID), "WorkID = {0}", q.WorkID);
+            Filter(where, ps, q.OnlyKey != -1, "OnlyKey = {0}", q.OnlyKey);
+            Filter(where, ps, q.StartDate != DateTime.MinValue, "RecordTime >= {0}", q.StartDate);
+            Filter(where, ps, q.EndDate != DateTime.MinValue, "RecordTime <= {0}", q.EndDate);
+            Filter(where, ps, q.SceneViewID != 0, "SceneViewID = {0}", q.SceneViewID);
+            if (q.SkipOnlyKeyList != null && q.SkipOnlyKeyList.Count > 0)
+                where.Add("OnlyKey not in (" + string.Join(",", q.SkipOnlyKeyList) + ")");
+            string strSql = string.Format("select * from `{0}`{1} order by RecordTime, OnlyKey limit @limit", TR2Table, WhereText(where));
+            return SqlHelper.ExecuteDataset(UseConn(conn), CommandType.Text, strSql, ps.ToArray()).Tables[0];
         }
 
+        /// <summary>
+        /// 查询采集服务监控，total 为总条数，按 NDBQuery_ServerMonitor 分页
+        /// </summary>
         public DataTable SelectServerMonitorData_StationSoft(NDBQuery_Model _QueryModel, string conn, ref int total)
         {
-            throw new NotImplementedException();
+            return SelectMonitor(ConnectionString.TABServerMonitorStation, _QueryModel, conn, ref total, "StationIP", "StationName");
         }
 
+        /// <summary>
+        /// 查询门禁采集服务监控，total 为总条数，按 NDBQuery_ServerMonitor 分页
+        /// </summary>
         public DataTable SelectServerMonitorData_Station_Scene(NDBQuery_Model _QueryModel, string conn, ref int total)
         {
-            throw new NotImplementedException();
+            return SelectMonitor(ConnectionString.TABServerMonitorStationScene, _QueryModel, conn, ref total, "StationIP", "StationName", "UniqueID");
         }
 
+        /// <summary>
+        /// 查询场景视图抓图，按 UniqueID / StationSceneID 匹配
+        /// </summary>
         public DataTable SelectServerMonitorData_Station_SceneViewCaptureJPG(NDBQuery_Model _QueryModel, string conn)
         {
-            throw new NotImplementedException();
+            int total = 0;
+            return SelectMonitor(ConnectionString.TABServerMonitorStationSceneView, _QueryModel, conn, ref total, "UniqueID", "StationSceneID");
         }
 
+        /// <summary>
+        /// 写入采集服务监控，按 StationIP 新增或改写
+        /// </summary>
         public bool InsertServerMonitorData_StationSoft(NDBRecord_Model _NDBRecord_Model, string conn)
         {
-            throw new NotImplementedException();
+            string[] columns = { "StationIP", "StationName", "ServerHostClientStatus", "FTServerHostClientStatus", "Descb", "CreatedTime" };
+            return SqlHelper.ExecuteNonQuery(UseConn(conn), CommandType.Text, UpsertSql(ConnectionString.TABServerMonitorStation, columns),
+                ModelParameters((NDBRecord_ServerMonitorStation)_NDBRecord_Model, columns).ToArray()) > 0;
         }
 
+        /// <summary>
+        /// 写入门禁采集服务监控，按 UniqueID 新增或改写（不改状态列）
+        /// </summary>
         public bool InsertServerMonitorData_Station_Scene(NDBRecord_Model _NDBRecord_Model, string conn)
         {
-            throw new NotImplementedException();
+            string[] columns = { "StationIP", "StationName", "UniqueID", "SceneID", "SceneName", "SceneViewCount", "Descb", "CreatedTime" };
+            // 串口与读卡器状态由两个状态更新写入，新行的状态描述先为空串
+            string strSql = UpsertSql(ConnectionString.TABServerMonitorStationScene, columns)
+                .Replace(") values (", ", SerialPortStatusDescb, PipadCardReaderStatusDescb) values (").Replace(") on duplicate", ", '', '') on duplicate");
+            return SqlHelper.ExecuteNonQuery(UseConn(conn), CommandType.Text, strSql, ModelParameters((NDBRecord_ServerMonitorStationScene)_NDBRecord_Model, columns).ToArray()) > 0;
         }
 
         public bool UpdateServerMonitorData_Station_Scene_SerialPort_Status(string _uniqueID, int _status, string descb, string analysisTxt, string conn)
         {
-            throw new NotImplementedException();
+            return UpdateSceneStatus("SerialPortStatus", "SerialPortCreatedTime", _uniqueID, _status, descb, analysisTxt, conn);
         }
 
         public bool UpdateServerMonitorData_Station_Scene_PipadCardReader_Status(string _uniqueID, int _status, string descb, string analysisTxt, string conn)
         {
-            throw new NotImplementedException();
+            return UpdateSceneStatus("PipadCardReaderStatus", "PipadCardReaderStatusCreatedTime", _uniqueID, _status, descb, analysisTxt, conn);
         }
 
+        /// <summary>
+        /// 写入场景视图最新抓图，按 UniqueID 新增或改写
+        /// </summary>
         public bool InsertServerMonitorData_Station_SceneViewCaptureJPG(NDBRecord_Model _NDBRecord_Model, string conn)
         {
-            throw new NotImplementedException();
+            string[] columns = { "UniqueID", "StationSceneID", "SceneViewID", "SceneViewName", "LatestCaptureJPG", "CreatedTime" };
+            return SqlHelper.ExecuteNonQuery(UseConn(conn), CommandType.Text, UpsertSql(ConnectionString.TABServerMonitorStationSceneView, columns),
+                ModelParameters((NDBRecord_ServerMonitorStationSceneView)_NDBRecord_Model, columns).ToArray()) > 0;
         }
 
+        #endregion
+
+        #region 稽查记录
+        /// <summary>
+        /// 稽查记录表及过滤条件：QueryTime 在两时间之间，NDBQuery_ItemsRecord 中 -1 与空串不过滤
+        /// </summary>
+        private static string ItemsFrom(DateTime begintime, DateTime endtime, NDBQuery_Model _model, List<MySqlParameter> ps)
+        {
+            NDBQuery_ItemsRecord q = (NDBQuery_ItemsRecord)_model;
+            List<string> where = new List<string>();
+            Filter(where, ps, true, "QueryTime between {0} and {1}", begintime, endtime);
+            Filter(where, ps, q.RecordKey != -1, "RecordKey = {0}", q.RecordKey);
+            Filter(where, ps, !string.IsNullOrEmpty(q.SourceId), "SourceId = {0}", q.SourceId);
+            Filter(where, ps, !string.IsNullOrEmpty(q.EmployeeId), "EmployeeId = {0}", q.EmployeeId);
+            Filter(where, ps, q.TrueFlag != -1, "TrueFlag = {0}", q.TrueFlag);
+            return ConnectionString.TABEmployeeItemsRecord + WhereText(where);
+        }
+
+        /// <summary>
+        /// 插入稽查记录，返回新 RecordKey
+        /// </summary>
         public DataTable InsertItemsRecord(NDBRecord_Model _model, string conn)
         {
-            throw new NotImplementedException();
+            string[] columns = { "SourceId", "EmployeeId", "QueryImage", "TrueFlag", "QueryTime" };
+            return SqlHelper.ExecuteDataset(UseConn(conn), CommandType.Text, InsertSql(ConnectionString.TABEmployeeItemsRecord, columns) + "; select @@identity;",
+                ModelParameters((NDBRecord_ItemsRecord)_model, columns).ToArray()).Tables[0];
         }
 
+        /// <summary>
+        /// 插入稽查处理记录，返回新 RecordKey
+        /// </summary>
         public DataTable InsertItemsRecordDetail(NDBRecord_Model _model, string conn)
         {
-            throw new NotImplementedException();
+            string[] columns = { "ItemsRecordkey", "ExMsg", "F_ItemsType", "ItemsPolygon", "SerialNum" };
+            return SqlHelper.ExecuteDataset(UseConn(conn), CommandType.Text, InsertSql(ConnectionString.TABEmployeeItemsRecordDetail, columns) + "; select @@identity;",
+                ModelParameters((NDBRecord_ItemsRecordDetail)_model, columns).ToArray()).Tables[0];
         }
 
+        /// <summary>
+        /// 符合条件（QueryTime 在两时间之间，含端点）的稽查记录总数
+        /// </summary>
         public DataTable GetItemsRecordCount(DateTime begintime, DateTime endtime, NDBQuery_Model _model, string conn)
         {
-            throw new NotImplementedException();
+            List<MySqlParameter> ps = new List<MySqlParameter>();
+            return SqlHelper.ExecuteDataset(UseConn(conn), CommandType.Text, "select count(*) from " + ItemsFrom(begintime, endtime, _model, ps), ps.ToArray()).Tables[0];
         }
 
+        /// <summary>
+        /// 第 pagenumber 页（从1开始）的稽查记录
+        /// </summary>
         public DataTable SelectItemsRecord(DateTime begintime, DateTime endtime, NDBQuery_Model _model, int pagesize, int pagenumber, string conn)
         {
-            throw new NotImplementedException();
+            int total = 0;
+            List<MySqlParameter> ps = new List<MySqlParameter>();
+            return SelectPage(UseConn(conn), ItemsFrom(begintime, endtime, _model, ps), "RecordKey", ps, pagenumber - 1, pagesize, ref total);
         }
 
+        /// <summary>
+        /// 稽查记录 RecordKey 的处理记录
+        /// </summary>
         public DataTable SelectItemsRecordDetail(NDBQuery_Model _model, string conn)
         {
-            throw new NotImplementedException();
+            NDBQuery_ItemsRecord q = (NDBQuery_ItemsRecord)_model;
+            return SqlHelper.ExecuteDataset(UseConn(conn), CommandType.Text, string.Format("select * from {0} where ItemsRecordkey = @RecordKey order by SerialNum, RecordKey", ConnectionString.TABEmployeeItemsRecordDetail),
+                new MySqlParameter("@RecordKey", q.RecordKey)).Tables[0];
         }
+        #endregion
     }
 }
