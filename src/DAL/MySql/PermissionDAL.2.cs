@@ -35,14 +35,6 @@ namespace BIMS_DBA.DAL.MySql
         private const string TR2Table = "TR2_EMCHECKDETAILS";
 
         /// <summary>
-        /// 空连接串取当前连接串
-        /// </summary>
-        private static string UseConn(string conn)
-        {
-            return string.IsNullOrWhiteSpace(conn) ? ConnectionString.connectionString : conn;
-        }
-
-        /// <summary>
         /// 反引号引用标识符，内部反引号加倍
         /// </summary>
         private static string Quote(string name)
@@ -118,7 +110,7 @@ namespace BIMS_DBA.DAL.MySql
 
         private static DataTable SelectAll(string table, string conn)
         {
-            return SqlHelper.ExecuteDataset(UseConn(conn), CommandType.Text, string.Format("select * from {0} order by OnlyKey", table)).Tables[0];
+            return SqlHelper.ExecuteDataset(ConnOrDefault(conn), CommandType.Text, string.Format("select * from {0} order by OnlyKey", table)).Tables[0];
         }
 
         /// <summary>
@@ -149,7 +141,7 @@ namespace BIMS_DBA.DAL.MySql
         /// </summary>
         public bool AddEmployeeAssessTable(string newWorkID, string conn)
         {
-            conn = UseConn(conn);
+            conn = ConnOrDefault(conn);
             SqlHelper.ExecuteNonQuery(conn, CommandType.Text, string.Format(@"CREATE TABLE IF NOT EXISTS {0} (
 	`OnlyKey` INT NOT NULL AUTO_INCREMENT,
 	`Name` VARCHAR (100) NULL,
@@ -198,7 +190,7 @@ SET = utf8 COLLATE = utf8_general_ci;", CheckTable(newWorkID)));
         /// </summary>
         public bool DelEmployeeAssessTable(string newWorkID, string conn)
         {
-            conn = UseConn(conn);
+            conn = ConnOrDefault(conn);
             if (!TableIsExistByTableName(ConnectionString.check_prefix + newWorkID, conn))
                 return false;
             SqlHelper.ExecuteNonQuery(conn, CommandType.Text, string.Format("DROP TABLE {0}; DELETE FROM `{1}` WHERE emp_id = @WorkID;",
@@ -213,7 +205,7 @@ SET = utf8 COLLATE = utf8_general_ci;", CheckTable(newWorkID)));
         {
             List<MySqlParameter> ps = new List<MySqlParameter>();
             string strSql = string.Format("select * from {0}{1} order by OnlyKey", CheckTable(WorkID), WhereText(AssessFilters(_QueryModel, ps)));
-            return SqlHelper.ExecuteDataset(UseConn(conn), CommandType.Text, strSql, ps.ToArray()).Tables[0];
+            return SqlHelper.ExecuteDataset(ConnOrDefault(conn), CommandType.Text, strSql, ps.ToArray()).Tables[0];
         }
 
         /// <summary>
@@ -223,7 +215,7 @@ SET = utf8 COLLATE = utf8_general_ci;", CheckTable(newWorkID)));
         {
             List<MySqlParameter> ps = new List<MySqlParameter>();
             string from = CheckTable(WorkID) + WhereText(AssessFilters(_QueryModel, ps));
-            return SelectPage(UseConn(conn), from, "OnlyKey", ps, pageIndex, PageRows, ref totalCount);
+            return SelectPage(ConnOrDefault(conn), from, "OnlyKey", ps, pageIndex, PageRows, ref totalCount);
         }
 
         /// <summary>
@@ -233,7 +225,7 @@ SET = utf8 COLLATE = utf8_general_ci;", CheckTable(newWorkID)));
         {
             List<MySqlParameter> ps = new List<MySqlParameter> { Limit(RandomNum) };
             string strSql = string.Format("select * from {0}{1} order by RAND() limit @limit", CheckTable(WorkID), WhereText(AssessFilters(_QueryModel, ps)));
-            return SqlHelper.ExecuteDataset(UseConn(conn), CommandType.Text, strSql, ps.ToArray()).Tables[0];
+            return SqlHelper.ExecuteDataset(ConnOrDefault(conn), CommandType.Text, strSql, ps.ToArray()).Tables[0];
         }
 
         /// <summary>
@@ -246,7 +238,7 @@ SET = utf8 COLLATE = utf8_general_ci;", CheckTable(newWorkID)));
             if (!string.IsNullOrWhiteSpace(add_condition_filter))
                 where.Add("(" + add_condition_filter + ")");
             string strSql = string.Format("select * from {0}{1} order by OnlyKey limit @limit", CheckTable(WorkID), WhereText(where));
-            return SqlHelper.ExecuteDataset(UseConn(conn), CommandType.Text, strSql, ps.ToArray()).Tables[0];
+            return SqlHelper.ExecuteDataset(ConnOrDefault(conn), CommandType.Text, strSql, ps.ToArray()).Tables[0];
         }
 
         /// <summary>
@@ -256,7 +248,7 @@ SET = utf8 COLLATE = utf8_general_ci;", CheckTable(newWorkID)));
         {
             NDBRecord_HARFSObjectAssessment model = (NDBRecord_HARFSObjectAssessment)_NDBRecord_Model;
             string strSql = InsertSql(CheckTable(WorkID), AssessColumns);
-            return SqlHelper.ExecuteNonQuery(UseConn(conn), CommandType.Text, strSql, ModelParameters(model, AssessColumns).ToArray()) > 0;
+            return SqlHelper.ExecuteNonQuery(ConnOrDefault(conn), CommandType.Text, strSql, ModelParameters(model, AssessColumns).ToArray()) > 0;
         }
 
         /// <summary>
@@ -268,7 +260,7 @@ SET = utf8 COLLATE = utf8_general_ci;", CheckTable(newWorkID)));
             List<MySqlParameter> ps = ModelParameters(model, AssessColumns);
             string strSql = string.Format("update {0} set {1}{2}", CheckTable(WorkID),
                 string.Join(", ", AssessColumns.Select(c => c + " = @" + c)), WhereText(AssessFilters(_QueryModel, ps)));
-            return SqlHelper.ExecuteNonQuery(UseConn(conn), CommandType.Text, strSql, ps.ToArray()) > 0;
+            return SqlHelper.ExecuteNonQuery(ConnOrDefault(conn), CommandType.Text, strSql, ps.ToArray()) > 0;
         }
 
         /// <summary>
@@ -278,7 +270,7 @@ SET = utf8 COLLATE = utf8_general_ci;", CheckTable(newWorkID)));
         {
             List<MySqlParameter> ps = new List<MySqlParameter>();
             string strSql = string.Format("delete from {0}{1}", CheckTable(WorkID), WhereText(AssessFilters(_QueryModel, ps)));
-            return SqlHelper.ExecuteNonQuery(UseConn(conn), CommandType.Text, strSql, ps.ToArray()) > 0;
+            return SqlHelper.ExecuteNonQuery(ConnOrDefault(conn), CommandType.Text, strSql, ps.ToArray()) > 0;
         }
 
         /// <summary>
@@ -288,7 +280,7 @@ SET = utf8 COLLATE = utf8_general_ci;", CheckTable(newWorkID)));
         {
             List<MySqlParameter> ps = new List<MySqlParameter>();
             string strSql = string.Format("select IFNULL(ROUND(AVG({0})), 0) from {1}{2}", Quote(fieldName), CheckTable(WorkID), WhereText(AssessFilters(_QueryModel, ps)));
-            return Convert.ToInt32(SqlHelper.ExecuteDataset(UseConn(conn), CommandType.Text, strSql, ps.ToArray()).Tables[0].Rows[0][0]);
+            return Convert.ToInt32(SqlHelper.ExecuteDataset(ConnOrDefault(conn), CommandType.Text, strSql, ps.ToArray()).Tables[0].Rows[0][0]);
         }
 
         #endregion
@@ -338,7 +330,7 @@ SET = utf8 COLLATE = utf8_general_ci;", CheckTable(newWorkID)));
         {
             List<MySqlParameter> ps = new List<MySqlParameter>();
             string strSql = "select * from " + BaseInfoFrom(_QueryModel, ps) + " order by OnlyKey";
-            return SqlHelper.ExecuteDataset(UseConn(conn), CommandType.Text, strSql, ps.ToArray()).Tables[0];
+            return SqlHelper.ExecuteDataset(ConnOrDefault(conn), CommandType.Text, strSql, ps.ToArray()).Tables[0];
         }
 
         /// <summary>
@@ -347,7 +339,7 @@ SET = utf8 COLLATE = utf8_general_ci;", CheckTable(newWorkID)));
         public DataTable SelectEmployeeBaseInfo(NDBQuery_Model _QueryModel, string conn, ref int totalCount, int pageIndex = 0)
         {
             List<MySqlParameter> ps = new List<MySqlParameter>();
-            return SelectPage(UseConn(conn), BaseInfoFrom(_QueryModel, ps), "OnlyKey", ps, pageIndex, PageRows, ref totalCount);
+            return SelectPage(ConnOrDefault(conn), BaseInfoFrom(_QueryModel, ps), "OnlyKey", ps, pageIndex, PageRows, ref totalCount);
         }
 
         /// <summary>
@@ -355,7 +347,7 @@ SET = utf8 COLLATE = utf8_general_ci;", CheckTable(newWorkID)));
         /// </summary>
         public DataTable SelectHarfsStandard(NDBQuery_Model _QueryModel, string conn)
         {
-            return SqlHelper.ExecuteDataset(UseConn(conn), CommandType.Text, string.Format("select * from {0} order by OnlyKey", ConnectionString.TABEmployeeStandard)).Tables[0];
+            return SqlHelper.ExecuteDataset(ConnOrDefault(conn), CommandType.Text, string.Format("select * from {0} order by OnlyKey", ConnectionString.TABEmployeeStandard)).Tables[0];
         }
 
         public DataTable SelectHarfsStandardDetail(string work_id, string conn)
@@ -364,7 +356,7 @@ SET = utf8 COLLATE = utf8_general_ci;", CheckTable(newWorkID)));
             List<string> where = new List<string>();
             Filter(where, ps, !string.IsNullOrEmpty(work_id), "WorkID = {0}", work_id);
             string strSql = string.Format("select * from {0}{1} order by WorkID, FrameIndex", ConnectionString.TABEmployeeStandardDetail, WhereText(where));
-            return SqlHelper.ExecuteDataset(UseConn(conn), CommandType.Text, strSql, ps.ToArray()).Tables[0];
+            return SqlHelper.ExecuteDataset(ConnOrDefault(conn), CommandType.Text, strSql, ps.ToArray()).Tables[0];
         }
 
         /// <summary>
@@ -376,9 +368,9 @@ SET = utf8 COLLATE = utf8_general_ci;", CheckTable(newWorkID)));
             List<MySqlParameter> ps = ModelParameters(model, StandardColumns);
             ps.Add(new MySqlParameter("@WorkID", WorkID));
             string strSql = string.Format("update {0} set {1} where WorkID = @WorkID", ConnectionString.TABEmployeeStandard, string.Join(", ", StandardColumns.Select(c => c + " = @" + c)));
-            if (SqlHelper.ExecuteNonQuery(UseConn(conn), CommandType.Text, strSql, ps.ToArray()) == 0)
+            if (SqlHelper.ExecuteNonQuery(ConnOrDefault(conn), CommandType.Text, strSql, ps.ToArray()) == 0)
                 return false;
-            ReplaceStandardDetails(model.DetailList, WorkID, UseConn(conn));
+            ReplaceStandardDetails(model.DetailList, WorkID, ConnOrDefault(conn));
             return true;
         }
 
@@ -389,8 +381,8 @@ SET = utf8 COLLATE = utf8_general_ci;", CheckTable(newWorkID)));
         {
             NDBRecord_STD_HARFS model = (NDBRecord_STD_HARFS)_NDBRecord_Model;
             string[] columns = new[] { "WorkID" }.Concat(StandardColumns).ToArray();
-            bool rlt = SqlHelper.ExecuteNonQuery(UseConn(conn), CommandType.Text, InsertSql(ConnectionString.TABEmployeeStandard, columns), ModelParameters(model, columns).ToArray()) > 0;
-            ReplaceStandardDetails(model.DetailList, model.WorkID, UseConn(conn));
+            bool rlt = SqlHelper.ExecuteNonQuery(ConnOrDefault(conn), CommandType.Text, InsertSql(ConnectionString.TABEmployeeStandard, columns), ModelParameters(model, columns).ToArray()) > 0;
+            ReplaceStandardDetails(model.DetailList, model.WorkID, ConnOrDefault(conn));
             return rlt;
         }
 
@@ -399,8 +391,8 @@ SET = utf8 COLLATE = utf8_general_ci;", CheckTable(newWorkID)));
         /// </summary>
         public bool DeleteEmployeeStandard(string work_id, string conn)
         {
-            bool rlt = SqlHelper.ExecuteNonQuery(UseConn(conn), CommandType.Text, string.Format("delete from {0} where WorkID = @WorkID", ConnectionString.TABEmployeeStandard), new MySqlParameter("@WorkID", work_id)) > 0;
-            ReplaceStandardDetails(new List<NDBRecord_STD_HARFS_Detail>(), work_id, UseConn(conn));
+            bool rlt = SqlHelper.ExecuteNonQuery(ConnOrDefault(conn), CommandType.Text, string.Format("delete from {0} where WorkID = @WorkID", ConnectionString.TABEmployeeStandard), new MySqlParameter("@WorkID", work_id)) > 0;
+            ReplaceStandardDetails(new List<NDBRecord_STD_HARFS_Detail>(), work_id, ConnOrDefault(conn));
             return rlt;
         }
 
@@ -409,7 +401,7 @@ SET = utf8 COLLATE = utf8_general_ci;", CheckTable(newWorkID)));
         /// </summary>
         public bool TableIsExistByTableName(String _tableName, string conn)
         {
-            DataTable dt = SqlHelper.ExecuteDataset(UseConn(conn), CommandType.Text,
+            DataTable dt = SqlHelper.ExecuteDataset(ConnOrDefault(conn), CommandType.Text,
                 "SELECT 1 FROM information_schema.TABLES WHERE TABLE_SCHEMA = DATABASE() AND TABLE_NAME = @name AND TABLE_TYPE = 'BASE TABLE'",
                 new MySqlParameter("@name", _tableName)).Tables[0];
             return dt.Rows.Count > 0;
@@ -437,7 +429,7 @@ SET = utf8 COLLATE = utf8_general_ci;", CheckTable(newWorkID)));
         {
             List<MySqlParameter> ps = new List<MySqlParameter>();
             string strSql = string.Format("select * from {0}{1} order by OnlyKey", ConnectionString.TABCardDetail, WhereText(CardFilters(_QueryModel, ps)));
-            return SqlHelper.ExecuteDataset(UseConn(conn), CommandType.Text, strSql, ps.ToArray()).Tables[0];
+            return SqlHelper.ExecuteDataset(ConnOrDefault(conn), CommandType.Text, strSql, ps.ToArray()).Tables[0];
         }
 
         /// <summary>
@@ -446,7 +438,7 @@ SET = utf8 COLLATE = utf8_general_ci;", CheckTable(newWorkID)));
         public bool UpdateEmployeeCardInfo(NDBRecord_Model _NDBRecord_Model, string conn)
         {
             string[] columns = { "CardID", "WorkID", "StationName", "RegisterTime" };
-            return SqlHelper.ExecuteNonQuery(UseConn(conn), CommandType.Text, UpsertSql(ConnectionString.TABCardDetail, columns),
+            return SqlHelper.ExecuteNonQuery(ConnOrDefault(conn), CommandType.Text, UpsertSql(ConnectionString.TABCardDetail, columns),
                 ModelParameters((NDBRecord_CardDetail)_NDBRecord_Model, columns).ToArray()) > 0;
         }
 
@@ -460,7 +452,7 @@ SET = utf8 COLLATE = utf8_general_ci;", CheckTable(newWorkID)));
             if (where.Count == 0)
                 return false;
             string strSql = string.Format("delete from {0}{1}", ConnectionString.TABCardDetail, WhereText(where));
-            return SqlHelper.ExecuteNonQuery(UseConn(conn), CommandType.Text, strSql, ps.ToArray()) > 0;
+            return SqlHelper.ExecuteNonQuery(ConnOrDefault(conn), CommandType.Text, strSql, ps.ToArray()) > 0;
         }
 
         #endregion
@@ -471,7 +463,7 @@ SET = utf8 COLLATE = utf8_general_ci;", CheckTable(newWorkID)));
         /// </summary>
         public DataTable CreateAssessReport(NDBQuery_Model _QueryModel, string station, string con)
         {
-            string conn = UseConn(con);
+            string conn = ConnOrDefault(con);
             // 参与考核（IfCheck = '1'）且有考核表的人员，station 为空不限站点
             DataTable dt = SqlHelper.ExecuteDataset(conn, CommandType.Text, string.Format(@"select d.WorkID, d.WorkName, d.Management, d.Duty, d.Station, d.Class,
 0 as AvgScore, 0 as RecordNum, CAST(NULL AS DATETIME) as FinalTime from {0} d
@@ -514,12 +506,12 @@ where d.IfCheck = '1' and (@station = '' or d.Station = @station) order by d.Onl
         public bool UpdateManagement(string ManageName, string StationList, string conn)
         {
             MySqlParameter[] parameters = { new MySqlParameter("@ManageName", ManageName), new MySqlParameter("@StationList", StationList) };
-            return SqlHelper.ExecuteNonQuery(UseConn(conn), CommandType.Text, UpsertSql(ConnectionString.TABManagement, "ManageName", "StationList"), parameters) > 0;
+            return SqlHelper.ExecuteNonQuery(ConnOrDefault(conn), CommandType.Text, UpsertSql(ConnectionString.TABManagement, "ManageName", "StationList"), parameters) > 0;
         }
 
         public bool DelManagement(string ManageName, string conn)
         {
-            return SqlHelper.ExecuteNonQuery(UseConn(conn), CommandType.Text, string.Format("delete from {0} where ManageName = @ManageName", ConnectionString.TABManagement),
+            return SqlHelper.ExecuteNonQuery(ConnOrDefault(conn), CommandType.Text, string.Format("delete from {0} where ManageName = @ManageName", ConnectionString.TABManagement),
                 new MySqlParameter("@ManageName", ManageName)) > 0;
         }
 
@@ -543,7 +535,7 @@ where d.IfCheck = '1' and (@station = '' or d.Station = @station) order by d.Onl
 
         public DataTable SelectStationIPByName(string stationName, string conn)
         {
-            return SqlHelper.ExecuteDataset(UseConn(conn), CommandType.Text, string.Format("select StationIP from {0} where StationName = @StationName", ConnectionString.TABStationInfo),
+            return SqlHelper.ExecuteDataset(ConnOrDefault(conn), CommandType.Text, string.Format("select StationIP from {0} where StationName = @StationName", ConnectionString.TABStationInfo),
                 new MySqlParameter("@StationName", stationName)).Tables[0];
         }
 
@@ -562,7 +554,7 @@ where d.IfCheck = '1' and (@station = '' or d.Station = @station) order by d.Onl
             Filter(where, ps, !string.IsNullOrEmpty(q.WorkID), "WorkID = {0}", q.WorkID);
             Filter(where, ps, q.Flag != -1, "Flag = {0}", q.Flag);
             string strSql = string.Format("select * from {0}{1} order by OnlyKey", ConnectionString.TABSTDVideoFileBackup, WhereText(where));
-            return SqlHelper.ExecuteDataset(UseConn(conn), CommandType.Text, strSql, ps.ToArray()).Tables[0];
+            return SqlHelper.ExecuteDataset(ConnOrDefault(conn), CommandType.Text, strSql, ps.ToArray()).Tables[0];
         }
 
         /// <summary>
@@ -573,7 +565,7 @@ where d.IfCheck = '1' and (@station = '' or d.Station = @station) order by d.Onl
             // RT 表只记站点名称，StationIP 取自站点表
             string strSql = string.Format(@"select distinct s.StationIP from {0} r join {1} s on s.StationName = r.StationName
 where r.WorkID = @WorkID order by s.StationIP", ConnectionString.TABEmployeeStationRT, ConnectionString.TABStationInfo);
-            return SqlHelper.ExecuteDataset(UseConn(conn), CommandType.Text, strSql, new MySqlParameter("@WorkID", WorkID)).Tables[0];
+            return SqlHelper.ExecuteDataset(ConnOrDefault(conn), CommandType.Text, strSql, new MySqlParameter("@WorkID", WorkID)).Tables[0];
         }
 
         #endregion
@@ -592,7 +584,7 @@ where r.WorkID = @WorkID order by s.StationIP", ConnectionString.TABEmployeeStat
                 string value = (string)typeof(NDBQuery_ServerMonitor).GetField(c).GetValue(q);
                 Filter(where, ps, !string.IsNullOrEmpty(value), c + " = {0}", value);
             }
-            return SelectPage(UseConn(conn), table + WhereText(where), "OnlyKey", ps, q.PageIndex, q.PageSize, ref total);
+            return SelectPage(ConnOrDefault(conn), table + WhereText(where), "OnlyKey", ps, q.PageIndex, q.PageSize, ref total);
         }
 
         /// <summary>
@@ -604,7 +596,7 @@ where r.WorkID = @WorkID order by s.StationIP", ConnectionString.TABEmployeeStat
                 new MySqlParameter("@descb", descb), new MySqlParameter("@analysisTxt", analysisTxt) };
             string strSql = string.Format("update {0} set {1} = @status, {1}Descb = @descb, {2} = NOW(), Descb = IFNULL(@analysisTxt, Descb) where UniqueID = @UniqueID",
                 ConnectionString.TABServerMonitorStationScene, status, time);
-            return SqlHelper.ExecuteNonQuery(UseConn(conn), CommandType.Text, strSql, parameters) > 0;
+            return SqlHelper.ExecuteNonQuery(ConnOrDefault(conn), CommandType.Text, strSql, parameters) > 0;
         }
 
         /// <summary>
@@ -612,7 +604,7 @@ where r.WorkID = @WorkID order by s.StationIP", ConnectionString.TABEmployeeStat
         /// </summary>
         public void CreateTR2EmcheckTB(string conn)
         {
-            SqlHelper.ExecuteNonQuery(UseConn(conn), CommandType.Text, string.Format(@"CREATE TABLE IF NOT EXISTS `{0}` (
+            SqlHelper.ExecuteNonQuery(ConnOrDefault(conn), CommandType.Text, string.Format(@"CREATE TABLE IF NOT EXISTS `{0}` (
 	`WorkID` VARCHAR (128) NOT NULL,
 	`OnlyKey` INT NOT NULL,
 	`SceneViewID` INT NOT NULL DEFAULT 0,
@@ -641,7 +633,7 @@ SET = utf8 COLLATE = utf8_general_ci;", TR2Table));
             if (q.SkipOnlyKeyList != null && q.SkipOnlyKeyList.Count > 0)
                 where.Add("OnlyKey not in (" + string.Join(",", q.SkipOnlyKeyList) + ")");
             string strSql = string.Format("select * from `{0}`{1} order by RecordTime, OnlyKey limit @limit", TR2Table, WhereText(where));
-            return SqlHelper.ExecuteDataset(UseConn(conn), CommandType.Text, strSql, ps.ToArray()).Tables[0];
+            return SqlHelper.ExecuteDataset(ConnOrDefault(conn), CommandType.Text, strSql, ps.ToArray()).Tables[0];
         }
 
         /// <summary>
@@ -675,7 +667,7 @@ SET = utf8 COLLATE = utf8_general_ci;", TR2Table));
         public bool InsertServerMonitorData_StationSoft(NDBRecord_Model _NDBRecord_Model, string conn)
         {
             string[] columns = { "StationIP", "StationName", "ServerHostClientStatus", "FTServerHostClientStatus", "Descb", "CreatedTime" };
-            return SqlHelper.ExecuteNonQuery(UseConn(conn), CommandType.Text, UpsertSql(ConnectionString.TABServerMonitorStation, columns),
+            return SqlHelper.ExecuteNonQuery(ConnOrDefault(conn), CommandType.Text, UpsertSql(ConnectionString.TABServerMonitorStation, columns),
                 ModelParameters((NDBRecord_ServerMonitorStation)_NDBRecord_Model, columns).ToArray()) > 0;
         }
 
@@ -688,7 +680,7 @@ SET = utf8 COLLATE = utf8_general_ci;", TR2Table));
             // 串口与读卡器状态由两个状态更新写入，新行的状态描述先为空串
             string strSql = UpsertSql(ConnectionString.TABServerMonitorStationScene, columns)
                 .Replace(") values (", ", SerialPortStatusDescb, PipadCardReaderStatusDescb) values (").Replace(") on duplicate", ", '', '') on duplicate");
-            return SqlHelper.ExecuteNonQuery(UseConn(conn), CommandType.Text, strSql, ModelParameters((NDBRecord_ServerMonitorStationScene)_NDBRecord_Model, columns).ToArray()) > 0;
+            return SqlHelper.ExecuteNonQuery(ConnOrDefault(conn), CommandType.Text, strSql, ModelParameters((NDBRecord_ServerMonitorStationScene)_NDBRecord_Model, columns).ToArray()) > 0;
         }
 
         public bool UpdateServerMonitorData_Station_Scene_SerialPort_Status(string _uniqueID, int _status, string descb, string analysisTxt, string conn)
@@ -707,7 +699,7 @@ SET = utf8 COLLATE = utf8_general_ci;", TR2Table));
         public bool InsertServerMonitorData_Station_SceneViewCaptureJPG(NDBRecord_Model _NDBRecord_Model, string conn)
         {
             string[] columns = { "UniqueID", "StationSceneID", "SceneViewID", "SceneViewName", "LatestCaptureJPG", "CreatedTime" };
-            return SqlHelper.ExecuteNonQuery(UseConn(conn), CommandType.Text, UpsertSql(ConnectionString.TABServerMonitorStationSceneView, columns),
+            return SqlHelper.ExecuteNonQuery(ConnOrDefault(conn), CommandType.Text, UpsertSql(ConnectionString.TABServerMonitorStationSceneView, columns),
                 ModelParameters((NDBRecord_ServerMonitorStationSceneView)_NDBRecord_Model, columns).ToArray()) > 0;
         }
 
@@ -735,7 +727,7 @@ SET = utf8 COLLATE = utf8_general_ci;", TR2Table));
         public DataTable InsertItemsRecord(NDBRecord_Model _model, string conn)
         {
             string[] columns = { "SourceId", "EmployeeId", "QueryImage", "TrueFlag", "QueryTime" };
-            return SqlHelper.ExecuteDataset(UseConn(conn), CommandType.Text, InsertSql(ConnectionString.TABEmployeeItemsRecord, columns) + "; select @@identity;",
+            return SqlHelper.ExecuteDataset(ConnOrDefault(conn), CommandType.Text, InsertSql(ConnectionString.TABEmployeeItemsRecord, columns) + "; select @@identity;",
                 ModelParameters((NDBRecord_ItemsRecord)_model, columns).ToArray()).Tables[0];
         }
 
@@ -745,7 +737,7 @@ SET = utf8 COLLATE = utf8_general_ci;", TR2Table));
         public DataTable InsertItemsRecordDetail(NDBRecord_Model _model, string conn)
         {
             string[] columns = { "ItemsRecordkey", "ExMsg", "F_ItemsType", "ItemsPolygon", "SerialNum" };
-            return SqlHelper.ExecuteDataset(UseConn(conn), CommandType.Text, InsertSql(ConnectionString.TABEmployeeItemsRecordDetail, columns) + "; select @@identity;",
+            return SqlHelper.ExecuteDataset(ConnOrDefault(conn), CommandType.Text, InsertSql(ConnectionString.TABEmployeeItemsRecordDetail, columns) + "; select @@identity;",
                 ModelParameters((NDBRecord_ItemsRecordDetail)_model, columns).ToArray()).Tables[0];
         }
 
@@ -755,7 +747,7 @@ SET = utf8 COLLATE = utf8_general_ci;", TR2Table));
         public DataTable GetItemsRecordCount(DateTime begintime, DateTime endtime, NDBQuery_Model _model, string conn)
         {
             List<MySqlParameter> ps = new List<MySqlParameter>();
-            return SqlHelper.ExecuteDataset(UseConn(conn), CommandType.Text, "select count(*) from " + ItemsFrom(begintime, endtime, _model, ps), ps.ToArray()).Tables[0];
+            return SqlHelper.ExecuteDataset(ConnOrDefault(conn), CommandType.Text, "select count(*) from " + ItemsFrom(begintime, endtime, _model, ps), ps.ToArray()).Tables[0];
         }
 
         /// <summary>
@@ -765,7 +757,7 @@ SET = utf8 COLLATE = utf8_general_ci;", TR2Table));
         {
             int total = 0;
             List<MySqlParameter> ps = new List<MySqlParameter>();
-            return SelectPage(UseConn(conn), ItemsFrom(begintime, endtime, _model, ps), "RecordKey", ps, pagenumber - 1, pagesize, ref total);
+            return SelectPage(ConnOrDefault(conn), ItemsFrom(begintime, endtime, _model, ps), "RecordKey", ps, pagenumber - 1, pagesize, ref total);
         }
 
         /// <summary>
@@ -774,7 +766,7 @@ SET = utf8 COLLATE = utf8_general_ci;", TR2Table));
         public DataTable SelectItemsRecordDetail(NDBQuery_Model _model, string conn)
         {
             NDBQuery_ItemsRecord q = (NDBQuery_ItemsRecord)_model;
-            return SqlHelper.ExecuteDataset(UseConn(conn), CommandType.Text, string.Format("select * from {0} where ItemsRecordkey = @RecordKey order by SerialNum, RecordKey", ConnectionString.TABEmployeeItemsRecordDetail),
+            return SqlHelper.ExecuteDataset(ConnOrDefault(conn), CommandType.Text, string.Format("select * from {0} where ItemsRecordkey = @RecordKey order by SerialNum, RecordKey", ConnectionString.TABEmployeeItemsRecordDetail),
                 new MySqlParameter("@RecordKey", q.RecordKey)).Tables[0];
         }
         #endregion

@@ -55,9 +55,7 @@ namespace BIMS_DBA.DAL.MySql
             {
                 parameters.Add(new MySqlParameter("@" + flag, model.GetType().GetProperty(flag).GetValue(model, null)));
             }
-            List<string> cols = parameters.Select(p => p.ParameterName.Substring(1)).ToList();
-            string sql = string.Format("insert into {0} ({1}) values (@{2}) on duplicate key update {3}", table,
-                string.Join(",", cols), string.Join(",@", cols), string.Join(",", cols.Select(c => c + "=VALUES(" + c + ")")));
+            string sql = UpsertSql(table, parameters.Select(p => p.ParameterName.Substring(1)).ToArray());
             return ExecuteSql(conn, sql, parameters.ToArray());
         }
 
