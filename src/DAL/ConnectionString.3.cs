@@ -524,6 +524,18 @@ CREATE TABLE [dbo].[{30}](
                             , TABEmployeeNotHitRecord
                             ));
 
+                        // 身份证读卡器读卡记录（管理机与读卡器的匹配），与 MySQL 脚本中的同名表相同
+                        sb.Append(string.Format(@"
+if object_id(N'{0}',N'U') is null
+CREATE TABLE [dbo].[{0}](
+	[OnlyKey] [int] IDENTITY(1,1) NOT NULL,
+	[WorkID] [varchar](128)  NULL,
+	[CardID] [varchar](32)  NULL,
+	[CreatedTime] [datetime] NULL,
+    PRIMARY KEY(OnlyKey)
+)
+", TABWorkNumberCardInfo));
+
                         // An empty, null or whitespace-only _connectString falls back to the
                         // class-level connectionString. Success depends only on this create batch.
                         // The duty lookup that follows never changes it.
