@@ -483,8 +483,77 @@ CREATE TABLE [dbo].[{30}](
 	[QueryTime] [datetime] NULL,
     PRIMARY KEY(RecordKey)
 )
+
+if object_id(N'{31}',N'U') is null
+CREATE TABLE [dbo].[{31}](
+    [OnlyKey] int NOT NULL IDENTITY(1,1) ,
+    [StationIP] varchar(100) NOT NULL ,
+    [StationName] varchar(100) NOT NULL ,
+    [ServerHostClientStatus] int NOT NULL DEFAULT 0 ,
+    [FTServerHostClientStatus] int NOT NULL DEFAULT 0 ,
+    [Descb] varchar(200) NOT NULL ,
+    [CreatedTime] datetime NULL,
+    PRIMARY KEY ([OnlyKey]),
+    CONSTRAINT [uq_monitor_StationIP] UNIQUE CLUSTERED ([StationIP] ASC)
+)
+
+if object_id(N'{32}',N'U') is null
+CREATE TABLE [dbo].[{32}](
+    [OnlyKey] int NOT NULL IDENTITY(1,1) ,
+    [StationIP] varchar(100) NOT NULL ,
+    [StationName] varchar(100) NOT NULL ,
+    [UniqueID] varchar(100) NOT NULL ,
+    [SceneID] int NOT NULL DEFAULT 0 ,
+    [SceneName] varchar(100) NOT NULL ,
+    [SceneViewCount] int NOT NULL DEFAULT 0 ,
+    [SerialPortStatus] int NOT NULL DEFAULT 0 ,
+    [SerialPortStatusDescb] varchar(100) NOT NULL ,
+    [SerialPortCreatedTime] datetime NULL,
+    [PipadCardReaderStatus] int NOT NULL DEFAULT 0 ,
+    [PipadCardReaderStatusDescb] varchar(100) NOT NULL ,
+    [PipadCardReaderStatusCreatedTime] datetime NULL,
+    [Descb] varchar(200) NOT NULL ,
+    [CreatedTime] datetime NULL,
+    PRIMARY KEY ([OnlyKey]),
+    CONSTRAINT [uq_monitor_scene_UniqueID] UNIQUE CLUSTERED ([UniqueID] ASC)
+)
+
+if object_id(N'{33}',N'U') is null
+CREATE TABLE [dbo].[{33}](
+    [OnlyKey] int NOT NULL IDENTITY(1,1) ,
+    [UniqueID] varchar(200) NOT NULL ,
+    [StationSceneID] varchar(200) NOT NULL ,
+    [SceneViewID] int NOT NULL DEFAULT 0 ,
+    [SceneViewName] varchar(100) NOT NULL ,
+    [LatestCaptureJPG] image NULL ,
+    [CreatedTime] datetime NULL,
+    PRIMARY KEY ([OnlyKey]),
+    CONSTRAINT [uq_monitor_sceneview_UniqueID] UNIQUE CLUSTERED ([UniqueID] ASC)
+)
+
+if object_id(N'{34}',N'U') is  null
+CREATE TABLE [dbo].[{34}](
+	[RecordKey] [int] IDENTITY(1,1) NOT NULL,
+	[SourceId] [varchar](200) NOT NULL,
+	[EmployeeId] [varchar](128) NOT NULL,
+    [QueryImage] [image] NULL,
+	[TrueFlag] [int] NOT NULL,
+	[QueryTime] [datetime] NULL,
+    PRIMARY KEY(RecordKey)
+)
+
+if object_id(N'{35}',N'U') is  null
+CREATE TABLE [dbo].[{35}](
+	[RecordKey] [int] IDENTITY(1,1) NOT NULL,
+	[ItemsRecordkey] [int] NOT NULL,
+	[ExMsg] [varchar](2000) NOT NULL,
+	[F_ItemsType] [int] NULL,
+	[ItemsPolygon] [varchar](1000) NULL,
+	[SerialNum] [int] NULL,
+    PRIMARY KEY(RecordKey)
+)
 ";
-                        // The arguments fill {0}..{30} by position: {0} is the database name for
+                        // The arguments fill {0}..{35} by position: {0} is the database name for
                         // USE, then table names from {1} onward. Inserting or removing a name
                         // shifts every later placeholder, so the column lists in the template and
                         // this argument list must be edited together. TABManagement appears twice,
@@ -522,6 +591,11 @@ CREATE TABLE [dbo].[{30}](
                             , TABEmployeeHitRecord
                             , TABEmployeeHitRecordDetail
                             , TABEmployeeNotHitRecord
+                            , TABServerMonitorStation
+                            , TABServerMonitorStationScene
+                            , TABServerMonitorStationSceneView
+                            , TABEmployeeItemsRecord
+                            , TABEmployeeItemsRecordDetail
                             ));
 
                         // An empty, null or whitespace-only _connectString falls back to the
