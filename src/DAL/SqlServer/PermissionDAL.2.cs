@@ -1,7 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
-using System.IO;
 using System.Data.SqlClient;
+using System.Linq;
+using System.Text;
 using BIMS_DBA.Model;
 
 namespace BIMS_DBA.DAL.SqlServer
@@ -11,234 +13,802 @@ namespace BIMS_DBA.DAL.SqlServer
     /// </summary>
     public partial class PermissionDAL
     {
+        #region 辅助方法
+        /// <summary>
+        /// 考核表 Check_&lt;WorkID&gt; 的列（NDBRecord_HARFSObjectAssessment 中除 OnlyKey、WorkID 外的属性）
+        /// </summary>
+        private static readonly string[] AssessColumns = { "Name", "ServerIP", "DeviceIP", "ChannelID", "RoadID",
+            "RecordPath", "CapturePath", "RecordTime", "TotalScore", "SmileScoreBefore", "IsStandard", "StandardScore",
+            "avg_BottomLipAngle", "max_BottomLipAngle", "min_BottomLipAngle", "avg_LipRatio", "max_LipRatio", "min_LipRatio",
+            "say_NiHao", "say_XieXie", "say_ZaiJian", "minParam", "maxParam", "avgParam",
+            "ADDItem1", "ADDItem2", "ADDItem3", "ADDItem4", "ADDItem5", "FileHasDelete", "guId", "hitWorkID" };
+
+        /// <summary>
+        /// 考核标准表头的列（除 OnlyKey、WorkID）
+        /// </summary>
+        private static readonly string[] StandardColumns = { "Name", "A0", "A1", "A2", "A3", "A4", "AddItem1", "AddItem2" };
+
+        /// <summary>
+        /// 分页查询员工考核记录、人员基本信息的每页条数
+        /// </summary>
+        private const int PageRows = 20;
+
+        /// <summary>
+        /// 采集回采表名
+        /// </summary>
+        private const string TR2Table = "TR2_EMCHECKDETAILS";
+
+        /// <summary>
+        /// 空连接串取当前连接串
+        /// </summary>
+        private static string UseConn(string conn)
+        {
+            return string.IsNullOrWhiteSpace(conn) ? ConnectionString.connectionString : conn;
+        }
+
+        /// <summary>
+        /// 方括号引用标识符，内部 ] 加倍
+        /// </summary>
+        private static string Quote(string name)
+        {
+            return "[" + (name ?? string.Empty).Replace("]", "]]") + "]";
+        }
+
+        /// <summary>
+        /// 员工考核表名 Check_&lt;WorkID&gt;：存在时取 OBJECT_ID 解析出的架构名.表名，否则 QUOTENAME 原名
+        /// </summary>
+        private static string CheckTable(string WorkID, string conn)
+        {
+            DataTable dt = SqlHelper.ExecuteDataset(conn, CommandType.Text, @"DECLARE @tab_id int
+SET @tab_id = OBJECT_ID(@TableName, 'U')
+SELECT ISNULL(QUOTENAME(OBJECT_SCHEMA_NAME(@tab_id)) + N'.' + QUOTENAME(OBJECT_NAME(@tab_id)), QUOTENAME(@TableName))",
+                new SqlParameter("@TableName", ConnectionString.check_prefix + WorkID)).Tables[0];
+            return Convert.ToString(dt.Rows[0][0]);
+        }
+
+        /// <summary>
+        /// use 为真时加入过滤条件 condition（{0}、{1} 为各值的参数名）
+        /// </summary>
+        private static void Filter(List<string> where, List<SqlParameter> ps, bool use, string condition, params object[] values)
+        {
+            if (!use)
+                return;
+            string[] names = values.Select((v, i) => "@p" + (ps.Count + i)).ToArray();
+            ps.AddRange(values.Select((v, i) => new SqlParameter(names[i], v)));
+            where.Add(string.Format(condition, names));
+        }
+
+        private static string WhereText(List<string> where)
+        {
+            return where.Count > 0 ? " where " + string.Join(" and ", where) : "";
+        }
+
+        /// <summary>
+        /// top (@limit) 的参数，n 不大于0时不限
+        /// </summary>
+        private static SqlParameter Limit(int n)
+        {
+            return new SqlParameter("@limit", n > 0 ? n : int.MaxValue);
+        }
+
+        /// <summary>
+        /// 模型同名属性的参数（byte[] 按 image 传，null 为 SQL NULL）
+        /// </summary>
+        private static List<SqlParameter> ModelParameters(object model, params string[] columns)
+        {
+            return columns.Select(c => model.GetType().GetProperty(c)).Select(p => p.PropertyType == typeof(byte[])
+                ? new SqlParameter("@" + p.Name, SqlDbType.Image) { Value = FaceRecognitionDAL.SqlNull(p.GetValue(model)) }
+                : new SqlParameter("@" + p.Name, p.GetValue(model))).ToList();
+        }
+
+        private static string InsertSql(string table, params string[] columns)
+        {
+            return string.Format("insert into {0} ({1}) values (@{2})", table, string.Join(", ", columns), string.Join(", @", columns));
+        }
+
+        /// <summary>
+        /// key 已存在时改写各列，否则插入（insertSql 为空时插入 columns）
+        /// </summary>
+        private static string UpsertSql(string table, string key, string[] columns, string insertSql = null)
+        {
+            return string.Format("if exists (select 1 from {0} where {1} = @{1}) update {0} set {2} where {1} = @{1} else {3}",
+                table, key, string.Join(", ", columns.Select(c => c + " = @" + c)), insertSql ?? InsertSql(table, columns));
+        }
+
+        /// <summary>
+        /// 返回 from 中第 pageIndex 页（从0开始，pageSize 不大于0时全部），total 为总条数
+        /// </summary>
+        private static DataTable SelectPage(string conn, string from, string order, List<SqlParameter> ps, int pageIndex, int pageSize, ref int total)
+        {
+            int beginrowindex = pageSize > 0 ? pageSize * pageIndex + 1 : 1;
+            ps.Add(new SqlParameter("@beginrowindex", beginrowindex));
+            ps.Add(new SqlParameter("@endrowindex", pageSize > 0 ? beginrowindex + pageSize - 1 : int.MaxValue));
+            DataSet ds = SqlHelper.ExecuteDataset(conn, CommandType.Text, string.Format(@"select count(*) from {0};
+select * from (select *, ROW_NUMBER() OVER (order by {1}) AS RowNo from {0}) tmp where tmp.RowNo between @beginrowindex and @endrowindex order by tmp.RowNo", from, order), ps.ToArray());
+            total = Convert.ToInt32(ds.Tables[0].Rows[0][0]);
+            ds.Tables[1].Columns.Remove("RowNo");
+            return ds.Tables[1];
+        }
+
+        /// <summary>
+        /// 执行一条增删改，返回该语句本身影响的行数（ExecuteNonQuery 会把表上语句级触发器写入的行也计入）
+        /// </summary>
+        private static int ExecuteRowCount(string conn, string sql, params SqlParameter[] ps)
+        {
+            return Convert.ToInt32(SqlHelper.ExecuteDataset(conn, CommandType.Text, sql + "; select @@ROWCOUNT", ps).Tables[0].Rows[0][0]);
+        }
+
+        private static DataTable SelectAll(string table, string conn)
+        {
+            return SqlHelper.ExecuteDataset(UseConn(conn), CommandType.Text, string.Format("select * from {0} order by OnlyKey", table)).Tables[0];
+        }
+
+        /// <summary>
+        /// 考核记录的过滤条件（NDBQuery_HARFSObjectAssessment）：OnlyKey、ChannelID 为-1及空串不过滤，
+        /// bUse 标志打开时按记录时间、每日有效时段、IsStandard 过滤，FileHasDelete 非0时过滤
+        /// </summary>
+        private static List<string> AssessFilters(NDBQuery_Model _QueryModel, List<SqlParameter> ps)
+        {
+            NDBQuery_HARFSObjectAssessment q = (NDBQuery_HARFSObjectAssessment)_QueryModel;
+            List<string> where = new List<string>();
+            Filter(where, ps, q.OnlyKey != -1, "OnlyKey = {0}", q.OnlyKey);
+            Filter(where, ps, !string.IsNullOrEmpty(q.ServerIP), "ServerIP = {0}", q.ServerIP);
+            Filter(where, ps, !string.IsNullOrEmpty(q.DeviceIP), "DeviceIP = {0}", q.DeviceIP);
+            Filter(where, ps, q.ChannelID != -1, "ChannelID = {0}", q.ChannelID);
+            Filter(where, ps, q.bUseDateTime, "RecordTime between {0} and {1}", q.recordTime1, q.recordTime2);
+            Filter(where, ps, q.bUseValidDateTime, "CONVERT(varchar(8), RecordTime, 108) between {0} and {1}", q.validDateTime1.ToString("HH:mm:ss"), q.validDateTime2.ToString("HH:mm:ss"));
+            Filter(where, ps, q.bUseStandardFlag, "IsStandard = {0}", q.IsStandard);
+            Filter(where, ps, q.FileHasDelete != 0, "FileHasDelete = {0}", q.FileHasDelete);
+            Filter(where, ps, !string.IsNullOrEmpty(q.guid), "guId = {0}", q.guid);
+            return where;
+        }
+
+        #endregion
+
+        #region 人员定级
+        /// <summary>
+        /// 给新员工增加考核表 Check_&lt;WorkID&gt; 及其索引触发器；表存在即返回true
+        /// </summary>
         public bool AddEmployeeAssessTable(string newWorkID, string conn)
         {
-            throw new NotImplementedException();
+            conn = UseConn(conn);
+            SqlHelper.ExecuteNonQuery(conn, CommandType.Text, string.Format(@"if object_id(@TableName, N'U') is null
+BEGIN
+CREATE TABLE {0}(
+	[OnlyKey] [int] IDENTITY(1,1) NOT NULL,
+	[Name] [varchar](100) NULL,
+	[ServerIP] [varchar](50) NULL,
+	[DeviceIP] [varchar](50) NULL,
+	[ChannelID] [int] NOT NULL DEFAULT 0,
+	[RoadID] [int] NOT NULL DEFAULT 0,
+	[RecordPath] [varchar](500) NULL,
+	[CapturePath] [varchar](500) NULL,
+	[RecordTime] [datetime] NULL,
+	[TotalScore] [int] NOT NULL DEFAULT -1,
+	[SmileScoreBefore] [int] NOT NULL DEFAULT -1,
+	[IsStandard] [int] NOT NULL DEFAULT 0,
+	[StandardScore] [int] NOT NULL DEFAULT 0,
+	[avg_BottomLipAngle] [float] NOT NULL DEFAULT 0,
+	[max_BottomLipAngle] [float] NOT NULL DEFAULT 0,
+	[min_BottomLipAngle] [float] NOT NULL DEFAULT 0,
+	[avg_LipRatio] [float] NOT NULL DEFAULT 0,
+	[max_LipRatio] [float] NOT NULL DEFAULT 0,
+	[min_LipRatio] [float] NOT NULL DEFAULT 0,
+	[say_NiHao] [int] NOT NULL DEFAULT -1,
+	[say_XieXie] [int] NOT NULL DEFAULT -1,
+	[say_ZaiJian] [int] NOT NULL DEFAULT -1,
+	[minParam] [float] NOT NULL DEFAULT 0,
+	[maxParam] [float] NOT NULL DEFAULT 0,
+	[avgParam] [float] NOT NULL DEFAULT 0,
+	[ADDItem1] [int] NOT NULL DEFAULT 0,
+	[ADDItem2] [int] NOT NULL DEFAULT 0,
+	[ADDItem3] [int] NOT NULL DEFAULT 0,
+	[ADDItem4] [int] NOT NULL DEFAULT 0,
+	[ADDItem5] [int] NOT NULL DEFAULT 0,
+	[FileHasDelete] [int] NOT NULL DEFAULT 0,
+	[guId] [varchar](64) NULL,
+	[hitWorkID] [varchar](128) NULL,
+    PRIMARY KEY(OnlyKey)
+)
+CREATE INDEX [IX_RecordTime] ON {0}([RecordTime])
+END", CheckTable(newWorkID, conn)), new SqlParameter("@TableName", ConnectionString.check_prefix + newWorkID));
+            // 触发器的返回值不可靠（DDL 不影响行），以表是否存在为准
+            ConnectionString.CreateTrggerForEMCheck(new SqlConnectionStringBuilder(conn).InitialCatalog, newWorkID, conn);
+            return TableIsExistByTableName(ConnectionString.check_prefix + newWorkID, conn);
         }
 
+        /// <summary>
+        /// 删除员工考核表（触发器随表删除）及其索引行；表原本存在返回true
+        /// </summary>
         public bool DelEmployeeAssessTable(string newWorkID, string conn)
         {
-            throw new NotImplementedException();
+            conn = UseConn(conn);
+            if (!TableIsExistByTableName(ConnectionString.check_prefix + newWorkID, conn))
+                return false;
+            SqlHelper.ExecuteNonQuery(conn, CommandType.Text, string.Format("DROP TABLE {0}; DELETE FROM {1} WHERE emp_id = @WorkID;",
+                CheckTable(newWorkID, conn), ConnectionString.TABAssessIndex), new SqlParameter("@WorkID", newWorkID));
+            return true;
         }
 
+        /// <summary>
+        /// 查询员工考核记录（NDBQuery_HARFSObjectAssessment），按 OnlyKey 排序
+        /// </summary>
         public DataTable SelectEmployeeAssess(NDBQuery_Model _QueryModel, string WorkID, string conn)
         {
-            throw new NotImplementedException();
+            conn = UseConn(conn);
+            List<SqlParameter> ps = new List<SqlParameter>();
+            string strSql = string.Format("select * from {0}{1} order by OnlyKey", CheckTable(WorkID, conn), WhereText(AssessFilters(_QueryModel, ps)));
+            return SqlHelper.ExecuteDataset(conn, CommandType.Text, strSql, ps.ToArray()).Tables[0];
         }
 
+        /// <summary>
+        /// 分页查询员工考核记录：每页 PageRows 条，pageIndex 从0开始
+        /// </summary>
         public DataTable SelectEmployeeAssess(NDBQuery_Model _QueryModel, string WorkID, string conn, ref int totalCount, int pageIndex = 0)
         {
-            throw new NotImplementedException();
+            conn = UseConn(conn);
+            List<SqlParameter> ps = new List<SqlParameter>();
+            string from = CheckTable(WorkID, conn) + WhereText(AssessFilters(_QueryModel, ps));
+            return SelectPage(conn, from, "OnlyKey", ps, pageIndex, PageRows, ref totalCount);
         }
 
+        /// <summary>
+        /// 随机列出最多 RandomNum 条符合条件的考核记录，RandomNum 为0列出全部
+        /// </summary>
         public DataTable SelectRandomNumEmployeeAssess(NDBQuery_Model _QueryModel, string WorkID, int RandomNum, string conn)
         {
-            throw new NotImplementedException();
+            conn = UseConn(conn);
+            List<SqlParameter> ps = new List<SqlParameter> { Limit(RandomNum) };
+            string strSql = string.Format("select top (@limit) * from {0}{1} order by NEWID()", CheckTable(WorkID, conn), WhereText(AssessFilters(_QueryModel, ps)));
+            return SqlHelper.ExecuteDataset(conn, CommandType.Text, strSql, ps.ToArray()).Tables[0];
         }
 
+        /// <summary>
+        /// 条件查询再加调用方的 SQL 条件 add_condition_filter，最多 count 条（count 不大于0不限）
+        /// </summary>
         public DataTable ReSelectEmployeeAssess(NDBQuery_Model _QueryModel, string WorkID, string add_condition_filter, int count, string conn)
         {
-            throw new NotImplementedException();
+            conn = UseConn(conn);
+            List<SqlParameter> ps = new List<SqlParameter> { Limit(count) };
+            List<string> where = AssessFilters(_QueryModel, ps);
+            if (!string.IsNullOrWhiteSpace(add_condition_filter))
+                where.Add("(" + add_condition_filter + ")");
+            string strSql = string.Format("select top (@limit) * from {0}{1} order by OnlyKey", CheckTable(WorkID, conn), WhereText(where));
+            return SqlHelper.ExecuteDataset(conn, CommandType.Text, strSql, ps.ToArray()).Tables[0];
         }
 
+        /// <summary>
+        /// 插入员工考核记录（NDBRecord_HARFSObjectAssessment），触发器更新索引表
+        /// </summary>
         public bool InsertEmployeeAssess(NDBRecord_Model _NDBRecord_Model, string WorkID, string conn)
         {
-            throw new NotImplementedException();
+            NDBRecord_HARFSObjectAssessment model = (NDBRecord_HARFSObjectAssessment)_NDBRecord_Model;
+            conn = UseConn(conn);
+            string strSql = InsertSql(CheckTable(WorkID, conn), AssessColumns);
+            return SqlHelper.ExecuteNonQuery(conn, CommandType.Text, strSql, ModelParameters(model, AssessColumns).ToArray()) > 0;
         }
 
+        /// <summary>
+        /// 用记录的全部列更新符合条件的考核记录
+        /// </summary>
         public bool UpdateEmployeeAssess(NDBRecord_Model _NDBRecord_Model, string WorkID, NDBQuery_Model _QueryModel, string conn)
         {
-            throw new NotImplementedException();
+            NDBRecord_HARFSObjectAssessment model = (NDBRecord_HARFSObjectAssessment)_NDBRecord_Model;
+            conn = UseConn(conn);
+            List<SqlParameter> ps = ModelParameters(model, AssessColumns);
+            string strSql = string.Format("update {0} set {1}{2}", CheckTable(WorkID, conn),
+                string.Join(", ", AssessColumns.Select(c => c + " = @" + c)), WhereText(AssessFilters(_QueryModel, ps)));
+            return SqlHelper.ExecuteNonQuery(conn, CommandType.Text, strSql, ps.ToArray()) > 0;
         }
 
+        /// <summary>
+        /// 删除符合条件的考核记录（无条件时删除全部）
+        /// </summary>
         public bool DelEmployeeAssess(NDBQuery_Model _QueryModel, string WorkID, string conn)
         {
-            throw new NotImplementedException();
+            conn = UseConn(conn);
+            List<SqlParameter> ps = new List<SqlParameter>();
+            string strSql = string.Format("delete from {0}{1}", CheckTable(WorkID, conn), WhereText(AssessFilters(_QueryModel, ps)));
+            return SqlHelper.ExecuteNonQuery(conn, CommandType.Text, strSql, ps.ToArray()) > 0;
         }
 
+        /// <summary>
+        /// fieldName 列在符合条件记录上的平均值（四舍五入取整，无记录为0）
+        /// </summary>
         public int AvgValueOfEmployeeAssess(string fieldName, NDBQuery_Model _QueryModel, string WorkID, string conn)
         {
-            throw new NotImplementedException();
+            conn = UseConn(conn);
+            List<SqlParameter> ps = new List<SqlParameter>();
+            // 先转为 float 再求平均，避免整数列的 AVG 截断小数
+            string strSql = string.Format("select ISNULL(ROUND(AVG(CAST({0} AS float)), 0), 0) from {1}{2}", Quote(fieldName), CheckTable(WorkID, conn), WhereText(AssessFilters(_QueryModel, ps)));
+            return Convert.ToInt32(SqlHelper.ExecuteDataset(conn, CommandType.Text, strSql, ps.ToArray()).Tables[0].Rows[0][0]);
         }
 
+        #endregion
+
+        #region 定级管理与考证
+        /// <summary>
+        /// 人员基本信息的表及过滤条件（NDBQuery_HARFSObjectBaseInfo）
+        /// </summary>
+        private static string BaseInfoFrom(NDBQuery_Model _QueryModel, List<SqlParameter> ps)
+        {
+            NDBQuery_HARFSObjectBaseInfo q = (NDBQuery_HARFSObjectBaseInfo)_QueryModel;
+            List<string> where = new List<string>();
+            Filter(where, ps, q.OnlyKey != -1, "OnlyKey = {0}", q.OnlyKey);
+            Filter(where, ps, !string.IsNullOrEmpty(q.WorkID), "WorkID = {0}", q.WorkID);
+            Filter(where, ps, !string.IsNullOrEmpty(q.Name), "WorkName = {0}", q.Name);
+            Filter(where, ps, !string.IsNullOrEmpty(q.Station), "Station = {0}", q.Station);
+            Filter(where, ps, !string.IsNullOrEmpty(q.ManageMent), "Management = {0}", q.ManageMent);
+            Filter(where, ps, !string.IsNullOrEmpty(q.IfCheck), "IfCheck = {0}", q.IfCheck);
+            return ConnectionString.TABEmployeeDetails + WhereText(where);
+        }
+
+        /// <summary>
+        /// 以 details 替换该人员的标准帧明细
+        /// </summary>
+        private static void ReplaceStandardDetails(List<NDBRecord_STD_HARFS_Detail> details, string WorkID, string conn)
+        {
+            List<SqlParameter> ps = new List<SqlParameter> { new SqlParameter("@WorkID", WorkID) };
+            StringBuilder strSql = new StringBuilder(string.Format("delete from {0} where WorkID = @WorkID;", ConnectionString.TABEmployeeStandardDetail));
+            for (int i = 0; i < details.Count; i++)
+            {
+                strSql.AppendFormat(" insert into {0} (WorkID, CapturePath, BotAngle, LipRatio, DesiredScore, FrameIndex) values (@WorkID, @c{1}, @b{1}, @l{1}, @d{1}, @f{1});", ConnectionString.TABEmployeeStandardDetail, i);
+                ps.AddRange(new[] { new SqlParameter("@c" + i, details[i].CapturePath), new SqlParameter("@b" + i, details[i].BotAngle),
+                    new SqlParameter("@l" + i, details[i].LipRatio), new SqlParameter("@d" + i, details[i].DesiredScore), new SqlParameter("@f" + i, details[i].FrameIndex) });
+            }
+            SqlHelper.ExecuteNonQuery(conn, CommandType.Text, strSql.ToString(), ps.ToArray());
+        }
+
+        /// <summary>
+        /// 查询人员基本信息（NDBQuery_HARFSObjectBaseInfo，null 或空串不过滤）
+        /// </summary>
         public DataTable SelectEmployeeBaseInfo(NDBQuery_Model _QueryModel, string conn)
         {
-            throw new NotImplementedException();
+            List<SqlParameter> ps = new List<SqlParameter>();
+            string strSql = "select * from " + BaseInfoFrom(_QueryModel, ps) + " order by OnlyKey";
+            return SqlHelper.ExecuteDataset(UseConn(conn), CommandType.Text, strSql, ps.ToArray()).Tables[0];
         }
 
+        /// <summary>
+        /// 分页查询人员基本信息：每页 PageRows 条，pageIndex 从0开始
+        /// </summary>
         public DataTable SelectEmployeeBaseInfo(NDBQuery_Model _QueryModel, string conn, ref int totalCount, int pageIndex = 0)
         {
-            throw new NotImplementedException();
+            List<SqlParameter> ps = new List<SqlParameter>();
+            return SelectPage(UseConn(conn), BaseInfoFrom(_QueryModel, ps), "OnlyKey", ps, pageIndex, PageRows, ref totalCount);
         }
 
+        /// <summary>
+        /// 全部考核标准（查询类为默认值，不作过滤）
+        /// </summary>
         public DataTable SelectHarfsStandard(NDBQuery_Model _QueryModel, string conn)
         {
-            throw new NotImplementedException();
+            return SqlHelper.ExecuteDataset(UseConn(conn), CommandType.Text, string.Format("select * from {0} order by OnlyKey", ConnectionString.TABEmployeeStandard)).Tables[0];
         }
 
         public DataTable SelectHarfsStandardDetail(string work_id, string conn)
         {
-            throw new NotImplementedException();
+            List<SqlParameter> ps = new List<SqlParameter>();
+            List<string> where = new List<string>();
+            Filter(where, ps, !string.IsNullOrEmpty(work_id), "WorkID = {0}", work_id);
+            string strSql = string.Format("select * from {0}{1} order by WorkID, FrameIndex", ConnectionString.TABEmployeeStandardDetail, WhereText(where));
+            return SqlHelper.ExecuteDataset(UseConn(conn), CommandType.Text, strSql, ps.ToArray()).Tables[0];
         }
 
+        /// <summary>
+        /// 修改标准表头（按 WorkID），并以 DetailList 替换其标准帧明细
+        /// </summary>
         public bool UpdateEmployeeStandard(NDBRecord_Model _NDBRecord_Model, string WorkID, string conn)
         {
-            throw new NotImplementedException();
+            NDBRecord_STD_HARFS model = (NDBRecord_STD_HARFS)_NDBRecord_Model;
+            List<SqlParameter> ps = ModelParameters(model, StandardColumns);
+            ps.Add(new SqlParameter("@WorkID", WorkID));
+            string strSql = string.Format("update {0} set {1} where WorkID = @WorkID", ConnectionString.TABEmployeeStandard, string.Join(", ", StandardColumns.Select(c => c + " = @" + c)));
+            if (ExecuteRowCount(UseConn(conn), strSql, ps.ToArray()) == 0)
+                return false;
+            ReplaceStandardDetails(model.DetailList, WorkID, UseConn(conn));
+            return true;
         }
 
+        /// <summary>
+        /// 添加标准表头及其 DetailList 明细
+        /// </summary>
         public bool InsertEmployeeStandard(NDBRecord_Model _NDBRecord_Model, string conn)
         {
-            throw new NotImplementedException();
+            NDBRecord_STD_HARFS model = (NDBRecord_STD_HARFS)_NDBRecord_Model;
+            string[] columns = new[] { "WorkID" }.Concat(StandardColumns).ToArray();
+            bool rlt = SqlHelper.ExecuteNonQuery(UseConn(conn), CommandType.Text, InsertSql(ConnectionString.TABEmployeeStandard, columns), ModelParameters(model, columns).ToArray()) > 0;
+            ReplaceStandardDetails(model.DetailList, model.WorkID, UseConn(conn));
+            return rlt;
         }
 
+        /// <summary>
+        /// 删除人员的标准表头及明细
+        /// </summary>
         public bool DeleteEmployeeStandard(string work_id, string conn)
         {
-            throw new NotImplementedException();
+            bool rlt = ExecuteRowCount(UseConn(conn), string.Format("delete from {0} where WorkID = @WorkID", ConnectionString.TABEmployeeStandard), new SqlParameter("@WorkID", work_id)) > 0;
+            ReplaceStandardDetails(new List<NDBRecord_STD_HARFS_Detail>(), work_id, UseConn(conn));
+            return rlt;
         }
 
+        /// <summary>
+        /// 当前库中是否存在该表
+        /// </summary>
         public bool TableIsExistByTableName(String _tableName, string conn)
         {
-            throw new NotImplementedException();
+            DataTable dt = SqlHelper.ExecuteDataset(UseConn(conn), CommandType.Text,
+                "SELECT 1 FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_NAME = @name AND TABLE_TYPE = 'BASE TABLE'",
+                new SqlParameter("@name", _tableName)).Tables[0];
+            return dt.Rows.Count > 0;
         }
 
+        #endregion
+
+        #region 身份证卡片信息
+        /// <summary>
+        /// 证件过滤条件（NDBQuery_CardDetail）
+        /// </summary>
+        private static List<string> CardFilters(NDBQuery_Model _QueryModel, List<SqlParameter> ps)
+        {
+            NDBQuery_CardDetail q = (NDBQuery_CardDetail)_QueryModel;
+            List<string> where = new List<string>();
+            Filter(where, ps, !string.IsNullOrEmpty(q.CardID), "CardID = {0}", q.CardID);
+            Filter(where, ps, !string.IsNullOrEmpty(q.WorkID), "WorkID = {0}", q.WorkID);
+            return where;
+        }
+
+        /// <summary>
+        /// 查询证件（NDBQuery_CardDetail，空串不过滤）
+        /// </summary>
         public DataTable SelectEmployeeCardInfo(NDBQuery_Model _QueryModel, string conn)
         {
-            throw new NotImplementedException();
+            List<SqlParameter> ps = new List<SqlParameter>();
+            string strSql = string.Format("select * from {0}{1} order by OnlyKey", ConnectionString.TABCardDetail, WhereText(CardFilters(_QueryModel, ps)));
+            return SqlHelper.ExecuteDataset(UseConn(conn), CommandType.Text, strSql, ps.ToArray()).Tables[0];
         }
 
+        /// <summary>
+        /// 为人员办理证件：按 CardID 新增或改写（NDBRecord_CardDetail；SQL Server 的证件表无 StationName 列）
+        /// </summary>
         public bool UpdateEmployeeCardInfo(NDBRecord_Model _NDBRecord_Model, string conn)
         {
-            throw new NotImplementedException();
+            string[] columns = { "CardID", "WorkID", "RegisterTime" };
+            return SqlHelper.ExecuteNonQuery(UseConn(conn), CommandType.Text, UpsertSql(ConnectionString.TABCardDetail, "CardID", columns),
+                ModelParameters((NDBRecord_CardDetail)_NDBRecord_Model, columns).ToArray()) > 0;
         }
 
+        /// <summary>
+        /// 为人员销证：按 CardID/WorkID 删除；两者皆空不删除
+        /// </summary>
         public bool DelEmployeeCardInfo(NDBQuery_Model _QueryModel, string conn)
         {
-            throw new NotImplementedException();
+            List<SqlParameter> ps = new List<SqlParameter>();
+            List<string> where = CardFilters(_QueryModel, ps);
+            if (where.Count == 0)
+                return false;
+            string strSql = string.Format("delete from {0}{1}", ConnectionString.TABCardDetail, WhereText(where));
+            return ExecuteRowCount(UseConn(conn), strSql, ps.ToArray()) > 0;
         }
 
+        #endregion
+
+        #region 生成考核报表数据统计
+        /// <summary>
+        /// 考核定级报表：每个参与考核人员的平均分（向上取整）、记录数与最后记录时间
+        /// </summary>
         public DataTable CreateAssessReport(NDBQuery_Model _QueryModel, string station, string con)
         {
-            throw new NotImplementedException();
+            string conn = UseConn(con);
+            // 参与考核（IfCheck = '1'）且有考核表的人员，station 为空不限站点
+            DataTable dt = SqlHelper.ExecuteDataset(conn, CommandType.Text, string.Format(@"select d.WorkID, d.WorkName, d.Management, d.Duty, d.Station, d.Class,
+0 as AvgScore, 0 as RecordNum, CAST(NULL AS DATETIME) as FinalTime from {0} d
+where d.IfCheck = '1' and (@station = '' or d.Station = @station) and object_id(@prefix + d.WorkID, 'U') is not null order by d.OnlyKey", ConnectionString.TABEmployeeDetails),
+                new SqlParameter("@prefix", ConnectionString.check_prefix), new SqlParameter("@station", station ?? "")).Tables[0];
+            foreach (DataRow row in dt.Rows)
+            {
+                // 只统计已评分（TotalScore > 0）的记录；转为 float 再求平均，避免整数截断
+                List<SqlParameter> ps = new List<SqlParameter>();
+                List<string> where = AssessFilters(_QueryModel, ps);
+                where.Add("TotalScore > 0");
+                DataRow a = SqlHelper.ExecuteDataset(conn, CommandType.Text, string.Format("select ISNULL(CEILING(AVG(CAST(TotalScore AS float))), 0), COUNT(*), MAX(RecordTime) from {0}{1}",
+                    CheckTable(row["WorkID"].ToString(), conn), WhereText(where)), ps.ToArray()).Tables[0].Rows[0];
+                row["AvgScore"] = a[0];
+                row["RecordNum"] = a[1];
+                row["FinalTime"] = a[2];
+            }
+            return dt;
         }
 
+        #endregion
+
+        #region 单位管理
+        /// <summary>
+        /// 查询单位，名称为空时查询全部
+        /// </summary>
         public DataTable SelectManagement(string ManageName)
         {
-            throw new NotImplementedException();
+            List<SqlParameter> ps = new List<SqlParameter>();
+            List<string> where = new List<string>();
+            Filter(where, ps, !string.IsNullOrEmpty(ManageName), "ManageName = {0}", ManageName);
+            string strSql = string.Format("select * from {0}{1} order by OnlyKey", ConnectionString.TABManagement, WhereText(where));
+            return SqlHelper.ExecuteDataset(ConnectionString.connectionString, CommandType.Text, strSql, ps.ToArray()).Tables[0];
         }
 
+        /// <summary>
+        /// 更新单位的站点列表，单位不存在则新增
+        /// </summary>
         public bool UpdateManagement(string ManageName, string StationList, string conn)
         {
-            throw new NotImplementedException();
+            SqlParameter[] parameters = { new SqlParameter("@ManageName", ManageName), new SqlParameter("@StationList", StationList) };
+            return SqlHelper.ExecuteNonQuery(UseConn(conn), CommandType.Text, UpsertSql(ConnectionString.TABManagement, "ManageName", new[] { "ManageName", "StationList" }), parameters) > 0;
         }
 
         public bool DelManagement(string ManageName, string conn)
         {
-            throw new NotImplementedException();
+            return SqlHelper.ExecuteNonQuery(UseConn(conn), CommandType.Text, string.Format("delete from {0} where ManageName = @ManageName", ConnectionString.TABManagement),
+                new SqlParameter("@ManageName", ManageName)) > 0;
         }
 
+        #endregion
+
+        #region 基本信息维护表
         public DataTable SelectDuty(string conn)
         {
-            throw new NotImplementedException();
+            return SelectAll(ConnectionString.TABDutyInfo, conn);
         }
 
         public DataTable SelectClassGroup(string conn)
         {
-            throw new NotImplementedException();
+            return SelectAll(ConnectionString.TABClassGroupInfo, conn);
         }
 
         public DataTable SelectStation(string conn)
         {
-            throw new NotImplementedException();
+            return SelectAll(ConnectionString.TABStationInfo, conn);
         }
 
         public DataTable SelectStationIPByName(string stationName, string conn)
         {
-            throw new NotImplementedException();
+            return SqlHelper.ExecuteDataset(UseConn(conn), CommandType.Text, string.Format("select StationIP from {0} where StationName = @StationName", ConnectionString.TABStationInfo),
+                new SqlParameter("@StationName", stationName)).Tables[0];
         }
 
+        #endregion
+
+        #region 视频备案表、RT 数据库远程IP表
+        /// <summary>
+        /// 查询视频备案（NDBQuery_STDVideoFileBackup）
+        /// </summary>
         public DataTable SelectSTDVideoFileBackup(NDBQuery_Model _QueryModel, string conn)
         {
-            throw new NotImplementedException();
+            NDBQuery_STDVideoFileBackup q = (NDBQuery_STDVideoFileBackup)_QueryModel;
+            List<SqlParameter> ps = new List<SqlParameter>();
+            List<string> where = new List<string>();
+            Filter(where, ps, !string.IsNullOrEmpty(q.cCode), "cCode = {0}", q.cCode);
+            Filter(where, ps, !string.IsNullOrEmpty(q.WorkID), "WorkID = {0}", q.WorkID);
+            Filter(where, ps, q.Flag != -1, "Flag = {0}", q.Flag);
+            string strSql = string.Format("select * from {0}{1} order by OnlyKey", ConnectionString.TABSTDVideoFileBackup, WhereText(where));
+            return SqlHelper.ExecuteDataset(UseConn(conn), CommandType.Text, strSql, ps.ToArray()).Tables[0];
         }
 
+        /// <summary>
+        /// 人员到过的站点（RT表）的 IP
+        /// </summary>
         public DataTable SelectEmployeeStationRT(string WorkID, string conn)
         {
-            throw new NotImplementedException();
+            // RT 表只记站点名称，StationIP 取自站点表
+            string strSql = string.Format(@"select distinct s.StationIP from {0} r join {1} s on s.StationName = r.StationName
+where r.WorkID = @WorkID order by s.StationIP", ConnectionString.TABEmployeeStationRT, ConnectionString.TABStationInfo);
+            return SqlHelper.ExecuteDataset(UseConn(conn), CommandType.Text, strSql, new SqlParameter("@WorkID", WorkID)).Tables[0];
         }
 
+        #endregion
+
+        #region 采集存储 采集查询
+        /// <summary>
+        /// 监控表按 NDBQuery_ServerMonitor 中 columns 同名字段过滤并分页
+        /// </summary>
+        private static DataTable SelectMonitor(string table, NDBQuery_Model _QueryModel, string conn, ref int total, params string[] columns)
+        {
+            NDBQuery_ServerMonitor q = (NDBQuery_ServerMonitor)_QueryModel;
+            List<SqlParameter> ps = new List<SqlParameter>();
+            List<string> where = new List<string>();
+            foreach (string c in columns)
+            {
+                string value = (string)typeof(NDBQuery_ServerMonitor).GetField(c).GetValue(q);
+                Filter(where, ps, !string.IsNullOrEmpty(value), c + " = {0}", value);
+            }
+            return SelectPage(UseConn(conn), table + WhereText(where), "OnlyKey", ps, q.PageIndex, q.PageSize, ref total);
+        }
+
+        /// <summary>
+        /// 写入场景的一项状态（status 列、其 Descb 列与时间列）；分析文本写入场景的 Descb，为 null 时不改
+        /// </summary>
+        private static bool UpdateSceneStatus(string status, string time, string _uniqueID, int _status, string descb, string analysisTxt, string conn)
+        {
+            SqlParameter[] parameters = { new SqlParameter("@UniqueID", _uniqueID), new SqlParameter("@status", _status),
+                new SqlParameter("@descb", descb), new SqlParameter("@analysisTxt", analysisTxt) };
+            string strSql = string.Format("update {0} set {1} = @status, {1}Descb = @descb, {2} = GETDATE(), Descb = COALESCE(@analysisTxt, Descb) where UniqueID = @UniqueID",
+                ConnectionString.TABServerMonitorStationScene, status, time);
+            return SqlHelper.ExecuteNonQuery(UseConn(conn), CommandType.Text, strSql, parameters) > 0;
+        }
+
+        /// <summary>
+        /// 创建采集回采表 TR2_EMCHECKDETAILS：待截图的考核记录（WorkID + Check_ 表中的 OnlyKey）
+        /// </summary>
         public void CreateTR2EmcheckTB(string conn)
         {
-            throw new NotImplementedException();
+            SqlHelper.ExecuteNonQuery(UseConn(conn), CommandType.Text, string.Format(@"if object_id(N'{0}',N'U') is null
+BEGIN
+CREATE TABLE [dbo].[{0}](
+	[WorkID] [varchar](128) NOT NULL,
+	[OnlyKey] [int] NOT NULL,
+	[SceneViewID] [int] NOT NULL DEFAULT 0,
+	[RecordTime] [datetime] NULL,
+	[RecordPath] [varchar](500) NULL,
+	[CapturePath] [varchar](500) NULL,
+    PRIMARY KEY(WorkID, OnlyKey)
+)
+CREATE INDEX [IX_RecordTime] ON [dbo].[{0}]([RecordTime])
+END", TR2Table));
         }
 
+        /// <summary>
+        /// 抓取要截图的数据（NDBQuery_HARFSObjectAssessment2），跳过 SkipOnlyKeyList；count 不大于0不限条数
+        /// </summary>
         public DataTable SelectNeedCaptureAssessRecord(NDBQuery_Model _QueryModel, string conn, int count = -1)
         {
-            throw new NotImplementedException();
+            NDBQuery_HARFSObjectAssessment2 q = (NDBQuery_HARFSObjectAssessment2)_QueryModel;
+            List<SqlParameter> ps = new List<SqlParameter> { Limit(count) };
+            List<string> where = new List<string>();
+            Filter(where, ps, !string.IsNullOrEmpty(q.WorkID), "WorkID = {0}", q.WorkID);
+            Filter(where, ps, q.OnlyKey != -1, "OnlyKey = {0}", q.OnlyKey);
+            Filter(where, ps, q.StartDate != DateTime.MinValue, "RecordTime >= {0}", q.StartDate);
+            Filter(where, ps, q.EndDate != DateTime.MinValue, "RecordTime <= {0}", q.EndDate);
+            Filter(where, ps, q.SceneViewID != 0, "SceneViewID = {0}", q.SceneViewID);
+            if (q.SkipOnlyKeyList != null && q.SkipOnlyKeyList.Count > 0)
+                where.Add("OnlyKey not in (" + string.Join(",", q.SkipOnlyKeyList) + ")");
+            string strSql = string.Format("select top (@limit) * from {0}{1} order by RecordTime, OnlyKey", TR2Table, WhereText(where));
+            return SqlHelper.ExecuteDataset(UseConn(conn), CommandType.Text, strSql, ps.ToArray()).Tables[0];
         }
 
+        /// <summary>
+        /// 查询采集服务监控，total 为总条数，按 NDBQuery_ServerMonitor 分页
+        /// </summary>
         public DataTable SelectServerMonitorData_StationSoft(NDBQuery_Model _QueryModel, string conn, ref int total)
         {
-            throw new NotImplementedException();
+            return SelectMonitor(ConnectionString.TABServerMonitorStation, _QueryModel, conn, ref total, "StationIP", "StationName");
         }
 
+        /// <summary>
+        /// 查询门禁采集服务监控，total 为总条数，按 NDBQuery_ServerMonitor 分页
+        /// </summary>
         public DataTable SelectServerMonitorData_Station_Scene(NDBQuery_Model _QueryModel, string conn, ref int total)
         {
-            throw new NotImplementedException();
+            return SelectMonitor(ConnectionString.TABServerMonitorStationScene, _QueryModel, conn, ref total, "StationIP", "StationName", "UniqueID");
         }
 
+        /// <summary>
+        /// 查询场景视图抓图，按 UniqueID / StationSceneID 匹配
+        /// </summary>
         public DataTable SelectServerMonitorData_Station_SceneViewCaptureJPG(NDBQuery_Model _QueryModel, string conn)
         {
-            throw new NotImplementedException();
+            int total = 0;
+            return SelectMonitor(ConnectionString.TABServerMonitorStationSceneView, _QueryModel, conn, ref total, "UniqueID", "StationSceneID");
         }
 
+        /// <summary>
+        /// 写入采集服务监控，按 StationIP 新增或改写
+        /// </summary>
         public bool InsertServerMonitorData_StationSoft(NDBRecord_Model _NDBRecord_Model, string conn)
         {
-            throw new NotImplementedException();
+            string[] columns = { "StationIP", "StationName", "ServerHostClientStatus", "FTServerHostClientStatus", "Descb", "CreatedTime" };
+            return SqlHelper.ExecuteNonQuery(UseConn(conn), CommandType.Text, UpsertSql(ConnectionString.TABServerMonitorStation, "StationIP", columns),
+                ModelParameters((NDBRecord_ServerMonitorStation)_NDBRecord_Model, columns).ToArray()) > 0;
         }
 
+        /// <summary>
+        /// 写入门禁采集服务监控，按 UniqueID 新增或改写（不改状态列）
+        /// </summary>
         public bool InsertServerMonitorData_Station_Scene(NDBRecord_Model _NDBRecord_Model, string conn)
         {
-            throw new NotImplementedException();
+            string[] columns = { "StationIP", "StationName", "UniqueID", "SceneID", "SceneName", "SceneViewCount", "Descb", "CreatedTime" };
+            // 串口与读卡器状态由两个状态更新写入，新行的状态描述先为空串
+            List<SqlParameter> ps = ModelParameters((NDBRecord_ServerMonitorStationScene)_NDBRecord_Model, columns);
+            ps.Add(new SqlParameter("@SerialPortStatusDescb", ""));
+            ps.Add(new SqlParameter("@PipadCardReaderStatusDescb", ""));
+            string strSql = UpsertSql(ConnectionString.TABServerMonitorStationScene, "UniqueID", columns,
+                InsertSql(ConnectionString.TABServerMonitorStationScene, columns.Concat(new[] { "SerialPortStatusDescb", "PipadCardReaderStatusDescb" }).ToArray()));
+            return SqlHelper.ExecuteNonQuery(UseConn(conn), CommandType.Text, strSql, ps.ToArray()) > 0;
         }
 
         public bool UpdateServerMonitorData_Station_Scene_SerialPort_Status(string _uniqueID, int _status, string descb, string analysisTxt, string conn)
         {
-            throw new NotImplementedException();
+            return UpdateSceneStatus("SerialPortStatus", "SerialPortCreatedTime", _uniqueID, _status, descb, analysisTxt, conn);
         }
 
         public bool UpdateServerMonitorData_Station_Scene_PipadCardReader_Status(string _uniqueID, int _status, string descb, string analysisTxt, string conn)
         {
-            throw new NotImplementedException();
+            return UpdateSceneStatus("PipadCardReaderStatus", "PipadCardReaderStatusCreatedTime", _uniqueID, _status, descb, analysisTxt, conn);
         }
 
+        /// <summary>
+        /// 写入场景视图最新抓图，按 UniqueID 新增或改写
+        /// </summary>
         public bool InsertServerMonitorData_Station_SceneViewCaptureJPG(NDBRecord_Model _NDBRecord_Model, string conn)
         {
-            throw new NotImplementedException();
+            string[] columns = { "UniqueID", "StationSceneID", "SceneViewID", "SceneViewName", "LatestCaptureJPG", "CreatedTime" };
+            return SqlHelper.ExecuteNonQuery(UseConn(conn), CommandType.Text, UpsertSql(ConnectionString.TABServerMonitorStationSceneView, "UniqueID", columns),
+                ModelParameters((NDBRecord_ServerMonitorStationSceneView)_NDBRecord_Model, columns).ToArray()) > 0;
         }
 
+        #endregion
+
+        #region 稽查记录
+        /// <summary>
+        /// 稽查记录表及过滤条件：QueryTime 在两时间之间，NDBQuery_ItemsRecord 中 -1 与空串不过滤
+        /// </summary>
+        private static string ItemsFrom(DateTime begintime, DateTime endtime, NDBQuery_Model _model, List<SqlParameter> ps)
+        {
+            NDBQuery_ItemsRecord q = (NDBQuery_ItemsRecord)_model;
+            List<string> where = new List<string>();
+            Filter(where, ps, true, "QueryTime between {0} and {1}", begintime, endtime);
+            Filter(where, ps, q.RecordKey != -1, "RecordKey = {0}", q.RecordKey);
+            Filter(where, ps, !string.IsNullOrEmpty(q.SourceId), "SourceId = {0}", q.SourceId);
+            Filter(where, ps, !string.IsNullOrEmpty(q.EmployeeId), "EmployeeId = {0}", q.EmployeeId);
+            Filter(where, ps, q.TrueFlag != -1, "TrueFlag = {0}", q.TrueFlag);
+            return ConnectionString.TABEmployeeItemsRecord + WhereText(where);
+        }
+
+        /// <summary>
+        /// 插入稽查记录，返回新 RecordKey
+        /// </summary>
         public DataTable InsertItemsRecord(NDBRecord_Model _model, string conn)
         {
-            throw new NotImplementedException();
+            string[] columns = { "SourceId", "EmployeeId", "QueryImage", "TrueFlag", "QueryTime" };
+            return SqlHelper.ExecuteDataset(UseConn(conn), CommandType.Text, InsertSql(ConnectionString.TABEmployeeItemsRecord, columns) + "; select @@identity",
+                ModelParameters((NDBRecord_ItemsRecord)_model, columns).ToArray()).Tables[0];
         }
 
+        /// <summary>
+        /// 插入稽查处理记录，返回新 RecordKey
+        /// </summary>
         public DataTable InsertItemsRecordDetail(NDBRecord_Model _model, string conn)
         {
-            throw new NotImplementedException();
+            string[] columns = { "ItemsRecordkey", "ExMsg", "F_ItemsType", "ItemsPolygon", "SerialNum" };
+            return SqlHelper.ExecuteDataset(UseConn(conn), CommandType.Text, InsertSql(ConnectionString.TABEmployeeItemsRecordDetail, columns) + "; select @@identity",
+                ModelParameters((NDBRecord_ItemsRecordDetail)_model, columns).ToArray()).Tables[0];
         }
 
+        /// <summary>
+        /// 符合条件（QueryTime 在两时间之间，含端点）的稽查记录总数
+        /// </summary>
         public DataTable GetItemsRecordCount(DateTime begintime, DateTime endtime, NDBQuery_Model _model, string conn)
         {
-            throw new NotImplementedException();
+            List<SqlParameter> ps = new List<SqlParameter>();
+            return SqlHelper.ExecuteDataset(UseConn(conn), CommandType.Text, "select count(*) from " + ItemsFrom(begintime, endtime, _model, ps), ps.ToArray()).Tables[0];
         }
 
+        /// <summary>
+        /// 第 pagenumber 页（从1开始）的稽查记录
+        /// </summary>
         public DataTable SelectItemsRecord(DateTime begintime, DateTime endtime, NDBQuery_Model _model, int pagesize, int pagenumber, string conn)
         {
-            throw new NotImplementedException();
+            int total = 0;
+            List<SqlParameter> ps = new List<SqlParameter>();
+            return SelectPage(UseConn(conn), ItemsFrom(begintime, endtime, _model, ps), "RecordKey", ps, pagenumber - 1, pagesize, ref total);
         }
 
+        /// <summary>
+        /// 稽查记录 RecordKey 的处理记录
+        /// </summary>
         public DataTable SelectItemsRecordDetail(NDBQuery_Model _model, string conn)
         {
-            throw new NotImplementedException();
+            NDBQuery_ItemsRecord q = (NDBQuery_ItemsRecord)_model;
+            return SqlHelper.ExecuteDataset(UseConn(conn), CommandType.Text, string.Format("select * from {0} where ItemsRecordkey = @RecordKey order by SerialNum, RecordKey", ConnectionString.TABEmployeeItemsRecordDetail),
+                new SqlParameter("@RecordKey", q.RecordKey)).Tables[0];
         }
+        #endregion
     }
 }
