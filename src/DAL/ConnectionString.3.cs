@@ -636,9 +636,8 @@ CREATE TABLE [dbo].[{0}](
                         // branch below relies on CREATE TABLE IF NOT EXISTS for the same effect of
                         // rerunning without errors.
                         break;
-                    // The MySQL script covers a different set of tables from the SQL Server one,
-                    // including server-monitor and item-record tables, so its placeholders run
-                    // from {0} to {35}.
+                    // The MySQL script numbers its tables in its own order, so its placeholders
+                    // run from {0} to {35}.
                     case BIMS_RuntimeObject.DBSqlType.MYSQL:
                         // This is a multi-statement MySQL script sent as one command text,
                         // starting with USE on the database name in {0}. Like the SQL Server

@@ -39,14 +39,6 @@ namespace BIMS_DBA.DAL.SqlServer
         private const string TR2Table = "TR2_EMCHECKDETAILS";
 
         /// <summary>
-        /// 空连接串取当前连接串
-        /// </summary>
-        private static string UseConn(string conn)
-        {
-            return string.IsNullOrWhiteSpace(conn) ? ConnectionString.connectionString : conn;
-        }
-
-        /// <summary>
         /// 方括号引用标识符，内部 ] 加倍
         /// </summary>
         private static string Quote(string name)
@@ -130,17 +122,9 @@ select * from (select *, ROW_NUMBER() OVER (order by {1}) AS RowNo from {0}) tmp
             return ds.Tables[1];
         }
 
-        /// <summary>
-        /// 执行一条增删改，返回该语句本身影响的行数（ExecuteNonQuery 会把表上语句级触发器写入的行也计入）
-        /// </summary>
-        private static int ExecuteRowCount(string conn, string sql, params SqlParameter[] ps)
-        {
-            return Convert.ToInt32(SqlHelper.ExecuteDataset(conn, CommandType.Text, sql + "; select @@ROWCOUNT", ps).Tables[0].Rows[0][0]);
-        }
-
         private static DataTable SelectAll(string table, string conn)
         {
-            return SqlHelper.ExecuteDataset(UseConn(conn), CommandType.Text, string.Format("select * from {0} order by OnlyKey", table)).Tables[0];
+            return SqlHelper.ExecuteDataset(ConnOrDefault(conn), CommandType.Text, string.Format("select * from {0} order by OnlyKey", table)).Tables[0];
         }
 
         /// <summary>
@@ -171,7 +155,7 @@ select * from (select *, ROW_NUMBER() OVER (order by {1}) AS RowNo from {0}) tmp
         /// </summary>
         public bool AddEmployeeAssessTable(string newWorkID, string conn)
         {
-            conn = UseConn(conn);
+            conn = ConnOrDefault(conn);
             SqlHelper.ExecuteNonQuery(conn, CommandType.Text, string.Format(@"if object_id(@TableName, N'U') is null
 BEGIN
 CREATE TABLE {0}(
@@ -222,7 +206,7 @@ END", CheckTable(newWorkID, conn)), new SqlParameter("@TableName", ConnectionStr
         /// </summary>
         public bool DelEmployeeAssessTable(string newWorkID, string conn)
         {
-            conn = UseConn(conn);
+            conn = ConnOrDefault(conn);
             if (!TableIsExistByTableName(ConnectionString.check_prefix + newWorkID, conn))
                 return false;
             SqlHelper.ExecuteNonQuery(conn, CommandType.Text, string.Format("DROP TABLE {0}; DELETE FROM {1} WHERE emp_id = @WorkID;",
@@ -235,7 +219,7 @@ END", CheckTable(newWorkID, conn)), new SqlParameter("@TableName", ConnectionStr
         /// </summary>
         public DataTable SelectEmployeeAssess(NDBQuery_Model _QueryModel, string WorkID, string conn)
         {
-            conn = UseConn(conn);
+            conn = ConnOrDefault(conn);
             List<SqlParameter> ps = new List<SqlParameter>();
             string strSql = string.Format("select * from {0}{1} order by OnlyKey", CheckTable(WorkID, conn), WhereText(AssessFilters(_QueryModel, ps)));
             return SqlHelper.ExecuteDataset(conn, CommandType.Text, strSql, ps.ToArray()).Tables[0];
@@ -246,7 +230,7 @@ END", CheckTable(newWorkID, conn)), new SqlParameter("@TableName", ConnectionStr
         /// </summary>
         public DataTable SelectEmployeeAssess(NDBQuery_Model _QueryModel, string WorkID, string conn, ref int totalCount, int pageIndex = 0)
         {
-            conn = UseConn(conn);
+            conn = ConnOrDefault(conn);
             List<SqlParameter> ps = new List<SqlParameter>();
             string from = CheckTable(WorkID, conn) + WhereText(AssessFilters(_QueryModel, ps));
             return SelectPage(conn, from, "OnlyKey", ps, pageIndex, PageRows, ref totalCount);
@@ -257,7 +241,7 @@ END", CheckTable(newWorkID, conn)), new SqlParameter("@TableName", ConnectionStr
         /// </summary>
         public DataTable SelectRandomNumEmployeeAssess(NDBQuery_Model _QueryModel, string WorkID, int RandomNum, string conn)
         {
-            conn = UseConn(conn);
+            conn = ConnOrDefault(conn);
             List<SqlParameter> ps = new List<SqlParameter> { Limit(RandomNum) };
             string strSql = string.Format("select top (@limit) * from {0}{1} order by NEWID()", CheckTable(WorkID, conn), WhereText(AssessFilters(_QueryModel, ps)));
             return SqlHelper.ExecuteDataset(conn, CommandType.Text, strSql, ps.ToArray()).Tables[0];
@@ -268,7 +252,7 @@ END", CheckTable(newWorkID, conn)), new SqlParameter("@TableName", ConnectionStr
         /// </summary>
         public DataTable ReSelectEmployeeAssess(NDBQuery_Model _QueryModel, string WorkID, string add_condition_filter, int count, string conn)
         {
-            conn = UseConn(conn);
+            conn = ConnOrDefault(conn);
             List<SqlParameter> ps = new List<SqlParameter> { Limit(count) };
             List<string> where = AssessFilters(_QueryModel, ps);
             if (!string.IsNullOrWhiteSpace(add_condition_filter))
@@ -283,7 +267,7 @@ END", CheckTable(newWorkID, conn)), new SqlParameter("@TableName", ConnectionStr
         public bool InsertEmployeeAssess(NDBRecord_Model _NDBRecord_Model, string WorkID, string conn)
         {
             NDBRecord_HARFSObjectAssessment model = (NDBRecord_HARFSObjectAssessment)_NDBRecord_Model;
-            conn = UseConn(conn);
+            conn = ConnOrDefault(conn);
             string strSql = InsertSql(CheckTable(WorkID, conn), AssessColumns);
             return SqlHelper.ExecuteNonQuery(conn, CommandType.Text, strSql, ModelParameters(model, AssessColumns).ToArray()) > 0;
         }
@@ -294,7 +278,7 @@ END", CheckTable(newWorkID, conn)), new SqlParameter("@TableName", ConnectionStr
         public bool UpdateEmployeeAssess(NDBRecord_Model _NDBRecord_Model, string WorkID, NDBQuery_Model _QueryModel, string conn)
         {
             NDBRecord_HARFSObjectAssessment model = (NDBRecord_HARFSObjectAssessment)_NDBRecord_Model;
-            conn = UseConn(conn);
+            conn = ConnOrDefault(conn);
             List<SqlParameter> ps = ModelParameters(model, AssessColumns);
             string strSql = string.Format("update {0} set {1}{2}", CheckTable(WorkID, conn),
                 string.Join(", ", AssessColumns.Select(c => c + " = @" + c)), WhereText(AssessFilters(_QueryModel, ps)));
@@ -306,7 +290,7 @@ END", CheckTable(newWorkID, conn)), new SqlParameter("@TableName", ConnectionStr
         /// </summary>
         public bool DelEmployeeAssess(NDBQuery_Model _QueryModel, string WorkID, string conn)
         {
-            conn = UseConn(conn);
+            conn = ConnOrDefault(conn);
             List<SqlParameter> ps = new List<SqlParameter>();
             string strSql = string.Format("delete from {0}{1}", CheckTable(WorkID, conn), WhereText(AssessFilters(_QueryModel, ps)));
             return SqlHelper.ExecuteNonQuery(conn, CommandType.Text, strSql, ps.ToArray()) > 0;
@@ -317,7 +301,7 @@ END", CheckTable(newWorkID, conn)), new SqlParameter("@TableName", ConnectionStr
         /// </summary>
         public int AvgValueOfEmployeeAssess(string fieldName, NDBQuery_Model _QueryModel, string WorkID, string conn)
         {
-            conn = UseConn(conn);
+            conn = ConnOrDefault(conn);
             List<SqlParameter> ps = new List<SqlParameter>();
             // 先转为 float 再求平均，避免整数列的 AVG 截断小数
             string strSql = string.Format("select ISNULL(ROUND(AVG(CAST({0} AS float)), 0), 0) from {1}{2}", Quote(fieldName), CheckTable(WorkID, conn), WhereText(AssessFilters(_QueryModel, ps)));
@@ -366,7 +350,7 @@ END", CheckTable(newWorkID, conn)), new SqlParameter("@TableName", ConnectionStr
         {
             List<SqlParameter> ps = new List<SqlParameter>();
             string strSql = "select * from " + BaseInfoFrom(_QueryModel, ps) + " order by OnlyKey";
-            return SqlHelper.ExecuteDataset(UseConn(conn), CommandType.Text, strSql, ps.ToArray()).Tables[0];
+            return SqlHelper.ExecuteDataset(ConnOrDefault(conn), CommandType.Text, strSql, ps.ToArray()).Tables[0];
         }
 
         /// <summary>
@@ -375,7 +359,7 @@ END", CheckTable(newWorkID, conn)), new SqlParameter("@TableName", ConnectionStr
         public DataTable SelectEmployeeBaseInfo(NDBQuery_Model _QueryModel, string conn, ref int totalCount, int pageIndex = 0)
         {
             List<SqlParameter> ps = new List<SqlParameter>();
-            return SelectPage(UseConn(conn), BaseInfoFrom(_QueryModel, ps), "OnlyKey", ps, pageIndex, PageRows, ref totalCount);
+            return SelectPage(ConnOrDefault(conn), BaseInfoFrom(_QueryModel, ps), "OnlyKey", ps, pageIndex, PageRows, ref totalCount);
         }
 
         /// <summary>
@@ -383,7 +367,7 @@ END", CheckTable(newWorkID, conn)), new SqlParameter("@TableName", ConnectionStr
         /// </summary>
         public DataTable SelectHarfsStandard(NDBQuery_Model _QueryModel, string conn)
         {
-            return SqlHelper.ExecuteDataset(UseConn(conn), CommandType.Text, string.Format("select * from {0} order by OnlyKey", ConnectionString.TABEmployeeStandard)).Tables[0];
+            return SqlHelper.ExecuteDataset(ConnOrDefault(conn), CommandType.Text, string.Format("select * from {0} order by OnlyKey", ConnectionString.TABEmployeeStandard)).Tables[0];
         }
 
         public DataTable SelectHarfsStandardDetail(string work_id, string conn)
@@ -392,7 +376,7 @@ END", CheckTable(newWorkID, conn)), new SqlParameter("@TableName", ConnectionStr
             List<string> where = new List<string>();
             Filter(where, ps, !string.IsNullOrEmpty(work_id), "WorkID = {0}", work_id);
             string strSql = string.Format("select * from {0}{1} order by WorkID, FrameIndex", ConnectionString.TABEmployeeStandardDetail, WhereText(where));
-            return SqlHelper.ExecuteDataset(UseConn(conn), CommandType.Text, strSql, ps.ToArray()).Tables[0];
+            return SqlHelper.ExecuteDataset(ConnOrDefault(conn), CommandType.Text, strSql, ps.ToArray()).Tables[0];
         }
 
         /// <summary>
@@ -404,9 +388,9 @@ END", CheckTable(newWorkID, conn)), new SqlParameter("@TableName", ConnectionStr
             List<SqlParameter> ps = ModelParameters(model, StandardColumns);
             ps.Add(new SqlParameter("@WorkID", WorkID));
             string strSql = string.Format("update {0} set {1} where WorkID = @WorkID", ConnectionString.TABEmployeeStandard, string.Join(", ", StandardColumns.Select(c => c + " = @" + c)));
-            if (ExecuteRowCount(UseConn(conn), strSql, ps.ToArray()) == 0)
+            if (!ExecuteSqlRowCount(conn, strSql, ps.ToArray()))
                 return false;
-            ReplaceStandardDetails(model.DetailList, WorkID, UseConn(conn));
+            ReplaceStandardDetails(model.DetailList, WorkID, ConnOrDefault(conn));
             return true;
         }
 
@@ -417,8 +401,8 @@ END", CheckTable(newWorkID, conn)), new SqlParameter("@TableName", ConnectionStr
         {
             NDBRecord_STD_HARFS model = (NDBRecord_STD_HARFS)_NDBRecord_Model;
             string[] columns = new[] { "WorkID" }.Concat(StandardColumns).ToArray();
-            bool rlt = SqlHelper.ExecuteNonQuery(UseConn(conn), CommandType.Text, InsertSql(ConnectionString.TABEmployeeStandard, columns), ModelParameters(model, columns).ToArray()) > 0;
-            ReplaceStandardDetails(model.DetailList, model.WorkID, UseConn(conn));
+            bool rlt = SqlHelper.ExecuteNonQuery(ConnOrDefault(conn), CommandType.Text, InsertSql(ConnectionString.TABEmployeeStandard, columns), ModelParameters(model, columns).ToArray()) > 0;
+            ReplaceStandardDetails(model.DetailList, model.WorkID, ConnOrDefault(conn));
             return rlt;
         }
 
@@ -427,8 +411,8 @@ END", CheckTable(newWorkID, conn)), new SqlParameter("@TableName", ConnectionStr
         /// </summary>
         public bool DeleteEmployeeStandard(string work_id, string conn)
         {
-            bool rlt = ExecuteRowCount(UseConn(conn), string.Format("delete from {0} where WorkID = @WorkID", ConnectionString.TABEmployeeStandard), new SqlParameter("@WorkID", work_id)) > 0;
-            ReplaceStandardDetails(new List<NDBRecord_STD_HARFS_Detail>(), work_id, UseConn(conn));
+            bool rlt = ExecuteSqlRowCount(conn, string.Format("delete from {0} where WorkID = @WorkID", ConnectionString.TABEmployeeStandard), new SqlParameter("@WorkID", work_id));
+            ReplaceStandardDetails(new List<NDBRecord_STD_HARFS_Detail>(), work_id, ConnOrDefault(conn));
             return rlt;
         }
 
@@ -437,7 +421,7 @@ END", CheckTable(newWorkID, conn)), new SqlParameter("@TableName", ConnectionStr
         /// </summary>
         public bool TableIsExistByTableName(String _tableName, string conn)
         {
-            DataTable dt = SqlHelper.ExecuteDataset(UseConn(conn), CommandType.Text,
+            DataTable dt = SqlHelper.ExecuteDataset(ConnOrDefault(conn), CommandType.Text,
                 "SELECT 1 FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_NAME = @name AND TABLE_TYPE = 'BASE TABLE'",
                 new SqlParameter("@name", _tableName)).Tables[0];
             return dt.Rows.Count > 0;
@@ -465,7 +449,7 @@ END", CheckTable(newWorkID, conn)), new SqlParameter("@TableName", ConnectionStr
         {
             List<SqlParameter> ps = new List<SqlParameter>();
             string strSql = string.Format("select * from {0}{1} order by OnlyKey", ConnectionString.TABCardDetail, WhereText(CardFilters(_QueryModel, ps)));
-            return SqlHelper.ExecuteDataset(UseConn(conn), CommandType.Text, strSql, ps.ToArray()).Tables[0];
+            return SqlHelper.ExecuteDataset(ConnOrDefault(conn), CommandType.Text, strSql, ps.ToArray()).Tables[0];
         }
 
         /// <summary>
@@ -474,7 +458,7 @@ END", CheckTable(newWorkID, conn)), new SqlParameter("@TableName", ConnectionStr
         public bool UpdateEmployeeCardInfo(NDBRecord_Model _NDBRecord_Model, string conn)
         {
             string[] columns = { "CardID", "WorkID", "RegisterTime" };
-            return SqlHelper.ExecuteNonQuery(UseConn(conn), CommandType.Text, UpsertSql(ConnectionString.TABCardDetail, "CardID", columns),
+            return SqlHelper.ExecuteNonQuery(ConnOrDefault(conn), CommandType.Text, UpsertSql(ConnectionString.TABCardDetail, "CardID", columns),
                 ModelParameters((NDBRecord_CardDetail)_NDBRecord_Model, columns).ToArray()) > 0;
         }
 
@@ -488,7 +472,7 @@ END", CheckTable(newWorkID, conn)), new SqlParameter("@TableName", ConnectionStr
             if (where.Count == 0)
                 return false;
             string strSql = string.Format("delete from {0}{1}", ConnectionString.TABCardDetail, WhereText(where));
-            return ExecuteRowCount(UseConn(conn), strSql, ps.ToArray()) > 0;
+            return ExecuteSqlRowCount(conn, strSql, ps.ToArray());
         }
 
         #endregion
@@ -499,7 +483,7 @@ END", CheckTable(newWorkID, conn)), new SqlParameter("@TableName", ConnectionStr
         /// </summary>
         public DataTable CreateAssessReport(NDBQuery_Model _QueryModel, string station, string con)
         {
-            string conn = UseConn(con);
+            string conn = ConnOrDefault(con);
             // 参与考核（IfCheck = '1'）且有考核表的人员，station 为空不限站点
             DataTable dt = SqlHelper.ExecuteDataset(conn, CommandType.Text, string.Format(@"select d.WorkID, d.WorkName, d.Management, d.Duty, d.Station, d.Class,
 0 as AvgScore, 0 as RecordNum, CAST(NULL AS DATETIME) as FinalTime from {0} d
@@ -541,12 +525,12 @@ where d.IfCheck = '1' and (@station = '' or d.Station = @station) and object_id(
         public bool UpdateManagement(string ManageName, string StationList, string conn)
         {
             SqlParameter[] parameters = { new SqlParameter("@ManageName", ManageName), new SqlParameter("@StationList", StationList) };
-            return SqlHelper.ExecuteNonQuery(UseConn(conn), CommandType.Text, UpsertSql(ConnectionString.TABManagement, "ManageName", new[] { "ManageName", "StationList" }), parameters) > 0;
+            return SqlHelper.ExecuteNonQuery(ConnOrDefault(conn), CommandType.Text, UpsertSql(ConnectionString.TABManagement, "ManageName", new[] { "ManageName", "StationList" }), parameters) > 0;
         }
 
         public bool DelManagement(string ManageName, string conn)
         {
-            return SqlHelper.ExecuteNonQuery(UseConn(conn), CommandType.Text, string.Format("delete from {0} where ManageName = @ManageName", ConnectionString.TABManagement),
+            return SqlHelper.ExecuteNonQuery(ConnOrDefault(conn), CommandType.Text, string.Format("delete from {0} where ManageName = @ManageName", ConnectionString.TABManagement),
                 new SqlParameter("@ManageName", ManageName)) > 0;
         }
 
@@ -570,7 +554,7 @@ where d.IfCheck = '1' and (@station = '' or d.Station = @station) and object_id(
 
         public DataTable SelectStationIPByName(string stationName, string conn)
         {
-            return SqlHelper.ExecuteDataset(UseConn(conn), CommandType.Text, string.Format("select StationIP from {0} where StationName = @StationName", ConnectionString.TABStationInfo),
+            return SqlHelper.ExecuteDataset(ConnOrDefault(conn), CommandType.Text, string.Format("select StationIP from {0} where StationName = @StationName", ConnectionString.TABStationInfo),
                 new SqlParameter("@StationName", stationName)).Tables[0];
         }
 
@@ -589,7 +573,7 @@ where d.IfCheck = '1' and (@station = '' or d.Station = @station) and object_id(
             Filter(where, ps, !string.IsNullOrEmpty(q.WorkID), "WorkID = {0}", q.WorkID);
             Filter(where, ps, q.Flag != -1, "Flag = {0}", q.Flag);
             string strSql = string.Format("select * from {0}{1} order by OnlyKey", ConnectionString.TABSTDVideoFileBackup, WhereText(where));
-            return SqlHelper.ExecuteDataset(UseConn(conn), CommandType.Text, strSql, ps.ToArray()).Tables[0];
+            return SqlHelper.ExecuteDataset(ConnOrDefault(conn), CommandType.Text, strSql, ps.ToArray()).Tables[0];
         }
 
         /// <summary>
@@ -600,7 +584,7 @@ where d.IfCheck = '1' and (@station = '' or d.Station = @station) and object_id(
             // RT 表只记站点名称，StationIP 取自站点表
             string strSql = string.Format(@"select distinct s.StationIP from {0} r join {1} s on s.StationName = r.StationName
 where r.WorkID = @WorkID order by s.StationIP", ConnectionString.TABEmployeeStationRT, ConnectionString.TABStationInfo);
-            return SqlHelper.ExecuteDataset(UseConn(conn), CommandType.Text, strSql, new SqlParameter("@WorkID", WorkID)).Tables[0];
+            return SqlHelper.ExecuteDataset(ConnOrDefault(conn), CommandType.Text, strSql, new SqlParameter("@WorkID", WorkID)).Tables[0];
         }
 
         #endregion
@@ -619,7 +603,7 @@ where r.WorkID = @WorkID order by s.StationIP", ConnectionString.TABEmployeeStat
                 string value = (string)typeof(NDBQuery_ServerMonitor).GetField(c).GetValue(q);
                 Filter(where, ps, !string.IsNullOrEmpty(value), c + " = {0}", value);
             }
-            return SelectPage(UseConn(conn), table + WhereText(where), "OnlyKey", ps, q.PageIndex, q.PageSize, ref total);
+            return SelectPage(ConnOrDefault(conn), table + WhereText(where), "OnlyKey", ps, q.PageIndex, q.PageSize, ref total);
         }
 
         /// <summary>
@@ -631,7 +615,7 @@ where r.WorkID = @WorkID order by s.StationIP", ConnectionString.TABEmployeeStat
                 new SqlParameter("@descb", descb), new SqlParameter("@analysisTxt", analysisTxt) };
             string strSql = string.Format("update {0} set {1} = @status, {1}Descb = @descb, {2} = GETDATE(), Descb = COALESCE(@analysisTxt, Descb) where UniqueID = @UniqueID",
                 ConnectionString.TABServerMonitorStationScene, status, time);
-            return SqlHelper.ExecuteNonQuery(UseConn(conn), CommandType.Text, strSql, parameters) > 0;
+            return SqlHelper.ExecuteNonQuery(ConnOrDefault(conn), CommandType.Text, strSql, parameters) > 0;
         }
 
         /// <summary>
@@ -639,7 +623,7 @@ where r.WorkID = @WorkID order by s.StationIP", ConnectionString.TABEmployeeStat
         /// </summary>
         public void CreateTR2EmcheckTB(string conn)
         {
-            SqlHelper.ExecuteNonQuery(UseConn(conn), CommandType.Text, string.Format(@"if object_id(N'{0}',N'U') is null
+            SqlHelper.ExecuteNonQuery(ConnOrDefault(conn), CommandType.Text, string.Format(@"if object_id(N'{0}',N'U') is null
 BEGIN
 CREATE TABLE [dbo].[{0}](
 	[WorkID] [varchar](128) NOT NULL,
@@ -670,7 +654,7 @@ END", TR2Table));
             if (q.SkipOnlyKeyList != null && q.SkipOnlyKeyList.Count > 0)
                 where.Add("OnlyKey not in (" + string.Join(",", q.SkipOnlyKeyList) + ")");
             string strSql = string.Format("select top (@limit) * from {0}{1} order by RecordTime, OnlyKey", TR2Table, WhereText(where));
-            return SqlHelper.ExecuteDataset(UseConn(conn), CommandType.Text, strSql, ps.ToArray()).Tables[0];
+            return SqlHelper.ExecuteDataset(ConnOrDefault(conn), CommandType.Text, strSql, ps.ToArray()).Tables[0];
         }
 
         /// <summary>
@@ -704,7 +688,7 @@ END", TR2Table));
         public bool InsertServerMonitorData_StationSoft(NDBRecord_Model _NDBRecord_Model, string conn)
         {
             string[] columns = { "StationIP", "StationName", "ServerHostClientStatus", "FTServerHostClientStatus", "Descb", "CreatedTime" };
-            return SqlHelper.ExecuteNonQuery(UseConn(conn), CommandType.Text, UpsertSql(ConnectionString.TABServerMonitorStation, "StationIP", columns),
+            return SqlHelper.ExecuteNonQuery(ConnOrDefault(conn), CommandType.Text, UpsertSql(ConnectionString.TABServerMonitorStation, "StationIP", columns),
                 ModelParameters((NDBRecord_ServerMonitorStation)_NDBRecord_Model, columns).ToArray()) > 0;
         }
 
@@ -720,7 +704,7 @@ END", TR2Table));
             ps.Add(new SqlParameter("@PipadCardReaderStatusDescb", ""));
             string strSql = UpsertSql(ConnectionString.TABServerMonitorStationScene, "UniqueID", columns,
                 InsertSql(ConnectionString.TABServerMonitorStationScene, columns.Concat(new[] { "SerialPortStatusDescb", "PipadCardReaderStatusDescb" }).ToArray()));
-            return SqlHelper.ExecuteNonQuery(UseConn(conn), CommandType.Text, strSql, ps.ToArray()) > 0;
+            return SqlHelper.ExecuteNonQuery(ConnOrDefault(conn), CommandType.Text, strSql, ps.ToArray()) > 0;
         }
 
         public bool UpdateServerMonitorData_Station_Scene_SerialPort_Status(string _uniqueID, int _status, string descb, string analysisTxt, string conn)
@@ -739,7 +723,7 @@ END", TR2Table));
         public bool InsertServerMonitorData_Station_SceneViewCaptureJPG(NDBRecord_Model _NDBRecord_Model, string conn)
         {
             string[] columns = { "UniqueID", "StationSceneID", "SceneViewID", "SceneViewName", "LatestCaptureJPG", "CreatedTime" };
-            return SqlHelper.ExecuteNonQuery(UseConn(conn), CommandType.Text, UpsertSql(ConnectionString.TABServerMonitorStationSceneView, "UniqueID", columns),
+            return SqlHelper.ExecuteNonQuery(ConnOrDefault(conn), CommandType.Text, UpsertSql(ConnectionString.TABServerMonitorStationSceneView, "UniqueID", columns),
                 ModelParameters((NDBRecord_ServerMonitorStationSceneView)_NDBRecord_Model, columns).ToArray()) > 0;
         }
 
@@ -767,7 +751,7 @@ END", TR2Table));
         public DataTable InsertItemsRecord(NDBRecord_Model _model, string conn)
         {
             string[] columns = { "SourceId", "EmployeeId", "QueryImage", "TrueFlag", "QueryTime" };
-            return SqlHelper.ExecuteDataset(UseConn(conn), CommandType.Text, InsertSql(ConnectionString.TABEmployeeItemsRecord, columns) + "; select @@identity",
+            return SqlHelper.ExecuteDataset(ConnOrDefault(conn), CommandType.Text, InsertSql(ConnectionString.TABEmployeeItemsRecord, columns) + "; select @@identity",
                 ModelParameters((NDBRecord_ItemsRecord)_model, columns).ToArray()).Tables[0];
         }
 
@@ -777,7 +761,7 @@ END", TR2Table));
         public DataTable InsertItemsRecordDetail(NDBRecord_Model _model, string conn)
         {
             string[] columns = { "ItemsRecordkey", "ExMsg", "F_ItemsType", "ItemsPolygon", "SerialNum" };
-            return SqlHelper.ExecuteDataset(UseConn(conn), CommandType.Text, InsertSql(ConnectionString.TABEmployeeItemsRecordDetail, columns) + "; select @@identity",
+            return SqlHelper.ExecuteDataset(ConnOrDefault(conn), CommandType.Text, InsertSql(ConnectionString.TABEmployeeItemsRecordDetail, columns) + "; select @@identity",
                 ModelParameters((NDBRecord_ItemsRecordDetail)_model, columns).ToArray()).Tables[0];
         }
 
@@ -787,7 +771,7 @@ END", TR2Table));
         public DataTable GetItemsRecordCount(DateTime begintime, DateTime endtime, NDBQuery_Model _model, string conn)
         {
             List<SqlParameter> ps = new List<SqlParameter>();
-            return SqlHelper.ExecuteDataset(UseConn(conn), CommandType.Text, "select count(*) from " + ItemsFrom(begintime, endtime, _model, ps), ps.ToArray()).Tables[0];
+            return SqlHelper.ExecuteDataset(ConnOrDefault(conn), CommandType.Text, "select count(*) from " + ItemsFrom(begintime, endtime, _model, ps), ps.ToArray()).Tables[0];
         }
 
         /// <summary>
@@ -797,7 +781,7 @@ END", TR2Table));
         {
             int total = 0;
             List<SqlParameter> ps = new List<SqlParameter>();
-            return SelectPage(UseConn(conn), ItemsFrom(begintime, endtime, _model, ps), "RecordKey", ps, pagenumber - 1, pagesize, ref total);
+            return SelectPage(ConnOrDefault(conn), ItemsFrom(begintime, endtime, _model, ps), "RecordKey", ps, pagenumber - 1, pagesize, ref total);
         }
 
         /// <summary>
@@ -806,7 +790,7 @@ END", TR2Table));
         public DataTable SelectItemsRecordDetail(NDBQuery_Model _model, string conn)
         {
             NDBQuery_ItemsRecord q = (NDBQuery_ItemsRecord)_model;
-            return SqlHelper.ExecuteDataset(UseConn(conn), CommandType.Text, string.Format("select * from {0} where ItemsRecordkey = @RecordKey order by SerialNum, RecordKey", ConnectionString.TABEmployeeItemsRecordDetail),
+            return SqlHelper.ExecuteDataset(ConnOrDefault(conn), CommandType.Text, string.Format("select * from {0} where ItemsRecordkey = @RecordKey order by SerialNum, RecordKey", ConnectionString.TABEmployeeItemsRecordDetail),
                 new SqlParameter("@RecordKey", q.RecordKey)).Tables[0];
         }
         #endregion
