@@ -29,10 +29,9 @@ namespace BIMS_DBA.Tests
             }
         }
 
-        /// <summary>Raw SQL: PermissionBLL.InsertEmployeeStandard has no MySQL body yet.</summary>
         void Standard(string id, float a0)
         {
-            TestDb.Execute(string.Format("INSERT INTO EmployeeStandard(WorkID,Name,A0) VALUES('{0}','{0}',{1})", id, a0), Db);
+            Assert.True(PermissionBLL.InsertEmployeeStandard(new NDBRecord_STD_HARFS { WorkID = id, Name = id, A0 = a0 }, conn));
         }
 
         [Fact]

@@ -242,7 +242,7 @@ namespace BIMS_DBA.Tests
 
             TestDb.Execute("INSERT INTO TableModify (TabName, ModifyTime) VALUES ('EmployeeDetails', NOW()), ('IDBinding', NOW())", Db);
             Assert.Equal(2, PermissionBLL.SelectModifyTime(Conn).Rows.Count);
-            Assert.False(string.IsNullOrEmpty(PermissionBLL.GetMySQLSetupPath(Conn)));
+            Assert.Equal(TestDb.Scalar("select @@basedir").ToString(), PermissionBLL.GetMySQLSetupPath(Conn));
         }
 
         [Fact]
