@@ -51,7 +51,7 @@ namespace BIMS_DBA.DAL
             TABEmployeeFaceInfo = "EmployeeFaceInfo", TABEmployeeHitRecord = "EmployeeHitRecord",
             TABEmployeeHitRecordDetail = "EmployeeHitRecordDetail", TABEmployeeNotHitRecord = "EmployeeNotHitRecord",
             TABEmployeeItemsRecord = "EmployeeItemsRecord", TABEmployeeItemsRecordDetail = "EmployeeItemsRecordDetail";
-        public static readonly string TABWorkNumberCardInfo = "WorkNumberCardInfo";
+        public static readonly string TABWorkNumberCardInfo = "WorkNumberCardInfo", TABTR2EmCheckDetails = "TR2_EMCHECKDETAILS";
 
         /// <summary>
         /// 本地数据库连接字符串

@@ -161,6 +161,9 @@ namespace BIMS_DBA.Tests
             Assert.Equal(DBNull.Value, dt.Rows[1]["FinalTime"]);
 
             Assert.Equal(0, PermissionBLL.CreateAssessReport(new NDBQuery_HARFSObjectAssessment(), "Nowhere", Conn).Rows.Count);
+            // As in EmployeeBLL.GetAssessReport: "不限" is every station, and one argument may list several.
+            Assert.Equal(3, PermissionBLL.CreateAssessReport(new NDBQuery_HARFSObjectAssessment(), "不限", Conn).Rows.Count);
+            Assert.Equal(new[] { "R3" }, PermissionBLL.CreateAssessReport(new NDBQuery_HARFSObjectAssessment(), "S2;S9;", Conn).Rows.Cast<DataRow>().Select(r => r["WorkID"].ToString()));
         }
 
         [Fact]

@@ -30,11 +30,6 @@ namespace BIMS_DBA.DAL.MySql
         private const int PageRows = 20;
 
         /// <summary>
-        /// 采集回采表名
-        /// </summary>
-        private const string TR2Table = "TR2_EMCHECKDETAILS";
-
-        /// <summary>
         /// 反引号引用标识符，内部反引号加倍
         /// </summary>
         private static string Quote(string name)
@@ -464,12 +459,12 @@ SET = utf8 COLLATE = utf8_general_ci;", CheckTable(newWorkID)));
         public DataTable CreateAssessReport(NDBQuery_Model _QueryModel, string station, string con)
         {
             string conn = ConnOrDefault(con);
-            // 参与考核（IfCheck = '1'）且有考核表的人员，station 为空不限站点
+            // 参与考核（IfCheck = '1'）且有考核表的人员；站点条件同 EmployeeDAL.GetAssessReport：空或“不限”为全部，可含多个站点
             DataTable dt = SqlHelper.ExecuteDataset(conn, CommandType.Text, string.Format(@"select d.WorkID, d.WorkName, d.Management, d.Duty, d.Station, d.Class,
 0 as AvgScore, 0 as RecordNum, CAST(NULL AS DATETIME) as FinalTime from {0} d
 join information_schema.TABLES t on t.TABLE_SCHEMA = DATABASE() and t.TABLE_NAME = CONCAT(@prefix, d.WorkID)
-where d.IfCheck = '1' and (@station = '' or d.Station = @station) order by d.OnlyKey", ConnectionString.TABEmployeeDetails),
-                new MySqlParameter("@prefix", ConnectionString.check_prefix), new MySqlParameter("@station", station ?? "")).Tables[0];
+where d.IfCheck = '1' and (d.Station = @station or @station = '不限' or INSTR(@station, d.Station) > 0) order by d.OnlyKey", ConnectionString.TABEmployeeDetails),
+                new MySqlParameter("@prefix", ConnectionString.check_prefix), new MySqlParameter("@station", string.IsNullOrEmpty(station) ? "不限" : station)).Tables[0];
             foreach (DataRow row in dt.Rows)
             {
                 // 只统计已评分（TotalScore > 0）的记录
@@ -614,7 +609,7 @@ where r.WorkID = @WorkID order by s.StationIP", ConnectionString.TABEmployeeStat
 	PRIMARY KEY (`WorkID`, `OnlyKey`),
 	INDEX `IX_RecordTime` (`RecordTime`) USING BTREE
 ) ENGINE = INNODB DEFAULT CHARACTER
-SET = utf8 COLLATE = utf8_general_ci;", TR2Table));
+SET = utf8 COLLATE = utf8_general_ci;", ConnectionString.TABTR2EmCheckDetails));
         }
 
         /// <summary>
@@ -630,9 +625,9 @@ SET = utf8 COLLATE = utf8_general_ci;", TR2Table));
             Filter(where, ps, q.StartDate != DateTime.MinValue, "RecordTime >= {0}", q.StartDate);
             Filter(where, ps, q.EndDate != DateTime.MinValue, "RecordTime <= {0}", q.EndDate);
             Filter(where, ps, q.SceneViewID != 0, "SceneViewID = {0}", q.SceneViewID);
-            if (q.SkipOnlyKeyList != null && q.SkipOnlyKeyList.Count > 0)
-                where.Add("OnlyKey not in (" + string.Join(",", q.SkipOnlyKeyList) + ")");
-            string strSql = string.Format("select * from `{0}`{1} order by RecordTime, OnlyKey limit @limit", TR2Table, WhereText(where));
+            foreach (int key in q.SkipOnlyKeyList ?? new List<int>())
+                Filter(where, ps, true, "OnlyKey <> {0}", key);
+            string strSql = string.Format("select * from `{0}`{1} order by RecordTime, OnlyKey limit @limit", ConnectionString.TABTR2EmCheckDetails, WhereText(where));
             return SqlHelper.ExecuteDataset(ConnOrDefault(conn), CommandType.Text, strSql, ps.ToArray()).Tables[0];
         }
 

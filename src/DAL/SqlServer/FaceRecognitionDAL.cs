@@ -60,7 +60,7 @@ namespace BIMS_DBA.DAL.SqlServer
             NDBQuery_FaceInfo model = (NDBQuery_FaceInfo)_model;
             SqlParameter[] param = new SqlParameter[]{
                 new SqlParameter("@EmployeeId",SqlNull(model.EmployeeId)),
-                new SqlParameter("@CreateTime",string.Format("{0}", model.CreateTime))
+                new SqlParameter("@CreateTime",model.CreateTime)
             };
             StringBuilder strSql = new StringBuilder();
             // "where 1=1" lets every optional filter below start with " And" whether or not an

@@ -34,11 +34,6 @@ namespace BIMS_DBA.DAL.SqlServer
         private const int PageRows = 20;
 
         /// <summary>
-        /// 采集回采表名
-        /// </summary>
-        private const string TR2Table = "TR2_EMCHECKDETAILS";
-
-        /// <summary>
         /// 方括号引用标识符，内部 ] 加倍
         /// </summary>
         private static string Quote(string name)
@@ -484,11 +479,11 @@ END", CheckTable(newWorkID, conn)), new SqlParameter("@TableName", ConnectionStr
         public DataTable CreateAssessReport(NDBQuery_Model _QueryModel, string station, string con)
         {
             string conn = ConnOrDefault(con);
-            // 参与考核（IfCheck = '1'）且有考核表的人员，station 为空不限站点
+            // 参与考核（IfCheck = '1'）且有考核表的人员；站点条件同 EmployeeDAL.GetAssessReport：空或“不限”为全部，可含多个站点
             DataTable dt = SqlHelper.ExecuteDataset(conn, CommandType.Text, string.Format(@"select d.WorkID, d.WorkName, d.Management, d.Duty, d.Station, d.Class,
 0 as AvgScore, 0 as RecordNum, CAST(NULL AS DATETIME) as FinalTime from {0} d
-where d.IfCheck = '1' and (@station = '' or d.Station = @station) and object_id(@prefix + d.WorkID, 'U') is not null order by d.OnlyKey", ConnectionString.TABEmployeeDetails),
-                new SqlParameter("@prefix", ConnectionString.check_prefix), new SqlParameter("@station", station ?? "")).Tables[0];
+where d.IfCheck = '1' and (d.Station = @station or @station = '不限' or charindex(d.Station+';',@station)>0) and object_id(@prefix + d.WorkID, 'U') is not null order by d.OnlyKey", ConnectionString.TABEmployeeDetails),
+                new SqlParameter("@prefix", ConnectionString.check_prefix), new SqlParameter("@station", string.IsNullOrEmpty(station) ? "不限" : station)).Tables[0];
             foreach (DataRow row in dt.Rows)
             {
                 // 只统计已评分（TotalScore > 0）的记录；转为 float 再求平均，避免整数截断
@@ -635,7 +630,7 @@ CREATE TABLE [dbo].[{0}](
     PRIMARY KEY(WorkID, OnlyKey)
 )
 CREATE INDEX [IX_RecordTime] ON [dbo].[{0}]([RecordTime])
-END", TR2Table));
+END", ConnectionString.TABTR2EmCheckDetails));
         }
 
         /// <summary>
@@ -651,9 +646,9 @@ END", TR2Table));
             Filter(where, ps, q.StartDate != DateTime.MinValue, "RecordTime >= {0}", q.StartDate);
             Filter(where, ps, q.EndDate != DateTime.MinValue, "RecordTime <= {0}", q.EndDate);
             Filter(where, ps, q.SceneViewID != 0, "SceneViewID = {0}", q.SceneViewID);
-            if (q.SkipOnlyKeyList != null && q.SkipOnlyKeyList.Count > 0)
-                where.Add("OnlyKey not in (" + string.Join(",", q.SkipOnlyKeyList) + ")");
-            string strSql = string.Format("select top (@limit) * from {0}{1} order by RecordTime, OnlyKey", TR2Table, WhereText(where));
+            foreach (int key in q.SkipOnlyKeyList ?? new List<int>())
+                Filter(where, ps, true, "OnlyKey <> {0}", key);
+            string strSql = string.Format("select top (@limit) * from {0}{1} order by RecordTime, OnlyKey", ConnectionString.TABTR2EmCheckDetails, WhereText(where));
             return SqlHelper.ExecuteDataset(ConnOrDefault(conn), CommandType.Text, strSql, ps.ToArray()).Tables[0];
         }
 
