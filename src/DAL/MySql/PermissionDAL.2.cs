@@ -105,7 +105,7 @@ namespace BIMS_DBA.DAL.MySql
 
         private static DataTable SelectAll(string table, string conn)
         {
-            return SqlHelper.ExecuteDataset(ConnOrDefault(conn), CommandType.Text, string.Format("select * from {0} order by OnlyKey", table)).Tables[0];
+            return GetDataTable(conn, string.Format("select * from {0} order by OnlyKey", table));
         }
 
         /// <summary>
@@ -200,7 +200,7 @@ SET = utf8 COLLATE = utf8_general_ci;", CheckTable(newWorkID)));
         {
             List<MySqlParameter> ps = new List<MySqlParameter>();
             string strSql = string.Format("select * from {0}{1} order by OnlyKey", CheckTable(WorkID), WhereText(AssessFilters(_QueryModel, ps)));
-            return SqlHelper.ExecuteDataset(ConnOrDefault(conn), CommandType.Text, strSql, ps.ToArray()).Tables[0];
+            return GetDataTable(conn, strSql, ps.ToArray());
         }
 
         /// <summary>
@@ -220,7 +220,7 @@ SET = utf8 COLLATE = utf8_general_ci;", CheckTable(newWorkID)));
         {
             List<MySqlParameter> ps = new List<MySqlParameter> { Limit(RandomNum) };
             string strSql = string.Format("select * from {0}{1} order by RAND() limit @limit", CheckTable(WorkID), WhereText(AssessFilters(_QueryModel, ps)));
-            return SqlHelper.ExecuteDataset(ConnOrDefault(conn), CommandType.Text, strSql, ps.ToArray()).Tables[0];
+            return GetDataTable(conn, strSql, ps.ToArray());
         }
 
         /// <summary>
@@ -233,7 +233,7 @@ SET = utf8 COLLATE = utf8_general_ci;", CheckTable(newWorkID)));
             if (!string.IsNullOrWhiteSpace(add_condition_filter))
                 where.Add("(" + add_condition_filter + ")");
             string strSql = string.Format("select * from {0}{1} order by OnlyKey limit @limit", CheckTable(WorkID), WhereText(where));
-            return SqlHelper.ExecuteDataset(ConnOrDefault(conn), CommandType.Text, strSql, ps.ToArray()).Tables[0];
+            return GetDataTable(conn, strSql, ps.ToArray());
         }
 
         /// <summary>
@@ -243,7 +243,7 @@ SET = utf8 COLLATE = utf8_general_ci;", CheckTable(newWorkID)));
         {
             NDBRecord_HARFSObjectAssessment model = (NDBRecord_HARFSObjectAssessment)_NDBRecord_Model;
             string strSql = InsertSql(CheckTable(WorkID), AssessColumns);
-            return SqlHelper.ExecuteNonQuery(ConnOrDefault(conn), CommandType.Text, strSql, ModelParameters(model, AssessColumns).ToArray()) > 0;
+            return ExecuteSql(conn, strSql, ModelParameters(model, AssessColumns).ToArray());
         }
 
         /// <summary>
@@ -255,7 +255,7 @@ SET = utf8 COLLATE = utf8_general_ci;", CheckTable(newWorkID)));
             List<MySqlParameter> ps = ModelParameters(model, AssessColumns);
             string strSql = string.Format("update {0} set {1}{2}", CheckTable(WorkID),
                 string.Join(", ", AssessColumns.Select(c => c + " = @" + c)), WhereText(AssessFilters(_QueryModel, ps)));
-            return SqlHelper.ExecuteNonQuery(ConnOrDefault(conn), CommandType.Text, strSql, ps.ToArray()) > 0;
+            return ExecuteSql(conn, strSql, ps.ToArray());
         }
 
         /// <summary>
@@ -265,7 +265,7 @@ SET = utf8 COLLATE = utf8_general_ci;", CheckTable(newWorkID)));
         {
             List<MySqlParameter> ps = new List<MySqlParameter>();
             string strSql = string.Format("delete from {0}{1}", CheckTable(WorkID), WhereText(AssessFilters(_QueryModel, ps)));
-            return SqlHelper.ExecuteNonQuery(ConnOrDefault(conn), CommandType.Text, strSql, ps.ToArray()) > 0;
+            return ExecuteSql(conn, strSql, ps.ToArray());
         }
 
         /// <summary>
@@ -275,7 +275,7 @@ SET = utf8 COLLATE = utf8_general_ci;", CheckTable(newWorkID)));
         {
             List<MySqlParameter> ps = new List<MySqlParameter>();
             string strSql = string.Format("select IFNULL(ROUND(AVG({0})), 0) from {1}{2}", Quote(fieldName), CheckTable(WorkID), WhereText(AssessFilters(_QueryModel, ps)));
-            return Convert.ToInt32(SqlHelper.ExecuteDataset(ConnOrDefault(conn), CommandType.Text, strSql, ps.ToArray()).Tables[0].Rows[0][0]);
+            return Convert.ToInt32(GetDataTable(conn, strSql, ps.ToArray()).Rows[0][0]);
         }
 
         #endregion
@@ -325,7 +325,7 @@ SET = utf8 COLLATE = utf8_general_ci;", CheckTable(newWorkID)));
         {
             List<MySqlParameter> ps = new List<MySqlParameter>();
             string strSql = "select * from " + BaseInfoFrom(_QueryModel, ps) + " order by OnlyKey";
-            return SqlHelper.ExecuteDataset(ConnOrDefault(conn), CommandType.Text, strSql, ps.ToArray()).Tables[0];
+            return GetDataTable(conn, strSql, ps.ToArray());
         }
 
         /// <summary>
@@ -342,7 +342,7 @@ SET = utf8 COLLATE = utf8_general_ci;", CheckTable(newWorkID)));
         /// </summary>
         public DataTable SelectHarfsStandard(NDBQuery_Model _QueryModel, string conn)
         {
-            return SqlHelper.ExecuteDataset(ConnOrDefault(conn), CommandType.Text, string.Format("select * from {0} order by OnlyKey", ConnectionString.TABEmployeeStandard)).Tables[0];
+            return GetDataTable(conn, string.Format("select * from {0} order by OnlyKey", ConnectionString.TABEmployeeStandard));
         }
 
         public DataTable SelectHarfsStandardDetail(string work_id, string conn)
@@ -351,7 +351,7 @@ SET = utf8 COLLATE = utf8_general_ci;", CheckTable(newWorkID)));
             List<string> where = new List<string>();
             Filter(where, ps, !string.IsNullOrEmpty(work_id), "WorkID = {0}", work_id);
             string strSql = string.Format("select * from {0}{1} order by WorkID, FrameIndex", ConnectionString.TABEmployeeStandardDetail, WhereText(where));
-            return SqlHelper.ExecuteDataset(ConnOrDefault(conn), CommandType.Text, strSql, ps.ToArray()).Tables[0];
+            return GetDataTable(conn, strSql, ps.ToArray());
         }
 
         /// <summary>
@@ -363,7 +363,7 @@ SET = utf8 COLLATE = utf8_general_ci;", CheckTable(newWorkID)));
             List<MySqlParameter> ps = ModelParameters(model, StandardColumns);
             ps.Add(new MySqlParameter("@WorkID", WorkID));
             string strSql = string.Format("update {0} set {1} where WorkID = @WorkID", ConnectionString.TABEmployeeStandard, string.Join(", ", StandardColumns.Select(c => c + " = @" + c)));
-            if (SqlHelper.ExecuteNonQuery(ConnOrDefault(conn), CommandType.Text, strSql, ps.ToArray()) == 0)
+            if (!ExecuteSql(conn, strSql, ps.ToArray()))
                 return false;
             ReplaceStandardDetails(model.DetailList, WorkID, ConnOrDefault(conn));
             return true;
@@ -376,7 +376,7 @@ SET = utf8 COLLATE = utf8_general_ci;", CheckTable(newWorkID)));
         {
             NDBRecord_STD_HARFS model = (NDBRecord_STD_HARFS)_NDBRecord_Model;
             string[] columns = new[] { "WorkID" }.Concat(StandardColumns).ToArray();
-            bool rlt = SqlHelper.ExecuteNonQuery(ConnOrDefault(conn), CommandType.Text, InsertSql(ConnectionString.TABEmployeeStandard, columns), ModelParameters(model, columns).ToArray()) > 0;
+            bool rlt = ExecuteSql(conn, InsertSql(ConnectionString.TABEmployeeStandard, columns), ModelParameters(model, columns).ToArray());
             ReplaceStandardDetails(model.DetailList, model.WorkID, ConnOrDefault(conn));
             return rlt;
         }
@@ -386,7 +386,7 @@ SET = utf8 COLLATE = utf8_general_ci;", CheckTable(newWorkID)));
         /// </summary>
         public bool DeleteEmployeeStandard(string work_id, string conn)
         {
-            bool rlt = SqlHelper.ExecuteNonQuery(ConnOrDefault(conn), CommandType.Text, string.Format("delete from {0} where WorkID = @WorkID", ConnectionString.TABEmployeeStandard), new MySqlParameter("@WorkID", work_id)) > 0;
+            bool rlt = ExecuteSql(conn, string.Format("delete from {0} where WorkID = @WorkID", ConnectionString.TABEmployeeStandard), new MySqlParameter("@WorkID", work_id));
             ReplaceStandardDetails(new List<NDBRecord_STD_HARFS_Detail>(), work_id, ConnOrDefault(conn));
             return rlt;
         }
@@ -396,9 +396,9 @@ SET = utf8 COLLATE = utf8_general_ci;", CheckTable(newWorkID)));
         /// </summary>
         public bool TableIsExistByTableName(String _tableName, string conn)
         {
-            DataTable dt = SqlHelper.ExecuteDataset(ConnOrDefault(conn), CommandType.Text,
+            DataTable dt = GetDataTable(conn,
                 "SELECT 1 FROM information_schema.TABLES WHERE TABLE_SCHEMA = DATABASE() AND TABLE_NAME = @name AND TABLE_TYPE = 'BASE TABLE'",
-                new MySqlParameter("@name", _tableName)).Tables[0];
+                new MySqlParameter("@name", _tableName));
             return dt.Rows.Count > 0;
         }
 
@@ -424,7 +424,7 @@ SET = utf8 COLLATE = utf8_general_ci;", CheckTable(newWorkID)));
         {
             List<MySqlParameter> ps = new List<MySqlParameter>();
             string strSql = string.Format("select * from {0}{1} order by OnlyKey", ConnectionString.TABCardDetail, WhereText(CardFilters(_QueryModel, ps)));
-            return SqlHelper.ExecuteDataset(ConnOrDefault(conn), CommandType.Text, strSql, ps.ToArray()).Tables[0];
+            return GetDataTable(conn, strSql, ps.ToArray());
         }
 
         /// <summary>
@@ -433,8 +433,8 @@ SET = utf8 COLLATE = utf8_general_ci;", CheckTable(newWorkID)));
         public bool UpdateEmployeeCardInfo(NDBRecord_Model _NDBRecord_Model, string conn)
         {
             string[] columns = { "CardID", "WorkID", "StationName", "RegisterTime" };
-            return SqlHelper.ExecuteNonQuery(ConnOrDefault(conn), CommandType.Text, UpsertSql(ConnectionString.TABCardDetail, columns),
-                ModelParameters((NDBRecord_CardDetail)_NDBRecord_Model, columns).ToArray()) > 0;
+            return ExecuteSql(conn, UpsertSql(ConnectionString.TABCardDetail, columns),
+                ModelParameters((NDBRecord_CardDetail)_NDBRecord_Model, columns).ToArray());
         }
 
         /// <summary>
@@ -447,7 +447,7 @@ SET = utf8 COLLATE = utf8_general_ci;", CheckTable(newWorkID)));
             if (where.Count == 0)
                 return false;
             string strSql = string.Format("delete from {0}{1}", ConnectionString.TABCardDetail, WhereText(where));
-            return SqlHelper.ExecuteNonQuery(ConnOrDefault(conn), CommandType.Text, strSql, ps.ToArray()) > 0;
+            return ExecuteSql(conn, strSql, ps.ToArray());
         }
 
         #endregion
@@ -501,13 +501,13 @@ where d.IfCheck = '1' and (d.Station = @station or @station = '不限' or INSTR(
         public bool UpdateManagement(string ManageName, string StationList, string conn)
         {
             MySqlParameter[] parameters = { new MySqlParameter("@ManageName", ManageName), new MySqlParameter("@StationList", StationList) };
-            return SqlHelper.ExecuteNonQuery(ConnOrDefault(conn), CommandType.Text, UpsertSql(ConnectionString.TABManagement, "ManageName", "StationList"), parameters) > 0;
+            return ExecuteSql(conn, UpsertSql(ConnectionString.TABManagement, "ManageName", "StationList"), parameters);
         }
 
         public bool DelManagement(string ManageName, string conn)
         {
-            return SqlHelper.ExecuteNonQuery(ConnOrDefault(conn), CommandType.Text, string.Format("delete from {0} where ManageName = @ManageName", ConnectionString.TABManagement),
-                new MySqlParameter("@ManageName", ManageName)) > 0;
+            return ExecuteSql(conn, string.Format("delete from {0} where ManageName = @ManageName", ConnectionString.TABManagement),
+                new MySqlParameter("@ManageName", ManageName));
         }
 
         #endregion
@@ -530,8 +530,8 @@ where d.IfCheck = '1' and (d.Station = @station or @station = '不限' or INSTR(
 
         public DataTable SelectStationIPByName(string stationName, string conn)
         {
-            return SqlHelper.ExecuteDataset(ConnOrDefault(conn), CommandType.Text, string.Format("select StationIP from {0} where StationName = @StationName", ConnectionString.TABStationInfo),
-                new MySqlParameter("@StationName", stationName)).Tables[0];
+            return GetDataTable(conn, string.Format("select StationIP from {0} where StationName = @StationName", ConnectionString.TABStationInfo),
+                new MySqlParameter("@StationName", stationName));
         }
 
         #endregion
@@ -549,7 +549,7 @@ where d.IfCheck = '1' and (d.Station = @station or @station = '不限' or INSTR(
             Filter(where, ps, !string.IsNullOrEmpty(q.WorkID), "WorkID = {0}", q.WorkID);
             Filter(where, ps, q.Flag != -1, "Flag = {0}", q.Flag);
             string strSql = string.Format("select * from {0}{1} order by OnlyKey", ConnectionString.TABSTDVideoFileBackup, WhereText(where));
-            return SqlHelper.ExecuteDataset(ConnOrDefault(conn), CommandType.Text, strSql, ps.ToArray()).Tables[0];
+            return GetDataTable(conn, strSql, ps.ToArray());
         }
 
         /// <summary>
@@ -560,7 +560,7 @@ where d.IfCheck = '1' and (d.Station = @station or @station = '不限' or INSTR(
             // RT 表只记站点名称，StationIP 取自站点表
             string strSql = string.Format(@"select distinct s.StationIP from {0} r join {1} s on s.StationName = r.StationName
 where r.WorkID = @WorkID order by s.StationIP", ConnectionString.TABEmployeeStationRT, ConnectionString.TABStationInfo);
-            return SqlHelper.ExecuteDataset(ConnOrDefault(conn), CommandType.Text, strSql, new MySqlParameter("@WorkID", WorkID)).Tables[0];
+            return GetDataTable(conn, strSql, new MySqlParameter("@WorkID", WorkID));
         }
 
         #endregion
@@ -591,7 +591,7 @@ where r.WorkID = @WorkID order by s.StationIP", ConnectionString.TABEmployeeStat
                 new MySqlParameter("@descb", descb), new MySqlParameter("@analysisTxt", analysisTxt) };
             string strSql = string.Format("update {0} set {1} = @status, {1}Descb = @descb, {2} = NOW(), Descb = IFNULL(@analysisTxt, Descb) where UniqueID = @UniqueID",
                 ConnectionString.TABServerMonitorStationScene, status, time);
-            return SqlHelper.ExecuteNonQuery(ConnOrDefault(conn), CommandType.Text, strSql, parameters) > 0;
+            return ExecuteSql(conn, strSql, parameters);
         }
 
         /// <summary>
@@ -628,7 +628,7 @@ SET = utf8 COLLATE = utf8_general_ci;", ConnectionString.TABTR2EmCheckDetails));
             foreach (int key in q.SkipOnlyKeyList ?? new List<int>())
                 Filter(where, ps, true, "OnlyKey <> {0}", key);
             string strSql = string.Format("select * from `{0}`{1} order by RecordTime, OnlyKey limit @limit", ConnectionString.TABTR2EmCheckDetails, WhereText(where));
-            return SqlHelper.ExecuteDataset(ConnOrDefault(conn), CommandType.Text, strSql, ps.ToArray()).Tables[0];
+            return GetDataTable(conn, strSql, ps.ToArray());
         }
 
         /// <summary>
@@ -662,8 +662,8 @@ SET = utf8 COLLATE = utf8_general_ci;", ConnectionString.TABTR2EmCheckDetails));
         public bool InsertServerMonitorData_StationSoft(NDBRecord_Model _NDBRecord_Model, string conn)
         {
             string[] columns = { "StationIP", "StationName", "ServerHostClientStatus", "FTServerHostClientStatus", "Descb", "CreatedTime" };
-            return SqlHelper.ExecuteNonQuery(ConnOrDefault(conn), CommandType.Text, UpsertSql(ConnectionString.TABServerMonitorStation, columns),
-                ModelParameters((NDBRecord_ServerMonitorStation)_NDBRecord_Model, columns).ToArray()) > 0;
+            return ExecuteSql(conn, UpsertSql(ConnectionString.TABServerMonitorStation, columns),
+                ModelParameters((NDBRecord_ServerMonitorStation)_NDBRecord_Model, columns).ToArray());
         }
 
         /// <summary>
@@ -675,7 +675,7 @@ SET = utf8 COLLATE = utf8_general_ci;", ConnectionString.TABTR2EmCheckDetails));
             // 串口与读卡器状态由两个状态更新写入，新行的状态描述先为空串
             string strSql = UpsertSql(ConnectionString.TABServerMonitorStationScene, columns)
                 .Replace(") values (", ", SerialPortStatusDescb, PipadCardReaderStatusDescb) values (").Replace(") on duplicate", ", '', '') on duplicate");
-            return SqlHelper.ExecuteNonQuery(ConnOrDefault(conn), CommandType.Text, strSql, ModelParameters((NDBRecord_ServerMonitorStationScene)_NDBRecord_Model, columns).ToArray()) > 0;
+            return ExecuteSql(conn, strSql, ModelParameters((NDBRecord_ServerMonitorStationScene)_NDBRecord_Model, columns).ToArray());
         }
 
         public bool UpdateServerMonitorData_Station_Scene_SerialPort_Status(string _uniqueID, int _status, string descb, string analysisTxt, string conn)
@@ -694,8 +694,8 @@ SET = utf8 COLLATE = utf8_general_ci;", ConnectionString.TABTR2EmCheckDetails));
         public bool InsertServerMonitorData_Station_SceneViewCaptureJPG(NDBRecord_Model _NDBRecord_Model, string conn)
         {
             string[] columns = { "UniqueID", "StationSceneID", "SceneViewID", "SceneViewName", "LatestCaptureJPG", "CreatedTime" };
-            return SqlHelper.ExecuteNonQuery(ConnOrDefault(conn), CommandType.Text, UpsertSql(ConnectionString.TABServerMonitorStationSceneView, columns),
-                ModelParameters((NDBRecord_ServerMonitorStationSceneView)_NDBRecord_Model, columns).ToArray()) > 0;
+            return ExecuteSql(conn, UpsertSql(ConnectionString.TABServerMonitorStationSceneView, columns),
+                ModelParameters((NDBRecord_ServerMonitorStationSceneView)_NDBRecord_Model, columns).ToArray());
         }
 
         #endregion
@@ -722,8 +722,8 @@ SET = utf8 COLLATE = utf8_general_ci;", ConnectionString.TABTR2EmCheckDetails));
         public DataTable InsertItemsRecord(NDBRecord_Model _model, string conn)
         {
             string[] columns = { "SourceId", "EmployeeId", "QueryImage", "TrueFlag", "QueryTime" };
-            return SqlHelper.ExecuteDataset(ConnOrDefault(conn), CommandType.Text, InsertSql(ConnectionString.TABEmployeeItemsRecord, columns) + "; select @@identity;",
-                ModelParameters((NDBRecord_ItemsRecord)_model, columns).ToArray()).Tables[0];
+            return GetDataTable(conn, InsertSql(ConnectionString.TABEmployeeItemsRecord, columns) + "; select @@identity;",
+                ModelParameters((NDBRecord_ItemsRecord)_model, columns).ToArray());
         }
 
         /// <summary>
@@ -732,8 +732,8 @@ SET = utf8 COLLATE = utf8_general_ci;", ConnectionString.TABTR2EmCheckDetails));
         public DataTable InsertItemsRecordDetail(NDBRecord_Model _model, string conn)
         {
             string[] columns = { "ItemsRecordkey", "ExMsg", "F_ItemsType", "ItemsPolygon", "SerialNum" };
-            return SqlHelper.ExecuteDataset(ConnOrDefault(conn), CommandType.Text, InsertSql(ConnectionString.TABEmployeeItemsRecordDetail, columns) + "; select @@identity;",
-                ModelParameters((NDBRecord_ItemsRecordDetail)_model, columns).ToArray()).Tables[0];
+            return GetDataTable(conn, InsertSql(ConnectionString.TABEmployeeItemsRecordDetail, columns) + "; select @@identity;",
+                ModelParameters((NDBRecord_ItemsRecordDetail)_model, columns).ToArray());
         }
 
         /// <summary>
@@ -742,7 +742,7 @@ SET = utf8 COLLATE = utf8_general_ci;", ConnectionString.TABTR2EmCheckDetails));
         public DataTable GetItemsRecordCount(DateTime begintime, DateTime endtime, NDBQuery_Model _model, string conn)
         {
             List<MySqlParameter> ps = new List<MySqlParameter>();
-            return SqlHelper.ExecuteDataset(ConnOrDefault(conn), CommandType.Text, "select count(*) from " + ItemsFrom(begintime, endtime, _model, ps), ps.ToArray()).Tables[0];
+            return GetDataTable(conn, "select count(*) from " + ItemsFrom(begintime, endtime, _model, ps), ps.ToArray());
         }
 
         /// <summary>
@@ -761,8 +761,8 @@ SET = utf8 COLLATE = utf8_general_ci;", ConnectionString.TABTR2EmCheckDetails));
         public DataTable SelectItemsRecordDetail(NDBQuery_Model _model, string conn)
         {
             NDBQuery_ItemsRecord q = (NDBQuery_ItemsRecord)_model;
-            return SqlHelper.ExecuteDataset(ConnOrDefault(conn), CommandType.Text, string.Format("select * from {0} where ItemsRecordkey = @RecordKey order by SerialNum, RecordKey", ConnectionString.TABEmployeeItemsRecordDetail),
-                new MySqlParameter("@RecordKey", q.RecordKey)).Tables[0];
+            return GetDataTable(conn, string.Format("select * from {0} where ItemsRecordkey = @RecordKey order by SerialNum, RecordKey", ConnectionString.TABEmployeeItemsRecordDetail),
+                new MySqlParameter("@RecordKey", q.RecordKey));
         }
         #endregion
     }

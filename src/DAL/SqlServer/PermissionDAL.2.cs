@@ -119,7 +119,7 @@ select * from (select *, ROW_NUMBER() OVER (order by {1}) AS RowNo from {0}) tmp
 
         private static DataTable SelectAll(string table, string conn)
         {
-            return SqlHelper.ExecuteDataset(ConnOrDefault(conn), CommandType.Text, string.Format("select * from {0} order by OnlyKey", table)).Tables[0];
+            return GetDataTable(conn, string.Format("select * from {0} order by OnlyKey", table));
         }
 
         /// <summary>
@@ -345,7 +345,7 @@ END", CheckTable(newWorkID, conn)), new SqlParameter("@TableName", ConnectionStr
         {
             List<SqlParameter> ps = new List<SqlParameter>();
             string strSql = "select * from " + BaseInfoFrom(_QueryModel, ps) + " order by OnlyKey";
-            return SqlHelper.ExecuteDataset(ConnOrDefault(conn), CommandType.Text, strSql, ps.ToArray()).Tables[0];
+            return GetDataTable(conn, strSql, ps.ToArray());
         }
 
         /// <summary>
@@ -362,7 +362,7 @@ END", CheckTable(newWorkID, conn)), new SqlParameter("@TableName", ConnectionStr
         /// </summary>
         public DataTable SelectHarfsStandard(NDBQuery_Model _QueryModel, string conn)
         {
-            return SqlHelper.ExecuteDataset(ConnOrDefault(conn), CommandType.Text, string.Format("select * from {0} order by OnlyKey", ConnectionString.TABEmployeeStandard)).Tables[0];
+            return GetDataTable(conn, string.Format("select * from {0} order by OnlyKey", ConnectionString.TABEmployeeStandard));
         }
 
         public DataTable SelectHarfsStandardDetail(string work_id, string conn)
@@ -371,7 +371,7 @@ END", CheckTable(newWorkID, conn)), new SqlParameter("@TableName", ConnectionStr
             List<string> where = new List<string>();
             Filter(where, ps, !string.IsNullOrEmpty(work_id), "WorkID = {0}", work_id);
             string strSql = string.Format("select * from {0}{1} order by WorkID, FrameIndex", ConnectionString.TABEmployeeStandardDetail, WhereText(where));
-            return SqlHelper.ExecuteDataset(ConnOrDefault(conn), CommandType.Text, strSql, ps.ToArray()).Tables[0];
+            return GetDataTable(conn, strSql, ps.ToArray());
         }
 
         /// <summary>
@@ -396,7 +396,7 @@ END", CheckTable(newWorkID, conn)), new SqlParameter("@TableName", ConnectionStr
         {
             NDBRecord_STD_HARFS model = (NDBRecord_STD_HARFS)_NDBRecord_Model;
             string[] columns = new[] { "WorkID" }.Concat(StandardColumns).ToArray();
-            bool rlt = SqlHelper.ExecuteNonQuery(ConnOrDefault(conn), CommandType.Text, InsertSql(ConnectionString.TABEmployeeStandard, columns), ModelParameters(model, columns).ToArray()) > 0;
+            bool rlt = ExecuteSql(conn, InsertSql(ConnectionString.TABEmployeeStandard, columns), ModelParameters(model, columns).ToArray());
             ReplaceStandardDetails(model.DetailList, model.WorkID, ConnOrDefault(conn));
             return rlt;
         }
@@ -416,9 +416,9 @@ END", CheckTable(newWorkID, conn)), new SqlParameter("@TableName", ConnectionStr
         /// </summary>
         public bool TableIsExistByTableName(String _tableName, string conn)
         {
-            DataTable dt = SqlHelper.ExecuteDataset(ConnOrDefault(conn), CommandType.Text,
+            DataTable dt = GetDataTable(conn,
                 "SELECT 1 FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_NAME = @name AND TABLE_TYPE = 'BASE TABLE'",
-                new SqlParameter("@name", _tableName)).Tables[0];
+                new SqlParameter("@name", _tableName));
             return dt.Rows.Count > 0;
         }
 
@@ -444,7 +444,7 @@ END", CheckTable(newWorkID, conn)), new SqlParameter("@TableName", ConnectionStr
         {
             List<SqlParameter> ps = new List<SqlParameter>();
             string strSql = string.Format("select * from {0}{1} order by OnlyKey", ConnectionString.TABCardDetail, WhereText(CardFilters(_QueryModel, ps)));
-            return SqlHelper.ExecuteDataset(ConnOrDefault(conn), CommandType.Text, strSql, ps.ToArray()).Tables[0];
+            return GetDataTable(conn, strSql, ps.ToArray());
         }
 
         /// <summary>
@@ -453,8 +453,8 @@ END", CheckTable(newWorkID, conn)), new SqlParameter("@TableName", ConnectionStr
         public bool UpdateEmployeeCardInfo(NDBRecord_Model _NDBRecord_Model, string conn)
         {
             string[] columns = { "CardID", "WorkID", "RegisterTime" };
-            return SqlHelper.ExecuteNonQuery(ConnOrDefault(conn), CommandType.Text, UpsertSql(ConnectionString.TABCardDetail, "CardID", columns),
-                ModelParameters((NDBRecord_CardDetail)_NDBRecord_Model, columns).ToArray()) > 0;
+            return ExecuteSql(conn, UpsertSql(ConnectionString.TABCardDetail, "CardID", columns),
+                ModelParameters((NDBRecord_CardDetail)_NDBRecord_Model, columns).ToArray());
         }
 
         /// <summary>
@@ -520,13 +520,13 @@ where d.IfCheck = '1' and (d.Station = @station or @station = '不限' or charin
         public bool UpdateManagement(string ManageName, string StationList, string conn)
         {
             SqlParameter[] parameters = { new SqlParameter("@ManageName", ManageName), new SqlParameter("@StationList", StationList) };
-            return SqlHelper.ExecuteNonQuery(ConnOrDefault(conn), CommandType.Text, UpsertSql(ConnectionString.TABManagement, "ManageName", new[] { "ManageName", "StationList" }), parameters) > 0;
+            return ExecuteSql(conn, UpsertSql(ConnectionString.TABManagement, "ManageName", new[] { "ManageName", "StationList" }), parameters);
         }
 
         public bool DelManagement(string ManageName, string conn)
         {
-            return SqlHelper.ExecuteNonQuery(ConnOrDefault(conn), CommandType.Text, string.Format("delete from {0} where ManageName = @ManageName", ConnectionString.TABManagement),
-                new SqlParameter("@ManageName", ManageName)) > 0;
+            return ExecuteSql(conn, string.Format("delete from {0} where ManageName = @ManageName", ConnectionString.TABManagement),
+                new SqlParameter("@ManageName", ManageName));
         }
 
         #endregion
@@ -549,8 +549,8 @@ where d.IfCheck = '1' and (d.Station = @station or @station = '不限' or charin
 
         public DataTable SelectStationIPByName(string stationName, string conn)
         {
-            return SqlHelper.ExecuteDataset(ConnOrDefault(conn), CommandType.Text, string.Format("select StationIP from {0} where StationName = @StationName", ConnectionString.TABStationInfo),
-                new SqlParameter("@StationName", stationName)).Tables[0];
+            return GetDataTable(conn, string.Format("select StationIP from {0} where StationName = @StationName", ConnectionString.TABStationInfo),
+                new SqlParameter("@StationName", stationName));
         }
 
         #endregion
@@ -568,7 +568,7 @@ where d.IfCheck = '1' and (d.Station = @station or @station = '不限' or charin
             Filter(where, ps, !string.IsNullOrEmpty(q.WorkID), "WorkID = {0}", q.WorkID);
             Filter(where, ps, q.Flag != -1, "Flag = {0}", q.Flag);
             string strSql = string.Format("select * from {0}{1} order by OnlyKey", ConnectionString.TABSTDVideoFileBackup, WhereText(where));
-            return SqlHelper.ExecuteDataset(ConnOrDefault(conn), CommandType.Text, strSql, ps.ToArray()).Tables[0];
+            return GetDataTable(conn, strSql, ps.ToArray());
         }
 
         /// <summary>
@@ -579,7 +579,7 @@ where d.IfCheck = '1' and (d.Station = @station or @station = '不限' or charin
             // RT 表只记站点名称，StationIP 取自站点表
             string strSql = string.Format(@"select distinct s.StationIP from {0} r join {1} s on s.StationName = r.StationName
 where r.WorkID = @WorkID order by s.StationIP", ConnectionString.TABEmployeeStationRT, ConnectionString.TABStationInfo);
-            return SqlHelper.ExecuteDataset(ConnOrDefault(conn), CommandType.Text, strSql, new SqlParameter("@WorkID", WorkID)).Tables[0];
+            return GetDataTable(conn, strSql, new SqlParameter("@WorkID", WorkID));
         }
 
         #endregion
@@ -610,7 +610,7 @@ where r.WorkID = @WorkID order by s.StationIP", ConnectionString.TABEmployeeStat
                 new SqlParameter("@descb", descb), new SqlParameter("@analysisTxt", analysisTxt) };
             string strSql = string.Format("update {0} set {1} = @status, {1}Descb = @descb, {2} = GETDATE(), Descb = COALESCE(@analysisTxt, Descb) where UniqueID = @UniqueID",
                 ConnectionString.TABServerMonitorStationScene, status, time);
-            return SqlHelper.ExecuteNonQuery(ConnOrDefault(conn), CommandType.Text, strSql, parameters) > 0;
+            return ExecuteSql(conn, strSql, parameters);
         }
 
         /// <summary>
@@ -649,7 +649,7 @@ END", ConnectionString.TABTR2EmCheckDetails));
             foreach (int key in q.SkipOnlyKeyList ?? new List<int>())
                 Filter(where, ps, true, "OnlyKey <> {0}", key);
             string strSql = string.Format("select top (@limit) * from {0}{1} order by RecordTime, OnlyKey", ConnectionString.TABTR2EmCheckDetails, WhereText(where));
-            return SqlHelper.ExecuteDataset(ConnOrDefault(conn), CommandType.Text, strSql, ps.ToArray()).Tables[0];
+            return GetDataTable(conn, strSql, ps.ToArray());
         }
 
         /// <summary>
@@ -683,8 +683,8 @@ END", ConnectionString.TABTR2EmCheckDetails));
         public bool InsertServerMonitorData_StationSoft(NDBRecord_Model _NDBRecord_Model, string conn)
         {
             string[] columns = { "StationIP", "StationName", "ServerHostClientStatus", "FTServerHostClientStatus", "Descb", "CreatedTime" };
-            return SqlHelper.ExecuteNonQuery(ConnOrDefault(conn), CommandType.Text, UpsertSql(ConnectionString.TABServerMonitorStation, "StationIP", columns),
-                ModelParameters((NDBRecord_ServerMonitorStation)_NDBRecord_Model, columns).ToArray()) > 0;
+            return ExecuteSql(conn, UpsertSql(ConnectionString.TABServerMonitorStation, "StationIP", columns),
+                ModelParameters((NDBRecord_ServerMonitorStation)_NDBRecord_Model, columns).ToArray());
         }
 
         /// <summary>
@@ -699,7 +699,7 @@ END", ConnectionString.TABTR2EmCheckDetails));
             ps.Add(new SqlParameter("@PipadCardReaderStatusDescb", ""));
             string strSql = UpsertSql(ConnectionString.TABServerMonitorStationScene, "UniqueID", columns,
                 InsertSql(ConnectionString.TABServerMonitorStationScene, columns.Concat(new[] { "SerialPortStatusDescb", "PipadCardReaderStatusDescb" }).ToArray()));
-            return SqlHelper.ExecuteNonQuery(ConnOrDefault(conn), CommandType.Text, strSql, ps.ToArray()) > 0;
+            return ExecuteSql(conn, strSql, ps.ToArray());
         }
 
         public bool UpdateServerMonitorData_Station_Scene_SerialPort_Status(string _uniqueID, int _status, string descb, string analysisTxt, string conn)
@@ -718,8 +718,8 @@ END", ConnectionString.TABTR2EmCheckDetails));
         public bool InsertServerMonitorData_Station_SceneViewCaptureJPG(NDBRecord_Model _NDBRecord_Model, string conn)
         {
             string[] columns = { "UniqueID", "StationSceneID", "SceneViewID", "SceneViewName", "LatestCaptureJPG", "CreatedTime" };
-            return SqlHelper.ExecuteNonQuery(ConnOrDefault(conn), CommandType.Text, UpsertSql(ConnectionString.TABServerMonitorStationSceneView, "UniqueID", columns),
-                ModelParameters((NDBRecord_ServerMonitorStationSceneView)_NDBRecord_Model, columns).ToArray()) > 0;
+            return ExecuteSql(conn, UpsertSql(ConnectionString.TABServerMonitorStationSceneView, "UniqueID", columns),
+                ModelParameters((NDBRecord_ServerMonitorStationSceneView)_NDBRecord_Model, columns).ToArray());
         }
 
         #endregion
@@ -746,8 +746,8 @@ END", ConnectionString.TABTR2EmCheckDetails));
         public DataTable InsertItemsRecord(NDBRecord_Model _model, string conn)
         {
             string[] columns = { "SourceId", "EmployeeId", "QueryImage", "TrueFlag", "QueryTime" };
-            return SqlHelper.ExecuteDataset(ConnOrDefault(conn), CommandType.Text, InsertSql(ConnectionString.TABEmployeeItemsRecord, columns) + "; select @@identity",
-                ModelParameters((NDBRecord_ItemsRecord)_model, columns).ToArray()).Tables[0];
+            return GetDataTable(conn, InsertSql(ConnectionString.TABEmployeeItemsRecord, columns) + "; select @@identity",
+                ModelParameters((NDBRecord_ItemsRecord)_model, columns).ToArray());
         }
 
         /// <summary>
@@ -756,8 +756,8 @@ END", ConnectionString.TABTR2EmCheckDetails));
         public DataTable InsertItemsRecordDetail(NDBRecord_Model _model, string conn)
         {
             string[] columns = { "ItemsRecordkey", "ExMsg", "F_ItemsType", "ItemsPolygon", "SerialNum" };
-            return SqlHelper.ExecuteDataset(ConnOrDefault(conn), CommandType.Text, InsertSql(ConnectionString.TABEmployeeItemsRecordDetail, columns) + "; select @@identity",
-                ModelParameters((NDBRecord_ItemsRecordDetail)_model, columns).ToArray()).Tables[0];
+            return GetDataTable(conn, InsertSql(ConnectionString.TABEmployeeItemsRecordDetail, columns) + "; select @@identity",
+                ModelParameters((NDBRecord_ItemsRecordDetail)_model, columns).ToArray());
         }
 
         /// <summary>
@@ -766,7 +766,7 @@ END", ConnectionString.TABTR2EmCheckDetails));
         public DataTable GetItemsRecordCount(DateTime begintime, DateTime endtime, NDBQuery_Model _model, string conn)
         {
             List<SqlParameter> ps = new List<SqlParameter>();
-            return SqlHelper.ExecuteDataset(ConnOrDefault(conn), CommandType.Text, "select count(*) from " + ItemsFrom(begintime, endtime, _model, ps), ps.ToArray()).Tables[0];
+            return GetDataTable(conn, "select count(*) from " + ItemsFrom(begintime, endtime, _model, ps), ps.ToArray());
         }
 
         /// <summary>
@@ -785,8 +785,8 @@ END", ConnectionString.TABTR2EmCheckDetails));
         public DataTable SelectItemsRecordDetail(NDBQuery_Model _model, string conn)
         {
             NDBQuery_ItemsRecord q = (NDBQuery_ItemsRecord)_model;
-            return SqlHelper.ExecuteDataset(ConnOrDefault(conn), CommandType.Text, string.Format("select * from {0} where ItemsRecordkey = @RecordKey order by SerialNum, RecordKey", ConnectionString.TABEmployeeItemsRecordDetail),
-                new SqlParameter("@RecordKey", q.RecordKey)).Tables[0];
+            return GetDataTable(conn, string.Format("select * from {0} where ItemsRecordkey = @RecordKey order by SerialNum, RecordKey", ConnectionString.TABEmployeeItemsRecordDetail),
+                new SqlParameter("@RecordKey", q.RecordKey));
         }
         #endregion
     }
