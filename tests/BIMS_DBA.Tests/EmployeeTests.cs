@@ -92,11 +92,11 @@ namespace BIMS_DBA.Tests
             Curves();
             float[] e1 = new float[7], e2 = new float[7];
 
-            // The MySQL week runs Tuesday to Monday: Tue 3 to Mon 9 is the week of Wed 4.
+            // The week runs Monday to Sunday: Mon 2 to Sun 8 is the week of Wed 4, Mon 9 is not in it.
             EmployeeBLL.GetWeekScore(Day4, "E1", ref e1);
             EmployeeBLL.GetWeekScore(Day4, "E2", ref e2);
 
-            Assert.Equal(new float[] { 70, 83.25f, 60, 60, 60, 60, 60 }, e1);
+            Assert.Equal(new float[] { 50, 83.25f, 60, 60, 60, 60, 60 }, e1);
             Assert.Equal(new float[] { 60, 99, 60, 60, 60, 60, 60 }, e2);
         }
 

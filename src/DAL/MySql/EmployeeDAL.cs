@@ -124,14 +124,13 @@ group by year(RecordTime),month(RecordTime),day(RecordTime),HOUR(RecordTime)", Q
             };
             StringBuilder strSql = new StringBuilder();
             #region 拼接SQL
-            // Each date is shifted back one day before %u, which has weeks starting on Monday. So
-            // a Monday record counts with the week before it, and a week runs Tuesday through
-            // Monday. The filter compares only the week number, with no year, so the same week
-            // number from other years also matches.
+            // Each date is shifted back one day before %U, which has weeks starting on Sunday, so
+            // a week runs Monday through Sunday. The filter compares only the week number, with no
+            // year, so the same week number from other years also matches.
             strSql.Append(string.Format(@"select avg(TotalScore) as 'Score', year(RecordTime) as 'year' ,
-month(RecordTime) as 'month',day(RecordTime) as 'day',DATE_FORMAT(DATE_ADD(RecordTime,INTERVAL -1 DAY),'%u') as 'week',DAYOFWEEK(DATE_ADD(RecordTime,INTERVAL -1 DAY)) as 'weekday'
-from {0} where  DATE_FORMAT(DATE_ADD(RecordTime,INTERVAL -1 DAY),'%u')=DATE_FORMAT(DATE_ADD(@_Time,INTERVAL -1 DAY),'%u')
-group by year(RecordTime),month(RecordTime),day(RecordTime),DATE_FORMAT(DATE_ADD(RecordTime,INTERVAL -1 DAY),'%u'),DAYOFWEEK(DATE_ADD(RecordTime,INTERVAL -1 DAY))", QuoteIdentifier(ConnectionString.check_prefix + WorkID)));
+month(RecordTime) as 'month',day(RecordTime) as 'day',DATE_FORMAT(DATE_ADD(RecordTime,INTERVAL -1 DAY),'%U') as 'week',DAYOFWEEK(DATE_ADD(RecordTime,INTERVAL -1 DAY)) as 'weekday'
+from {0} where  DATE_FORMAT(DATE_ADD(RecordTime,INTERVAL -1 DAY),'%U')=DATE_FORMAT(DATE_ADD(@_Time,INTERVAL -1 DAY),'%U')
+group by year(RecordTime),month(RecordTime),day(RecordTime),DATE_FORMAT(DATE_ADD(RecordTime,INTERVAL -1 DAY),'%U'),DAYOFWEEK(DATE_ADD(RecordTime,INTERVAL -1 DAY))", QuoteIdentifier(ConnectionString.check_prefix + WorkID)));
             #endregion
 
             DataTable dt = SqlHelper.ExecuteDataset(ConnectionString.connectionString, CommandType.Text, strSql.ToString(), parameters).Tables[0];
