@@ -171,21 +171,11 @@ BEGIN
     if object_id('{2}','U') is not null
     BEGIN 
 
-        DECLARE @work_id varchar(100),@station_name varchar(100),@num int;
-        set @work_id=null;
-        set @station_name=null;
-        set @num=0;
-        SELECT @work_id = WorkID,@station_name = Station FROM Inserted ;  
-        SELECT @num = COUNT(*) from [{2}] where WorkID=@work_id and StationName= @station_name;
-        if @num = 0
-        BEGIN
-            INSERT INTO [{2}](
-                WorkID, StationName, CreatedTime
-            )
-            VALUES(
-                @work_id, @station_name, GETDATE()
-            )
-        END
+        INSERT INTO [{2}](
+            WorkID, StationName, CreatedTime
+        )
+        SELECT DISTINCT i.WorkID, i.Station, GETDATE() FROM Inserted i
+        WHERE NOT EXISTS (SELECT 1 from [{2}] r where r.WorkID=i.WorkID and r.StationName=i.Station)
     END
 END
 ", SqlServerName(dbname), TABEmployeeDetails, TABEmployeeStationRT));
@@ -409,8 +399,10 @@ CLOSE cursor_emp
 DEALLOCATE cursor_emp
 ", TABEmployeeDetails, check_prefix, TABAssessIndex);
                     break;
+                default:
+                    // The patch is for SQL Server only; other database types create nothing here.
+                    return false;
             }
-            // Only case 0 fills the builder, so for other database types an empty command is run.
             // Exceptions are not caught here and reach the caller.
             return SqlServer.SqlHelper.ExecuteNonQuery(String.IsNullOrWhiteSpace(_connectString) ? connectionString : _connectString, CommandType.Text, string_build.ToString(), null) >= -1;
         }
@@ -464,9 +456,9 @@ CREATE DATABASE [{1}] ON  PRIMARY
                         MySqlConnection new_con2 = new MySqlConnection();
                         try
                         {
-                            // Connects as root whatever _user holds. information_schema serves
-                            // only as a database to open before CREATE DATABASE.
-                            new_con2.ConnectionString = String.Format(conStr_mySQL, _ip, "information_schema", "root", _pwd);
+                            // information_schema serves only as a database to open before
+                            // CREATE DATABASE.
+                            new_con2.ConnectionString = String.Format(conStr_mySQL, _ip, "information_schema", _user, _pwd);
                             new_con2.Open();
                             using (MySqlCommand comm = new MySqlCommand())
                             {

@@ -121,10 +121,8 @@ namespace BIMS_DBA.DAL
                         connectionString = string.Format(conStr_mySQL, _sqlIP, _dbName, _SQLUser, _SQLPassword);
                         using (MySqlConnection sqlCon = new MySqlConnection())
                         {
-                            // This connection logs in as root with the supplied password, not as
-                            // _SQLUser. It opens information_schema because that schema always
-                            // exists.
-                            sqlCon.ConnectionString = string.Format(conStr_mySQL, _sqlIP, "information_schema", "root", _SQLPassword);
+                            // It opens information_schema because that schema always exists.
+                            sqlCon.ConnectionString = string.Format(conStr_mySQL, _sqlIP, "information_schema", _SQLUser, _SQLPassword);
                             sqlCon.Open();
                             using (MySqlCommand sqlCMD = new MySqlCommand())
                             {
@@ -151,7 +149,7 @@ select count(*) from information_schema.SCHEMATA WHERE SCHEMA_NAME=@dbName;";
                                 #region 创建数据库及对应表
                                 //创建数据库语句
                                 sqlCMD.CommandText = string.Format(@"
-UPDATE mysql.`user` SET Event_priv = 'Y', Trigger_priv = 'Y',Create_tablespace_priv = 'Y' WHERE `Host` = '%';
+INSERT INTO mysql.db (`Host`, Db, `User`, Event_priv, Trigger_priv) SELECT `Host`, @dbName, `User`, 'Y', 'Y' FROM mysql.`user` WHERE `Host` = '%' ON DUPLICATE KEY UPDATE Event_priv = 'Y', Trigger_priv = 'Y';
 FLUSH PRIVILEGES;
 CREATE DATABASE `{0}` DEFAULT CHARACTER SET utf8 COLLATE utf8_general_ci;
 
@@ -264,9 +262,8 @@ CREATE DATABASE [{1}] ON  PRIMARY
                         LocalConnectionString = string.Format(conStr_mySQL, _sqlIP, _dbName, _SQLUser, _SQLPassword);
                         using (MySqlConnection sqlCon = new MySqlConnection())
                         {
-                            // This also logs in as root and ignores _SQLUser. Unlike
-                            // GetConnectionString, it leaves max_allowed_packet unchanged.
-                            sqlCon.ConnectionString = string.Format(conStr_mySQL, _sqlIP, "information_schema", "root", _SQLPassword);
+                            // Unlike GetConnectionString, it leaves max_allowed_packet unchanged.
+                            sqlCon.ConnectionString = string.Format(conStr_mySQL, _sqlIP, "information_schema", _SQLUser, _SQLPassword);
                             sqlCon.Open();
                             using (MySqlCommand sqlCMD = new MySqlCommand())
                             {
@@ -286,7 +283,7 @@ CREATE DATABASE [{1}] ON  PRIMARY
 
                                 #region 创建数据库及对应表
                                 //创建数据库语句
-                                sqlCMD.CommandText = string.Format(@"UPDATE mysql.`user` SET Event_priv = 'Y', Trigger_priv = 'Y',Create_tablespace_priv = 'Y' WHERE `Host` = '%';
+                                sqlCMD.CommandText = string.Format(@"INSERT INTO mysql.db (`Host`, Db, `User`, Event_priv, Trigger_priv) SELECT `Host`, @dbName, `User`, 'Y', 'Y' FROM mysql.`user` WHERE `Host` = '%' ON DUPLICATE KEY UPDATE Event_priv = 'Y', Trigger_priv = 'Y';
                                                                 FLUSH PRIVILEGES;
                                                                 CREATE DATABASE `{0}` DEFAULT CHARACTER SET utf8 COLLATE utf8_general_ci;", _dbName);
                                 sqlCMD.ExecuteNonQuery();

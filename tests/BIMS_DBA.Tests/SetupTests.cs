@@ -87,6 +87,30 @@ namespace BIMS_DBA.Tests
         }
 
         [Fact]
+        public void MissingDatabasesAreCreatedWithRemoteRightsOnThemAlone()
+        {
+            TestDb.Execute("DROP DATABASE IF EXISTS bims_s_new");
+            TestDb.Execute("DROP DATABASE IF EXISTS bims_s_newlocal");
+            TestDb.Execute("DROP USER IF EXISTS 'bims_remote'@'%'");
+            TestDb.Execute("CREATE USER 'bims_remote'@'%' IDENTIFIED BY 'remote'");
+            try
+            {
+                Assert.Equal(0, ConnectionString.GetConnectionString(TestDb.Server, "bims_s_new", TestDb.User, TestDb.Password));
+                Assert.Equal(0, ConnectionString.GetLocalConnectionString(TestDb.Server, "bims_s_newlocal", TestDb.User, TestDb.Password));
+
+                Assert.Equal(2L, Count("SELECT COUNT(*) FROM SCHEMATA WHERE SCHEMA_NAME IN ('bims_s_new', 'bims_s_newlocal')", "information_schema"));
+                // A remote account may create triggers and events in each new database, and gains
+                // no server-wide right.
+                Assert.Equal(2L, Count("SELECT COUNT(*) FROM mysql.db WHERE User='bims_remote' AND Host='%' AND Db IN ('bims_s_new', 'bims_s_newlocal') AND Trigger_priv='Y' AND Event_priv='Y'", "information_schema"));
+                Assert.Equal("NNN", TestDb.Scalar("SELECT CONCAT(Trigger_priv, Event_priv, Create_tablespace_priv) FROM mysql.user WHERE User='bims_remote' AND Host='%'"));
+            }
+            finally
+            {
+                TestDb.Execute("DROP USER IF EXISTS 'bims_remote'@'%'");
+            }
+        }
+
+        [Fact]
         public void CreateTableTakesTheTeamLeaderFromTheFlaggedDuty()
         {
             TestDb.Fresh("bims_s_duty");
