@@ -455,18 +455,18 @@ namespace BIMS_DBA.BLL
                         DataTable dtFront = iFaceRecognition.SelectHitRecordDetail(topnum,FactorFront,conn);
 
                         List<byte[]> HitImage = new List<byte[]>();
-                        // Assumes the detail query returns at least topnum rows, each with a
-                        // matching face record. If there are fewer, the indexer throws, the catch
-                        // below returns null, and the whole page is lost, not just this record.
-                        for (int j = 0; j < topnum; j++)
+                        // A record may have fewer than topnum detail rows, and a matched face
+                        // record may have been deleted; such hits are skipped, not the record.
+                        for (int j = 0; j < topnum && j < dtFront.Rows.Count; j++)
                         {
                             NDBQuery_HitRecordDetail FactorDetail = new NDBQuery_HitRecordDetail();
                             FactorDetail.EmployeeOnlykey = Convert.ToInt32(dtFront.Rows[j]["EmployeeOnlykey"]);
                             DataTable dtBack = iFaceRecognition.GetFaceInfo(FactorDetail, conn);
+                            if (dtBack.Rows.Count == 0) continue;
                             HitImage.Add((byte[])dtBack.Rows[0]["ThumbnailImage"]);
-                            // Only the first detail row sets the reported employee, context and
-                            // score. The remaining rows add only thumbnails to HitImage.
-                            if(j == 0){
+                            // Only the first hit found sets the reported employee, context and
+                            // score. The remaining hits add only thumbnails to HitImage.
+                            if(HitImage.Count == 1){
                                 model.EmployeeId = dtBack.Rows[0]["EmployeeId"].ToString();
                                 model.EmployeeName = dtBack.Rows[0]["EmployeeName"].ToString();
                                 model.ContextReserve = dtBack.Rows[0]["ContextReserve"].ToString();

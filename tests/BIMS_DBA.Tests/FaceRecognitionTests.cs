@@ -181,6 +181,13 @@ namespace BIMS_DBA.Tests
             Assert.Equal(new[] { new byte[] { 2, 2 }, new byte[] { 1, 1 } }, hits[1].HitImage);
             Assert.Equal(new byte[] { 8 }, hits[1].QueryImage);
             Assert.Equal(T0.AddMinutes(1), hits[1].QueryTime);
+
+            // A deleted face drops only its hits; the next match is reported instead.
+            TestDb.Execute("DELETE FROM EmployeeFaceInfo WHERE OnlyKey = " + e1, "bims_face");
+            hits = FaceRecognitionBLL.GetHitRecordInfo(T0, T0.AddMinutes(1), "", 2, 10, 1, Conn).Cast<NDBRecord_HitRecordInfo>().ToList();
+            Assert.Equal(new[] { "E2", "E2" }, hits.Select(h => h.EmployeeId));
+            Assert.Equal(new[] { 0.8f, 0.7f }, hits.Select(h => h.Score));
+            Assert.Equal(new[] { new byte[] { 2, 2 } }, hits[1].HitImage);
         }
 
         [Fact]
@@ -192,7 +199,11 @@ namespace BIMS_DBA.Tests
 
             Assert.Equal(0, FaceRecognitionBLL.InsertHitRecordDetail(new NDBRecord_HitRecord(), Conn));
             Assert.Equal(0, FaceRecognitionBLL.InsertNotHitRecord(new NDBRecord_NotHitRecord { SourceId = null }, Conn));
-            Assert.Null(FaceRecognitionBLL.GetHitRecordInfo(T0, T0, "", 2, 10, 1, Conn));
+            // Fewer details than asked for still give the record.
+            var one = (NDBRecord_HitRecordInfo)FaceRecognitionBLL.GetHitRecordInfo(T0, T0, "", 2, 10, 1, Conn).Single();
+            Assert.Equal("E1", one.EmployeeId);
+            Assert.Single(one.HitImage);
+            Assert.Null(FaceRecognitionBLL.GetHitRecordInfo(T0.AddDays(1), T0.AddDays(1), "", 2, 10, 1, Conn));
             Assert.Null(FaceRecognitionBLL.GetNotHitRecord(T0, T0, "", 10, 1, Conn));
         }
 
