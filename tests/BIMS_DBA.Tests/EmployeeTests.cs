@@ -159,11 +159,15 @@ namespace BIMS_DBA.Tests
         public void GetAssessReportScoresEmployeesInTheValidTimeAndLeadersByClass()
         {
             Assessed();
+            // Another caller's procedure and view of the common names survive the report.
+            TestDb.Execute("CREATE PROCEDURE proc() SELECT 1", Db);
+            TestDb.Execute("CREATE VIEW tmp_view AS SELECT 'X' AS WorkID", Db);
 
             var scores = Scores(EmployeeBLL.GetAssessReport(Day3, Day4, Day3.AddHours(8), Day3.AddHours(18), ""));
 
             // E1: CEILING((80 + 85) / 2); L1: CEILING((83 + 90) / 2).
             Assert.Equal(new Dictionary<string, int> { { "E1", 83 }, { "E2", 90 }, { "L1", 87 }, { "E3", 70 }, { "L2", 70 } }, scores);
+            Assert.Equal(2L, Convert.ToInt64(TestDb.Scalar("SELECT (SELECT COUNT(*) FROM information_schema.ROUTINES WHERE ROUTINE_SCHEMA='bims_emp' AND ROUTINE_NAME='proc') + (SELECT COUNT(*) FROM information_schema.VIEWS WHERE TABLE_SCHEMA='bims_emp' AND TABLE_NAME='tmp_view')")));
         }
 
         [Fact]

@@ -103,10 +103,11 @@ namespace BIMS_DBA.Tests
                 Assert.Equal(0, ManualCheckBLL.UpdateDetail(Detail(k2, 1, "5"), tran));
 
                 var scored = Main("A1", "W1", "C1", "92");
-                Assert.Equal(new[] { k1.ToString(), k2.ToString() }, ManualCheckBLL.UpdateMain(scored, tran).OrderBy(k => int.Parse(k)));
+                Assert.Equal(new[] { k1.ToString() }, ManualCheckBLL.UpdateMain(scored, tran));
             });
 
-            Assert.Equal(2, Count("SELECT COUNT(*) FROM ManualCheckMain WHERE cCode='A1' AND cScore='92'"));
+            // Only the named checker's header is scored.
+            Assert.Equal("C1", TestDb.Scalar("SELECT GROUP_CONCAT(cCheckman) FROM ManualCheckMain WHERE cCode='A1' AND cScore='92'", Db));
             Assert.Equal(2, Count("SELECT COUNT(*) FROM ManualCheckSample WHERE cCode='A1'"));
             Assert.Equal("5", TestDb.Scalar("SELECT cSubScore21 FROM ManualCheckDetail WHERE cMainKey=" + k1 + " AND cSampleIndex=2", Db));
         }
@@ -133,10 +134,11 @@ namespace BIMS_DBA.Tests
             {
                 first = ManualCheckBLL.InsertMain(Main("E1", "W1", "C1", "80"), tran);
                 second = ManualCheckBLL.InsertMain(Main("E1", "W1", "C1", "85"), tran);
-                ManualCheckBLL.InsertSample(Sample("E1", 1), tran);
+                string kept = ManualCheckBLL.InsertSample(Sample("E1", 1), tran);
+                ManualCheckBLL.InsertSample(Sample("E1", 2), tran);
                 var again = Sample("E1", 1);
                 again.RecordPath = "other.mp4";
-                ManualCheckBLL.InsertSample(again, tran);
+                Assert.Equal(kept, ManualCheckBLL.InsertSample(again, tran));
                 ManualCheckBLL.InsertCheckTask(Task("E1", "W1", "C1", "S1"), tran);
                 var task = Task("E1", "W1", "C1", "S1");
                 task.Memo = "again";
@@ -146,7 +148,7 @@ namespace BIMS_DBA.Tests
             // Main and task rows of the same code and checker are replaced, a sample is kept.
             Assert.NotEqual(first, second);
             Assert.Equal("85", TestDb.Scalar("SELECT GROUP_CONCAT(cScore) FROM ManualCheckMain", Db));
-            Assert.Equal("v1.mp4", TestDb.Scalar("SELECT GROUP_CONCAT(RecordPath) FROM ManualCheckSample", Db));
+            Assert.Equal("v1.mp4", TestDb.Scalar("SELECT GROUP_CONCAT(RecordPath) FROM ManualCheckSample WHERE cIndex=1", Db));
             Assert.Equal("again", TestDb.Scalar("SELECT GROUP_CONCAT(Memo) FROM ManualCheckTask", Db));
         }
 
@@ -297,22 +299,33 @@ namespace BIMS_DBA.Tests
             Employee("ST", 1);
             InTran(tran =>
             {
-                foreach (var t in new[] { Task("Q1", "W1", "CO", "S1"), Task("Q1", "W1", "MA", "S1"), Task("Q2", "W2", "CO", "S1"), Task("Q2", "W2", "ST", "S1") })
+                foreach (var t in new[] { Task("Q1", "W1", "CO", "S1"), Task("Q1", "W1", "MA", "S1"), Task("Q2", "W2", "CO", "S1"), Task("Q2", "W2", "ST", "S1"),
+                    Task("Q3", "W3", "ST", "S1"), Task("Q4", "W3", "ST", "S1"), Task("Q5", "W3", "ST", "S1") })
                     ManualCheckBLL.InsertCheckTask(t, tran);
                 ManualCheckBLL.InsertMain(Main("Q1", "W1", "CO", "90"), tran);
                 ManualCheckBLL.InsertMain(Main("Q1", "W1", "MA", "81"), tran);
                 ManualCheckBLL.InsertMain(Main("Q2", "W2", "CO", "70"), tran);
                 ManualCheckBLL.InsertMain(Main("Q2", "W2", "ST", "100"), tran);
+                ManualCheckBLL.InsertMain(Main("Q3", "W3", "ST", "95"), tran);
+                ManualCheckBLL.InsertMain(Main("Q4", "W3", "ST", "95"), tran);
+                ManualCheckBLL.InsertMain(Main("Q5", "W3", "ST", "93"), tran);
                 ManualCheckBLL.UpdateCheckTaskStatus(new NDBQuery_ManualCheckTask { cCode = "Q1" }, tran);
                 ManualCheckBLL.UpdateCheckTaskStatus(new NDBQuery_ManualCheckTask { cCode = "Q2", CheckManID = "CO" }, tran);
+                ManualCheckBLL.UpdateCheckTaskStatus(new NDBQuery_ManualCheckTask { WorkID = "W3" }, tran);
             });
+            // Another caller's procedure of the common name survives the report.
+            TestDb.Execute("DROP PROCEDURE IF EXISTS proc", Db);
+            TestDb.Execute("CREATE PROCEDURE proc() SELECT 1", Db);
 
             DataTable dt = ManualCheckBLL.SelectManualReport(new NDBQuery_ManualCheckTask { cYear = "2015", cMonth = "3", Station = "S1" });
 
+            Assert.Equal(1L, Count("SELECT COUNT(*) FROM information_schema.ROUTINES WHERE ROUTINE_SCHEMA='" + Db + "' AND ROUTINE_NAME='proc'"));
             var rows = dt.Rows.Cast<DataRow>().OrderBy(r => r["WorkID"]).ToList();
-            Assert.Equal(new object[] { "W1", "W2" }, rows.Select(r => r["WorkID"]));
+            Assert.Equal(new object[] { "W1", "W2", "W3" }, rows.Select(r => r["WorkID"]));
             Assert.Equal(new object[] { 90, 81, 0, 86 }, new[] { "companyscore", "managescore", "stationscore", "avgscore" }.Select(c => (object)Convert.ToInt32(rows[0][c])));
             Assert.Equal(new object[] { 70, 0, 0, 70 }, new[] { "companyscore", "managescore", "stationscore", "avgscore" }.Select(c => (object)Convert.ToInt32(rows[1][c])));
+            // A worker checked at station level alone is listed; 94.33 rounds up.
+            Assert.Equal(new object[] { 0, 0, 95, 95 }, new[] { "companyscore", "managescore", "stationscore", "avgscore" }.Select(c => (object)Convert.ToInt32(rows[2][c])));
         }
 
         [Fact]

@@ -124,12 +124,12 @@ group by year(RecordTime),month(RecordTime),day(RecordTime),HOUR(RecordTime)", Q
             };
             StringBuilder strSql = new StringBuilder();
             #region 拼接SQL
-            // Each date is shifted back one day before %U, which has weeks starting on Sunday, so
-            // a week runs Monday through Sunday. The filter compares only the week number, with no
-            // year, so the same week number from other years also matches.
+            // Each date is shifted back one day before %U and YEARWEEK, which have weeks starting
+            // on Sunday, so a week runs Monday through Sunday. The filter compares the year with
+            // the week, so the same week number from other years does not match.
             strSql.Append(string.Format(@"select avg(TotalScore) as 'Score', year(RecordTime) as 'year' ,
 month(RecordTime) as 'month',day(RecordTime) as 'day',DATE_FORMAT(DATE_ADD(RecordTime,INTERVAL -1 DAY),'%U') as 'week',DAYOFWEEK(DATE_ADD(RecordTime,INTERVAL -1 DAY)) as 'weekday'
-from {0} where  DATE_FORMAT(DATE_ADD(RecordTime,INTERVAL -1 DAY),'%U')=DATE_FORMAT(DATE_ADD(@_Time,INTERVAL -1 DAY),'%U')
+from {0} where  YEARWEEK(DATE_ADD(RecordTime,INTERVAL -1 DAY))=YEARWEEK(DATE_ADD(@_Time,INTERVAL -1 DAY))
 group by year(RecordTime),month(RecordTime),day(RecordTime),DATE_FORMAT(DATE_ADD(RecordTime,INTERVAL -1 DAY),'%U'),DAYOFWEEK(DATE_ADD(RecordTime,INTERVAL -1 DAY))", QuoteIdentifier(ConnectionString.check_prefix + WorkID)));
             #endregion
 
@@ -190,8 +190,8 @@ group by year(RecordTime),month(RecordTime),day(RecordTime),DATE_FORMAT(DATE_ADD
 
             // A null or empty station is replaced by the same catch-all value that the SQL
             // compares against. That makes the filter pass every station. INSTR also matches a
-            // stored Station that is a substring of the given text, so one argument can hold
-            // several station names.
+            // stored Station that stands whole between ';' in the given text, so one argument
+            // can hold several station names, such as "A;B;".
             string dst_station = String.IsNullOrEmpty(station) ? "不限" : station;
             // This single-escaped form goes into {0}. That slot is a plain literal in the union
             // insert, so it is parsed only once.
@@ -204,23 +204,24 @@ group by year(RecordTime),month(RecordTime),day(RecordTime),DATE_FORMAT(DATE_ADD
             string station_nested = MySqlHelper.EscapeString(station_literal);
 
             StringBuilder mysql_temp = new StringBuilder();
-            // The whole batch runs on one connection. It creates a procedure named proc, calls it,
-            // and drops it, so concurrent callers on the same schema share that name and the view
-            // tmp_view. The temporary tables are per session. Records from shift leaders (the duty
-            // returned by the flagged duty row, or the default name) are not scored individually.
-            // Each leader is inserted with score 0 and later given the rounded-up average of the
-            // toll-collector rows in the same station and class. Rows still at 0 are removed by
-            // the final AvgScore>0 filter. Employees sharing a WorkName are merged into one
-            // WorkID: the one with the most records, and the earliest FinalTime among ties. The
-            // merged row gets the summed record count and a count-weighted average. Scores are
-            // rounded up with CEILING.
+            // The whole batch runs on one connection. It creates a procedure, calls it, and drops
+            // it; the procedure and the view tmp_view carry a name of their own per call, so
+            // concurrent callers on the same schema do not share them. The temporary tables are
+            // per session. Records from shift leaders (the duty returned by the flagged duty row,
+            // or the default name) are not scored individually. Each leader is inserted with
+            // score 0 and later given the rounded-up average of the toll-collector rows in the
+            // same station and class. Rows still at 0 are removed by the final AvgScore>0 filter.
+            // Employees sharing a WorkName are merged into one WorkID: the one with the most
+            // records, and the latest FinalTime among ties. The merged row gets the summed record
+            // count, the latest FinalTime and a count-weighted average. Scores are rounded up
+            // with CEILING.
             mysql_temp.Append(string.Format(@"
 SET SESSION tmp_table_size=64*1024*1024; 
 SET SESSION max_heap_table_size=64*1024*1024; 
 
 
-DROP PROCEDURE IF EXISTS proc;
-CREATE PROCEDURE proc()
+DROP PROCEDURE IF EXISTS proc_{12};
+CREATE PROCEDURE proc_{12}()
 BEGIN
 DECLARE work_id varchar(32);
 DECLARE rename_name varchar(32);
@@ -229,7 +230,7 @@ DECLARE station_name varchar(64);
 DECLARE class_name varchar(64);
 DECLARE class_avgScore float;
 DECLARE done INT DEFAULT FALSE;
-DECLARE cursor_emp CURSOR FOR SELECT WorkID FROM `tmp_view`;
+DECLARE cursor_emp CURSOR FOR SELECT WorkID FROM `tmp_view_{12}`;
 DECLARE cursor_name CURSOR FOR (select * from `#TEMP_RENAME`);
 DECLARE cursor_class CURSOR FOR(select * from `#TEMP_CLASS`);
 DECLARE CONTINUE HANDLER FOR NOT FOUND SET done = TRUE;
@@ -238,9 +239,9 @@ DECLARE CONTINUE HANDLER FOR NOT FOUND SET done = TRUE;
 SET @banzhangName = NULL;
 SET @banzhangName = IFNULL((SELECT DutyName FROM `{10}` WHERE CaculateAVGFlag=1),'班长');
 
-DROP VIEW IF EXISTS tmp_view;
-SET @sql1 = CONCAT('CREATE VIEW `tmp_view` AS SELECT WorkID FROM `{5}` WHERE IfCheck=\'1\' AND Duty<>\'',@banzhangName,
-'\' and (Station = \'{11}\' OR \'{11}\' = \'不限\' OR INSTR(\'{11}\',Station)>0);');
+DROP VIEW IF EXISTS tmp_view_{12};
+SET @sql1 = CONCAT('CREATE VIEW `tmp_view_{12}` AS SELECT WorkID FROM `{5}` WHERE IfCheck=\'1\' AND Duty<>\'',@banzhangName,
+'\' and (Station = \'{11}\' OR \'{11}\' = \'不限\' OR INSTR(\';{11};\',CONCAT(\';\',Station,\';\'))>0);');
 PREPARE stmt FROM @sql1;
 EXECUTE stmt;
 DEALLOCATE PREPARE stmt;
@@ -285,7 +286,7 @@ OPEN cursor_emp;
 		END LOOP    myLoop;
 CLOSE cursor_emp;
 
-DROP VIEW IF EXISTS tmp_view;
+DROP VIEW IF EXISTS tmp_view_{12};
 
 /* 将临时的考核统计表与员工详细表合并到临时表#TEMP_UNION中 */
 DROP TEMPORARY TABLE IF EXISTS `#TEMP_UNION`;
@@ -293,7 +294,7 @@ CREATE TEMPORARY TABLE `#TEMP_UNION` ENGINE=MEMORY AS (select d.WorkID as WorkID
 		d.Class as Class, a.AVG_SCORE as AvgScore, a.NUM_RECORD as RecordNum, a.TIME_FINAL as FinalTime FROM `{5}` d JOIN `#TEMP_ASSESS` a ON d.WorkID = a.EM_ID);
 
  insert into `#TEMP_UNION`(WorkID,WorkName,Management, Duty,Station,Class,AvgScore,RecordNum,FinalTime) 
-        select d.WorkID,d.WorkName,d.Management,d.Duty,d.Station,d.Class,0,0,'1970-01-01' from `{5}` d where d.Duty= @banzhangName and (d.Station = '{0}' or '{0}' = '不限' or INSTR('{0}',Station)>0);
+        select d.WorkID,d.WorkName,d.Management,d.Duty,d.Station,d.Class,0,0,'1970-01-01' from `{5}` d where d.Duty= @banzhangName and (d.Station = '{0}' or '{0}' = '不限' or INSTR(';{0};',CONCAT(';',Station,';'))>0);
 
 /* 将重名员工信息保存到临时表#TEMP_RENAME中 */
 DROP TEMPORARY TABLE IF EXISTS `#TEMP_RENAME`;
@@ -308,7 +309,7 @@ OPEN cursor_name;
 			/*获取重名员工最近的考核记录时间和最多的考核数量*/
 
 			select MAX(FinalTime), MAX(RecordNum), SUM(RecordNum) INTO @rename_finalTime,@rename_maxRecord,@rename_totalRecord from `#TEMP_UNION` where WorkName = rename_name;
-			select WorkID INTO @dst_id from `#TEMP_UNION` where WorkName = rename_name and RecordNum = @rename_maxRecord order by FinalTime LIMIT 1;
+			select WorkID INTO @dst_id from `#TEMP_UNION` where WorkName = rename_name and RecordNum = @rename_maxRecord order by FinalTime DESC LIMIT 1;
 			/*计算重名员工的考核平均值(Sum(平均值 * 次数) / Sum(次数))*/
 
 			SET @rename_avgScore = 0;
@@ -317,7 +318,7 @@ OPEN cursor_name;
 			END IF;
 
 			/* 更新满足条件的员工记录，删除不满足条件的员工记录*/
-			UPDATE `#TEMP_UNION` SET AvgScore=CEILING(@rename_avgScore), RecordNum=@rename_totalRecord WHERE WorkName = rename_name and WorkID = @dst_id;
+			UPDATE `#TEMP_UNION` SET AvgScore=CEILING(@rename_avgScore), RecordNum=@rename_totalRecord, FinalTime=@rename_finalTime WHERE WorkName = rename_name and WorkID = @dst_id;
 		  DELETE FROM `#TEMP_UNION` WHERE WorkName = rename_name and WorkID != @dst_id;
 		
 		END LOOP    myLoop;
@@ -340,11 +341,11 @@ CLOSE cursor_class;
 SELECT * from `#TEMP_UNION` WHERE AvgScore>0  order by Management, Station, Class desc, Duty, WorkID;
 
 END;
-CALL proc();
-DROP PROCEDURE IF EXISTS proc;
+CALL proc_{12}();
+DROP PROCEDURE IF EXISTS proc_{12};
             
             ", station_literal, date_flag1, date_flag2, dtAssess1.ToString("yyyy-MM-dd HH:mm:ss"), dtAssess2.ToString("yyyy-MM-dd HH:mm:ss")
-            , ConnectionString.TABEmployeeDetails, ConnectionString.TABAssessIndex, ConnectionString.check_prefix, dtAssess1.ToString("HH:mm:ss"), dtAssess2.ToString("HH:mm:ss"), ConnectionString.TABDutyInfo, station_nested));
+            , ConnectionString.TABEmployeeDetails, ConnectionString.TABAssessIndex, ConnectionString.check_prefix, dtAssess1.ToString("HH:mm:ss"), dtAssess2.ToString("HH:mm:ss"), ConnectionString.TABDutyInfo, station_nested, Guid.NewGuid().ToString("N")));
 
 
             // Tables[0] is the final SELECT of the procedure. An empty result still yields a
@@ -366,8 +367,8 @@ DROP PROCEDURE IF EXISTS proc;
             // station's score is the plain mean of its employees' averages, cast to DECIMAL with
             // scale 0. ST_RANK is numbered in descending score order by ROW_NUMBER.
             string strSql = string.Format(@"
-DROP PROCEDURE IF EXISTS proc;
-CREATE PROCEDURE proc()
+DROP PROCEDURE IF EXISTS proc_{5};
+CREATE PROCEDURE proc_{5}()
 BEGIN
     DECLARE work_id VARCHAR(50);
     DECLARE emp_station VARCHAR(100);
@@ -423,8 +424,8 @@ BEGIN
 
 END;
 
-CALL proc();
-DROP PROCEDURE IF EXISTS proc;", time1.ToString("yyyy-MM-dd HH:mm:ss"), time2.ToString("yyyy-MM-dd HH:mm:ss"), ConnectionString.TABEmployeeDetails, ConnectionString.TABAssessIndex, ConnectionString.check_prefix);
+CALL proc_{5}();
+DROP PROCEDURE IF EXISTS proc_{5};", time1.ToString("yyyy-MM-dd HH:mm:ss"), time2.ToString("yyyy-MM-dd HH:mm:ss"), ConnectionString.TABEmployeeDetails, ConnectionString.TABAssessIndex, ConnectionString.check_prefix, Guid.NewGuid().ToString("N"));
 
             // When the batch returns no result set, the caller gets null instead of an empty
             // table.
@@ -448,8 +449,8 @@ DROP PROCEDURE IF EXISTS proc;", time1.ToString("yyyy-MM-dd HH:mm:ss"), time2.To
             // empty text. The employee list is read from the {3} table argument. CS_RANK follows
             // the descending average per class.
             string strSql = string.Format(@"
-DROP PROCEDURE IF EXISTS proc;
-CREATE PROCEDURE proc()
+DROP PROCEDURE IF EXISTS proc_{6};
+CREATE PROCEDURE proc_{6}()
 BEGIN
 
 DECLARE work_id VARCHAR(50);
@@ -508,8 +509,8 @@ SELECT ROW_NUMBER() OVER(ORDER BY AVG(AVG_SCORE) DESC) AS CS_RANK, CLASS as CS_N
 
 END;
 
-CALL proc();
-DROP PROCEDURE IF EXISTS proc;", time1.ToString("yyyy-MM-dd HH:mm:ss"), time2.ToString("yyyy-MM-dd HH:mm:ss"), MySqlHelper.EscapeString(_station ?? string.Empty), ConnectionString.TABEmployeeDetails, ConnectionString.TABAssessIndex, ConnectionString.check_prefix);
+CALL proc_{6}();
+DROP PROCEDURE IF EXISTS proc_{6};", time1.ToString("yyyy-MM-dd HH:mm:ss"), time2.ToString("yyyy-MM-dd HH:mm:ss"), MySqlHelper.EscapeString(_station ?? string.Empty), ConnectionString.TABEmployeeDetails, ConnectionString.TABAssessIndex, ConnectionString.check_prefix, Guid.NewGuid().ToString("N"));
 
             // Returns null when no result set comes back, as with the station report.
             DataSet ds = SqlHelper.ExecuteDataset(ConnectionString.connectionString, CommandType.Text, strSql);
@@ -532,8 +533,8 @@ DROP PROCEDURE IF EXISTS proc;", time1.ToString("yyyy-MM-dd HH:mm:ss"), time2.To
             // station match. Employees without a score table, or without index rows for the
             // period, are left out.
             string strSql = string.Format(@"
-DROP PROCEDURE IF EXISTS proc;
-CREATE PROCEDURE proc()
+DROP PROCEDURE IF EXISTS proc_{6};
+CREATE PROCEDURE proc_{6}()
 BEGIN
 
 DECLARE work_id VARCHAR(50);
@@ -590,8 +591,8 @@ SELECT @rank :=@rank + 1 AS ST_RANK, EM_ID,EM_NAME,AVG_SCORE from `#TEMP_ASSESS`
 
 END;
 
-CALL proc();
-DROP PROCEDURE IF EXISTS proc;", time1.ToString("yyyy-MM-dd HH:mm:ss"), time2.ToString("yyyy-MM-dd HH:mm:ss"), MySqlHelper.EscapeString(_station ?? string.Empty), ConnectionString.TABEmployeeDetails, ConnectionString.TABAssessIndex, ConnectionString.check_prefix);
+CALL proc_{6}();
+DROP PROCEDURE IF EXISTS proc_{6};", time1.ToString("yyyy-MM-dd HH:mm:ss"), time2.ToString("yyyy-MM-dd HH:mm:ss"), MySqlHelper.EscapeString(_station ?? string.Empty), ConnectionString.TABEmployeeDetails, ConnectionString.TABAssessIndex, ConnectionString.check_prefix, Guid.NewGuid().ToString("N"));
 
             // Returns null when no result set comes back, as with the station report.
             DataSet ds = SqlHelper.ExecuteDataset(ConnectionString.connectionString, CommandType.Text, strSql);

@@ -173,18 +173,18 @@ namespace BIMS_DBA.DAL.MySql
                                           };
 
             StringBuilder strSql = new StringBuilder();
-            // The update matches on cCode only, so every checker's header for that code gets the
-            // same checker, score and times. The select then returns the keys of all those rows.
+            // The update matches on cCode and cCheckman, so only this checker's header for that
+            // code gets the score and times. The select then returns the keys of those rows.
             // cCount is selected, but only column 0 (OnlyKey) is read below.
-            strSql.AppendFormat(@"update {0} set cCheckman=@cCheckman,cScore=@cScore,cStartTime=@cStartTime,cEndTime=@cEndTime where cCode=@cCode;
-                                select OnlyKey,cCount from {0} where cCode=@cCode;", ConnectionString.TABManualCheckMain);
+            strSql.AppendFormat(@"update {0} set cCheckman=@cCheckman,cScore=@cScore,cStartTime=@cStartTime,cEndTime=@cEndTime where cCode=@cCode and cCheckman=@cCheckman;
+                                select OnlyKey,cCount from {0} where cCode=@cCode and cCheckman=@cCheckman;", ConnectionString.TABManualCheckMain);
             DataTable dt = SqlHelper.ExecuteDataset((MySqlTransaction)tran, CommandType.Text, strSql.ToString(), parameters).Tables[0];
             if (dt == null)
             {
                 return null;
             }
-            // The list holds one OnlyKey per header row with this code. It is empty when no row
-            // matched.
+            // The list holds one OnlyKey per header row with this code and checker. It is empty
+            // when no row matched.
             List<string> datatable = new List<string>();
             for (int i = 0; i < dt.Rows.Count; i++)
             {
@@ -299,9 +299,8 @@ namespace BIMS_DBA.DAL.MySql
             StringBuilder strSql = new StringBuilder();
             // The batch holds no DDL, so it stays inside the caller's transaction. It inserts only
             // when no row exists for the same cCode and cIndex, so calling this again for a sample
-            // does not duplicate it. When the row already exists nothing is inserted, and
-            // @@IDENTITY reports the last identity generated on this connection instead of the
-            // existing row's key. RecordTime is written in a culture-free format.
+            // does not duplicate it. The final select returns the key of the new or the existing
+            // row. RecordTime is written in a culture-free format.
             strSql.Append(string.Format
                     (@"SELECT  COUNT(*) INTO @num  FROM  {0} WHERE cCode='{1}' AND cIndex={2} ;
 
@@ -317,7 +316,7 @@ namespace BIMS_DBA.DAL.MySql
                                                 SELECT
 		                                                '{1}' ,{2} ,{3} ,'{4}' ,'{5}' ,'{6}' ,'{7}'
 	                                                FROM DUAL WHERE @num = 0;
-                                                SELECT @@IDENTITY;"
+                                                SELECT OnlyKey FROM {0} WHERE cCode='{1}' AND cIndex={2};"
                                                 , ConnectionString.TABManualCheckSample, EscapeValue(_model.cCode), _model.cIndex, _model.SmileOnlyKey, EscapeValue(_model.RecordPath), _model.RecordTime.ToString("yyyy-MM-dd HH:mm:ss"), EscapeValue(_model.TotalScore), EscapeValue(_model.ServerIP)));
 
             // No parameter list is passed, because every value is already written into the SQL
@@ -560,21 +559,23 @@ LEFT JOIN {1} d ON m.OnlyKey=d.cMainKey WHERE m.cScore IS NOT NULL AND m.cScore 
                     };
 
             StringBuilder strSql = new StringBuilder();
+            // The procedure's name is new for each call, so concurrent reports do not share it.
+            string proc = Guid.NewGuid().ToString("N");
             // A temporary procedure builds the per-role report. The first temporary table holds
             // the score of each completed task, taken from the header for the same code and
             // checker. Tasks with no header count as 0. CAST to DECIMAL with no scale rounds
             // scores to whole numbers, so 89.5 becomes 90. The checker and handout conditions are
             // joined with OR, so if either ID is empty, every row passes that test.
             strSql.Append(string.Format(@"
-DROP PROCEDURE IF EXISTS proc;
-CREATE PROCEDURE proc ()
+DROP PROCEDURE IF EXISTS proc_{3};
+CREATE PROCEDURE proc_{3} ()
 BEGIN
 
 DECLARE workid VARCHAR(50);
 DECLARE workname VARCHAR(50);
-DECLARE companyscore int DEFAULT 0;
-DECLARE managescore int DEFAULT 0;
-DECLARE stationscore int DEFAULT 0;
+DECLARE companyscore DOUBLE DEFAULT 0;
+DECLARE managescore DOUBLE DEFAULT 0;
+DECLARE stationscore DOUBLE DEFAULT 0;
 
 DECLARE	done INT DEFAULT FALSE;
 DECLARE cr CURSOR FOR (SELECT * from `#TEMP_MANUALCHECK4`);
@@ -585,16 +586,16 @@ DROP TEMPORARY TABLE IF EXISTS `#TEMP_MANUALCHECK2`;
 DROP TEMPORARY TABLE IF EXISTS `#TEMP_MANUALCHECK3`;
 DROP TEMPORARY TABLE IF EXISTS `#TEMP_MANUALCHECK4`;
 DROP TEMPORARY TABLE IF EXISTS `#TEMP_MANUALCHECK5`;
+DROP TEMPORARY TABLE IF EXISTS `#TEMP_MANUALCHECK6`;
 
 CREATE TEMPORARY TABLE `#TEMP_MANUALCHECK` ENGINE=MEMORY AS (select a.WorkID,a.WorkName,cast(IFNULL(c.cScore,0) as DECIMAL) as cscore,b.PermitRange  from `{0}` a 
 left join `{1}` b on a.CheckManID=b.WorkID
 left join `{2}` c on c.cCode=a.cCode and c.cCheckman=a.CheckManID
-where a.status='已考核' and ((CheckManID=@CheckManID or @CheckManID='')  or (HandoutManID=@HandoutManID or @HandoutManID='')) ", ConnectionString.TABManualCheckTask, ConnectionString.TABEmployeeDetails, ConnectionString.TABManualCheckMain));
+where a.status='已考核' and ((CheckManID=@CheckManID or @CheckManID='')  or (HandoutManID=@HandoutManID or @HandoutManID='')) ", ConnectionString.TABManualCheckTask, ConnectionString.TABEmployeeDetails, ConnectionString.TABManualCheckMain, proc));
 
             // An empty @Station means all stations. INSTR also accepts any row whose station name
-            // occurs inside @Station, so a string holding several names selects all of them, and a
-            // name that is part of a longer one matches as well.
-            strSql.Append(" and (a.Station = @Station or @Station='' OR INSTR(@Station,a.Station)>0 )");
+            // stands whole between ';' in @Station, so a string such as "A;B;" selects both.
+            strSql.Append(" and (a.Station = @Station or @Station='' OR INSTR(CONCAT(';',@Station,';'),CONCAT(';',a.Station,';'))>0 )");
 
             // Year, month and turn are added only when given, and are joined to the first
             // temporary table's WHERE with AND.
@@ -611,26 +612,30 @@ where a.status='已考核' and ((CheckManID=@CheckManID or @CheckManID='')  or (
                 strSql.Append(" and a.cMonth = @cMonth");
             }
 
-            // Copies 2 and 3 exist because MySQL cannot refer to the same temporary table more
-            // than once in one query. The report needs three subqueries over the same data. In the
+            // Copies 2, 3 and 6 exist because MySQL cannot refer to the same temporary table more
+            // than once in one query. The report needs four subqueries over the same data. In the
             // fourth table, PermitRange 2, 11 and 1 feed the companyscore, managescore and
-            // stationscore columns as named. A is the driving table, so only workers with at least
-            // one PermitRange 2 score appear. Checkers with no employee record get a NULL
-            // PermitRange and fall into no column. GROUP BY names the alias, because inside the
+            // stationscore columns as named. W is the driving table, so every worker with a
+            // PermitRange 2, 11 or 1 score appears, and a missing level counts as 0. Checkers with
+            // no employee record get a NULL PermitRange and fall into no column. GROUP BY names the alias, because inside the
             // procedure a bare WorkID would mean the local variable workid.
-            strSql.Append(@"); 
+            strSql.AppendFormat(@"); 
 
 CREATE TEMPORARY TABLE `#TEMP_MANUALCHECK2` ENGINE=MEMORY AS SELECT * FROM `#TEMP_MANUALCHECK`;
 CREATE TEMPORARY TABLE `#TEMP_MANUALCHECK3` ENGINE=MEMORY AS SELECT * FROM `#TEMP_MANUALCHECK`;
 
-CREATE TEMPORARY TABLE `#TEMP_MANUALCHECK4` ENGINE=MEMORY AS (SELECT A.WorkID,A.WorkName,IFNULL(A.avgscore,0) as companyscore,
+CREATE TEMPORARY TABLE `#TEMP_MANUALCHECK6` ENGINE=MEMORY AS SELECT * FROM `#TEMP_MANUALCHECK`;
+
+CREATE TEMPORARY TABLE `#TEMP_MANUALCHECK4` ENGINE=MEMORY AS (SELECT W.WorkID,W.WorkName,IFNULL(A.avgscore,0) as companyscore,
 IFNULL(B.avgscore,0) as managescore,IFNULL(C.avgscore,0) as stationscore  from 
-(select aa.WorkID,aa.WorkName,avg(aa.cScore) as avgscore from `#TEMP_MANUALCHECK` aa
-where PermitRange=2 group by aa.WorkID,aa.WorkName) A
+(select ww.WorkID,ww.WorkName from `#TEMP_MANUALCHECK6` ww
+where PermitRange in (2,11,1) group by ww.WorkID,ww.WorkName) W
+left join (select aa.WorkID,aa.WorkName,avg(aa.cScore) as avgscore from `#TEMP_MANUALCHECK` aa
+where PermitRange=2 group by aa.WorkID,aa.WorkName) A on W.WorkID=A.WorkID
 left join (select bb.WorkID,bb.WorkName,avg(bb.cScore) as avgscore from `#TEMP_MANUALCHECK2` bb
-where PermitRange=11 group by bb.WorkID,bb.WorkName) B on A.WorkID=B.WorkID
+where PermitRange=11 group by bb.WorkID,bb.WorkName) B on W.WorkID=B.WorkID
 left join (select cc.WorkID,cc.WorkName,avg(cc.cScore) as avgscore from `#TEMP_MANUALCHECK3` cc
-where PermitRange=1 group by cc.WorkID,cc.WorkName) C on A.WorkID=C.WorkID); 
+where PermitRange=1 group by cc.WorkID,cc.WorkName) C on W.WorkID=C.WorkID); 
 
 CREATE TEMPORARY TABLE `#TEMP_MANUALCHECK5`(
 	WorkID VARCHAR(50),
@@ -677,8 +682,8 @@ CLOSE cr;
 SELECT * FROM `#TEMP_MANUALCHECK5`;
 
 END;
-CALL proc();
-DROP PROCEDURE IF EXISTS proc;");
+CALL proc_{0}();
+DROP PROCEDURE IF EXISTS proc_{0};", proc);
 
             // Tables[0] holds the final SELECT from the fifth temporary table. The DECLAREs,
             // CREATEs and DROPs return no rows.

@@ -463,7 +463,7 @@ SET = utf8 COLLATE = utf8_general_ci;", CheckTable(newWorkID)));
             DataTable dt = SqlHelper.ExecuteDataset(conn, CommandType.Text, string.Format(@"select d.WorkID, d.WorkName, d.Management, d.Duty, d.Station, d.Class,
 0 as AvgScore, 0 as RecordNum, CAST(NULL AS DATETIME) as FinalTime from {0} d
 join information_schema.TABLES t on t.TABLE_SCHEMA = DATABASE() and t.TABLE_NAME = CONCAT(@prefix, d.WorkID)
-where d.IfCheck = '1' and (d.Station = @station or @station = '不限' or INSTR(@station, d.Station) > 0) order by d.OnlyKey", ConnectionString.TABEmployeeDetails),
+where d.IfCheck = '1' and (d.Station = @station or @station = '不限' or INSTR(CONCAT(';', @station, ';'), CONCAT(';', d.Station, ';')) > 0) order by d.OnlyKey", ConnectionString.TABEmployeeDetails),
                 new MySqlParameter("@prefix", ConnectionString.check_prefix), new MySqlParameter("@station", string.IsNullOrEmpty(station) ? "不限" : station)).Tables[0];
             foreach (DataRow row in dt.Rows)
             {
