@@ -97,11 +97,11 @@ group by year(RecordTime),month(RecordTime),day(RecordTime),datepart(hh,RecordTi
             StringBuilder strSql = new StringBuilder();
             // Shifting RecordTime back one day before datepart(week) moves each day into the
             // previous week's bucket. With SQL Server's default Sunday first day, this makes weeks
-            // run Monday to Sunday. Only the week number is compared, not the year, so the same
-            // week number in other years is matched too.
+            // run Monday to Sunday. The filter counts Sunday-based weeks from day 0 with datediff,
+            // so the same week number in other years is not matched.
             strSql.Append(string.Format(@"select avg(TotalScore) as 'Score', year(RecordTime) as 'year' ,
 month(RecordTime) as 'month',day(RecordTime) as 'day',datepart(week,dateadd(d,-1, RecordTime)) as 'week',datepart(weekday,dateadd(d,-1, RecordTime)) as 'weekday'
-from {0} where  datepart(week,dateadd(d,-1, RecordTime))=datepart(week,dateadd(d,-1, @_Time))
+from {0} where  datediff(week,0,dateadd(d,-1, RecordTime))=datediff(week,0,dateadd(d,-1, @_Time))
 group by year(RecordTime),month(RecordTime),day(RecordTime),datepart(week,dateadd(d,-1, RecordTime)),datepart(weekday,dateadd(d,-1, RecordTime))", GetCheckTable(WorkID)));
             DataTable dt = SqlHelper.ExecuteDataset(ConnectionString.connectionString,
                 CommandType.Text,
@@ -172,8 +172,9 @@ SELECT ISNULL(QUOTENAME(OBJECT_SCHEMA_NAME(@tab_id)) + N'.' + QUOTENAME(OBJECT_N
             DateTime start_time = new DateTime(time1.Year, time1.Month, time1.Day, validTime1.Hour, validTime1.Minute, validTime1.Second);
             DateTime end_time = new DateTime(time2.Year, time2.Month, time2.Day, validTime2.Hour, validTime2.Minute, validTime2.Second);
             // An empty station becomes the sentinel value the SQL treats as "no station filter". A
-            // semicolon-separated list is also matched through charindex(Station + ';', @station),
-            // so each name in the list must be followed by ';', including the last one.
+            // semicolon-separated list is also matched through charindex(';' + Station + ';',
+            // ';' + @station), so each name in the list must be followed by ';', including the
+            // last one.
             string sta = string.IsNullOrEmpty(station) ? "不限" : station;
 
             SqlParameter[] prams = new SqlParameter[]{
@@ -225,7 +226,7 @@ CREATE TABLE #TEMP_ASSESS(
     TIME_FINAL datetime default('1970-01-01')
 )
 
-DECLARE cursor_emp CURSOR FOR select WorkID from {4} where IfCheck='1' AND Duty<> @banzhangName and (Station = @station or @station = '不限' or charindex(Station+';',@station)>0)
+DECLARE cursor_emp CURSOR FOR select WorkID from {4} where IfCheck='1' AND Duty<> @banzhangName and (Station = @station or @station = '不限' or charindex(';'+Station+';',';'+@station)>0)
 OPEN cursor_emp
 FETCH NEXT FROM cursor_emp INTO @emp_id
 WHILE @@FETCH_STATUS = 0
@@ -273,7 +274,7 @@ DROP TABLE #TEMP_UNION
 END
 select d.WorkID as WorkID, d.WorkName as WorkName,d.Management,  d.Duty as Duty, d.Station as Station, d.Class as Class, a.AVG_SCORE as AvgScore, a.NUM_RECORD as RecordNum, a.TIME_FINAL as FinalTime into #TEMP_UNION from {4} d, #TEMP_ASSESS a 
 where d.WorkID = a.EM_ID
-insert into #TEMP_UNION(WorkID,WorkName,d.Management,  Duty,Station,Class,AvgScore,RecordNum,FinalTime) select d.WorkID,d.WorkName,d.Management, d.Duty,d.Station,d.Class,0,0,'1970-01-01' from {4} d where d.Duty= @banzhangName and (d.Station = @station or @station = '不限' or charindex(d.Station+';',@station)>0)
+insert into #TEMP_UNION(WorkID,WorkName,d.Management,  Duty,Station,Class,AvgScore,RecordNum,FinalTime) select d.WorkID,d.WorkName,d.Management, d.Duty,d.Station,d.Class,0,0,'1970-01-01' from {4} d where d.Duty= @banzhangName and (d.Station = @station or @station = '不限' or charindex(';'+d.Station+';',';'+@station)>0)
 
 
 --将重名员工信息保存到临时表#TEMP_RENAME中
@@ -297,7 +298,7 @@ BEGIN
     DECLARE @rename_totalRecord int
     select @rename_finalTime = MAX(FinalTime), @rename_maxRecord = MAX(RecordNum), @rename_totalRecord=SUM(RecordNum) from #TEMP_UNION where WorkName = @rename_name
     DECLARE @dst_id varchar(32)
-    select Top 1 @dst_id=WorkID from #TEMP_UNION where WorkName = @rename_name and RecordNum = @rename_maxRecord order by FinalTime
+    select Top 1 @dst_id=WorkID from #TEMP_UNION where WorkName = @rename_name and RecordNum = @rename_maxRecord order by FinalTime desc
 
     --计算重名员工的考核平均值(Sum(平均值*次数)/Sum(次数))
     DECLARE @rename_avgScore float
@@ -311,7 +312,7 @@ BEGIN
     END
     
     --更新满足条件的员工记录，删除不满足条件的员工记录
-    UPDATE #TEMP_UNION SET AvgScore=CEILING(@rename_avgScore), RecordNum=@rename_totalRecord WHERE WorkName = @rename_name and WorkID = @dst_id
+    UPDATE #TEMP_UNION SET AvgScore=CEILING(@rename_avgScore), RecordNum=@rename_totalRecord, FinalTime=@rename_finalTime WHERE WorkName = @rename_name and WorkID = @dst_id
     DELETE FROM #TEMP_UNION WHERE WorkName = @rename_name and WorkID != @dst_id
 
     FETCH NEXT FROM cursor_name into @rename_name, @rename_count

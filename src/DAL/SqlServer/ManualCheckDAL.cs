@@ -124,13 +124,13 @@ namespace BIMS_DBA.DAL.SqlServer
                                  };
             StringBuilder sb = new StringBuilder();
 
-            // The update is matched only by cCode, so it overwrites every checker's row for that
-            // code with the same checker, score and times. The select afterwards returns all
-            // OnlyKeys for the code.
+            // The update is matched by cCode and cCheckman, so only this checker's row for that
+            // code gets the score and times. The select afterwards returns the OnlyKeys of those
+            // rows.
             sb.AppendFormat(@"begin
-                                update {0} set cCheckman=@cCheckman,cScore=@cScore,cStartTime=@cStartTime,cEndTime=@cEndTime where cCode=@cCode;
+                                update {0} set cCheckman=@cCheckman,cScore=@cScore,cStartTime=@cStartTime,cEndTime=@cEndTime where cCode=@cCode and cCheckman=@cCheckman;
                                  end
-                                select OnlyKey,cCount from {0} where cCode=@cCode", ConnectionString.TABManualCheckMain);
+                                select OnlyKey,cCount from {0} where cCode=@cCode and cCheckman=@cCheckman", ConnectionString.TABManualCheckMain);
 
             DataTable dt = SqlHelper.ExecuteDataset((SqlTransaction)tran, CommandType.Text, sb.ToString(), parameters).Tables[0];
             // ExecuteDataset returns a table even when there are no rows. Zero matches give an
@@ -272,14 +272,12 @@ namespace BIMS_DBA.DAL.SqlServer
                                  };
 
             StringBuilder sb = new StringBuilder();
-            // The insert runs only when no sample exists for this cCode and cIndex. Even when it
-            // is skipped, select @@identity still returns a row, which may be NULL or an identity
-            // from earlier on the connection. The caller cannot tell an insert from a skip by this
-            // value.
+            // The insert runs only when no sample exists for this cCode and cIndex. The final
+            // select returns the key of the new or the existing sample.
             sb.Append(string.Format(@"if not exists (select cCode from {0} where cCode=@cCode and cIndex=@cIndex)
                                 Insert into {0} (cCode,cIndex,SmileOnlyKey,RecordPath,RecordTime,TotalScore,ServerIP)
                                 values(@cCode,@cIndex,@SmileOnlyKey,@RecordPath,@RecordTime,@TotalScore,@ServerIP);
-                                select @@identity ", ConnectionString.TABManualCheckSample));
+                                select OnlyKey from {0} where cCode=@cCode and cIndex=@cIndex", ConnectionString.TABManualCheckSample));
 
             DataTable dt = SqlHelper.ExecuteDataset((SqlTransaction)tran, CommandType.Text, sb.ToString(), parameters).Tables[0];
             return dt.Rows[0][0].ToString();
@@ -533,9 +531,9 @@ left join {1} b on a.CheckManID=b.WorkID
 left join {2} c on c.cCode=a.cCode and c.cCheckman=a.CheckManID
 where a.status='已考核' and ((CheckManID=@CheckManID or @CheckManID='')  or (HandoutManID=@HandoutManID or @HandoutManID=''))  ", ConnectionString.TABManualCheckTask, ConnectionString.TABEmployeeDetails, ConnectionString.TABManualCheckMain));
             // @Station may be a single station or a list of stations, each followed by ';'. For
-            // example "A;B;" matches stations A and B through charindex. An empty @Station matches
-            // every station.
-            sb.Append(" and (a.Station = @Station or @Station='' or charindex(a.Station+';',@Station)>0 )");   
+            // example "A;B;" matches stations A and B, each whole, through charindex. An empty
+            // @Station matches every station.
+            sb.Append(" and (a.Station = @Station or @Station='' or charindex(';'+a.Station+';',';'+@Station)>0 )");   
             if (!string.IsNullOrEmpty(_param.cTurn))
             {
                 sb.Append(" and a.cTurn = @cTurn");
@@ -548,32 +546,36 @@ where a.status='已考核' and ((CheckManID=@CheckManID or @CheckManID='')  or (
             {
                 sb.Append(" and a.cMonth = @cMonth  ");
             }
-            // For each employee, scores are averaged separately by the checker's PermitRange: 2 is
-            // company, 11 is manager and 1 is station. The cursor then averages only the non-zero
-            // averages. For example 90, 0 and 80 give (90+80)/2 = 85; 0 means missing, not a score
-            // of zero.
+            // For each employee checked at any of these levels, scores are averaged separately by
+            // the checker's PermitRange: 2 is company, 11 is manager and 1 is station. The cursor
+            // then averages only the non-zero averages, as floats rounded up at the end. For
+            // example 90, 0 and 80 give (90+80)/2 = 85; 0 means missing, not a score of zero.
             sb.Append(@" 
 
 DECLARE @WorkID nvarchar(100)
 DECLARE @WorkName nvarchar(100)
-DECLARE @CompanyScore INT
-DECLARE @ManageScore INT
-DECLARE @StationScore INT
-DECLARE @AVGScore INT
+DECLARE @CompanyScore float
+DECLARE @ManageScore float
+DECLARE @StationScore float
+DECLARE @AVGScore float
 DECLARE @n INT
 
-DECLARE cr1 CURSOR FOR select A.WorkID,A.WorkName,isnull(A.avgscore,0) as companyscore,isnull(B.avgscore,0) as managescore,isnull(C.avgscore,0) as stationscore FROM 
+DECLARE cr1 CURSOR FOR select W.WorkID,W.WorkName,isnull(A.avgscore,0) as companyscore,isnull(B.avgscore,0) as managescore,isnull(C.avgscore,0) as stationscore FROM 
+(select WorkID,WorkName from #TEMP_MANUALCHECK 
+where PermitRange in (2,11,1)
+group by WorkID,WorkName) W
+left join 
 (select WorkID,WorkName,avg(cScore) as avgscore from #TEMP_MANUALCHECK 
 where PermitRange=2
-group by WorkID,WorkName) A
+group by WorkID,WorkName) A on W.WorkID=A.WorkID
 left join 
 (select WorkID,WorkName,avg(cScore) as avgscore from #TEMP_MANUALCHECK 
 where PermitRange=11
-group by WorkID,WorkName) B on A.WorkID=B.WorkID
+group by WorkID,WorkName) B on W.WorkID=B.WorkID
 left join
 (select WorkID,WorkName,avg(cScore) as avgscore from #TEMP_MANUALCHECK 
 where PermitRange=1
-group by WorkID,WorkName) C on A.WorkID=C.WorkID
+group by WorkID,WorkName) C on W.WorkID=C.WorkID
 
 
 OPEN cr1

@@ -482,7 +482,7 @@ END", CheckTable(newWorkID, conn)), new SqlParameter("@TableName", ConnectionStr
             // 参与考核（IfCheck = '1'）且有考核表的人员；站点条件同 EmployeeDAL.GetAssessReport：空或“不限”为全部，可含多个站点
             DataTable dt = SqlHelper.ExecuteDataset(conn, CommandType.Text, string.Format(@"select d.WorkID, d.WorkName, d.Management, d.Duty, d.Station, d.Class,
 0 as AvgScore, 0 as RecordNum, CAST(NULL AS DATETIME) as FinalTime from {0} d
-where d.IfCheck = '1' and (d.Station = @station or @station = '不限' or charindex(d.Station+';',@station)>0) and object_id(@prefix + d.WorkID, 'U') is not null order by d.OnlyKey", ConnectionString.TABEmployeeDetails),
+where d.IfCheck = '1' and (d.Station = @station or @station = '不限' or charindex(';'+d.Station+';',';'+@station)>0) and object_id(@prefix + d.WorkID, 'U') is not null order by d.OnlyKey", ConnectionString.TABEmployeeDetails),
                 new SqlParameter("@prefix", ConnectionString.check_prefix), new SqlParameter("@station", string.IsNullOrEmpty(station) ? "不限" : station)).Tables[0];
             foreach (DataRow row in dt.Rows)
             {
