@@ -46,7 +46,7 @@ namespace BIMS_DBA.DAL
                         // the catch below swallows, and no table is created. Tables that already
                         // exist are never altered, so a new column written here does not reach an
                         // existing database.
-                        string sql22 = @"
+                        string sqlserver_sql = @"
 USE [{0}]
 
 if (object_id('TRI_Check_Modify_Employee', 'TR') is not null)
@@ -561,7 +561,7 @@ CREATE TABLE [dbo].[{35}](
                         // table name. The first CREATE for that name wins, and the second is
                         // skipped by its object_id guard. Names are spliced in as raw text inside
                         // brackets, not as parameters, so they must be valid identifiers.
-                        sb.Append(string.Format(sql22,(dbname), TABManualCheckMain
+                        sb.Append(string.Format(sqlserver_sql,(dbname), TABManualCheckMain
                             ,TABManualCheckDetail
                             ,TABManualCheckSample
                             , TABAccountBehavior

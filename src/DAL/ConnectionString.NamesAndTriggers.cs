@@ -71,16 +71,16 @@ namespace BIMS_DBA.DAL
             {
                 switch (ConfigManager.DBSqlType)
                 {
-                    case 0:
+                    case DBSqlType.SQLSERVER:
                         // Dropping first makes the method rerunnable, because CREATE TRIGGER fails
                         // if the trigger exists.
-                        string create1 = String.Format(@"
+                        string dropTrigger = String.Format(@"
 IF OBJECT_ID('TRI_Check_Modify_IDBinding','TR') IS NOT NULL
 DROP TRIGGER TRI_Check_Modify_IDBinding
 ");
                         // The result of the drop is overwritten by the create below. Only the
                         // create decides the return value.
-                        flag = SqlServer.SqlHelper.ExecuteNonQuery(String.IsNullOrWhiteSpace(_connectString) ? connectionString : _connectString, CommandType.Text, create1) > 0;
+                        flag = SqlServer.SqlHelper.ExecuteNonQuery(String.IsNullOrWhiteSpace(_connectString) ? connectionString : _connectString, CommandType.Text, dropTrigger) > 0;
 
                         // Any insert, update or delete on IDBinding stamps its row in TableModify,
                         // adding the row on first use.
@@ -107,7 +107,7 @@ END
                         flag = SqlServer.SqlHelper.ExecuteNonQuery(String.IsNullOrWhiteSpace(_connectString) ? connectionString : _connectString, CommandType.Text, string_build.ToString(), null) >= -1;
 
                         break;
-                    case 1:
+                    case DBSqlType.MYSQL:
                         // REPLACE INTO relies on a unique key over TabName in TableModify to
                         // overwrite rather than add rows.
                         string_build.Append(string.Format(@"
@@ -154,13 +154,13 @@ VALUES
             {
                 switch (ConfigManager.DBSqlType)
                 {
-                    case 0:
+                    case DBSqlType.SQLSERVER:
 
                         // delete old trigger 
-                        string create1 = String.Format(@"
+                        string dropTrigger = String.Format(@"
 IF OBJECT_ID('TRI_EMINFO','TR') IS NOT NULL
 DROP TRIGGER TRI_EMINFO");
-                        flag = SqlServer.SqlHelper.ExecuteNonQuery(String.IsNullOrWhiteSpace(_connectString) ? connectionString : _connectString, CommandType.Text, create1) > 0;
+                        flag = SqlServer.SqlHelper.ExecuteNonQuery(String.IsNullOrWhiteSpace(_connectString) ? connectionString : _connectString, CommandType.Text, dropTrigger) > 0;
                         // create triggger
                         string_build.Append(string.Format(@"
 -- USE [{0}];
@@ -183,7 +183,7 @@ END
 
                         flag = SqlServer.SqlHelper.ExecuteNonQuery(String.IsNullOrWhiteSpace(_connectString) ? connectionString : _connectString, CommandType.Text, string_build.ToString()) >= -1;
                         break;
-                    case 1:
+                    case DBSqlType.MYSQL:
 
 
                         // Separate insert and update triggers are needed because a MySQL trigger
@@ -235,17 +235,17 @@ END;
             {
                 switch (ConfigManager.DBSqlType)
                 {
-                    case 0:
+                    case DBSqlType.SQLSERVER:
 
                         # region Remove the old Trigger                                    
                         // The OBJECT_ID argument is a string literal and the DROP target is a
                         // bracketed name, so each takes its own escaping.
-                        string create1 = String.Format(@"
+                        string dropTrigger = String.Format(@"
 IF OBJECT_ID('TRI_EMCheck_{0}','TR') IS NOT NULL
 DROP TRIGGER [TRI_EMCheck_{1}]
 ",
                         SqlServerText(workid), SqlServerName(workid));
-                        flag = SqlServer.SqlHelper.ExecuteNonQuery(String.IsNullOrWhiteSpace(_connectString) ? connectionString : _connectString, CommandType.Text, create1) > 0;
+                        flag = SqlServer.SqlHelper.ExecuteNonQuery(String.IsNullOrWhiteSpace(_connectString) ? connectionString : _connectString, CommandType.Text, dropTrigger) > 0;
                         #endregion
 
                         # region
@@ -292,7 +292,7 @@ END
                         flag = SqlServer.SqlHelper.ExecuteNonQuery(String.IsNullOrWhiteSpace(_connectString) ? connectionString : _connectString, CommandType.Text, string_build.ToString()) >= -1;
 
                         break;
-                    case 1:
+                    case DBSqlType.MYSQL:
                         // MySQL fires this once per row, so every inserted row updates
                         // assess_key2. The information_schema check matches TABLE_NAME only, so a
                         // table with that name in any schema counts.
@@ -333,10 +333,9 @@ END;
         public static bool PatchCreateTriggerForAllEMCheckTables(string _connectString = "")
         {
             StringBuilder string_build = new StringBuilder();
-            ushort sqlType = ConfigManager.DBSqlType;
-            switch (sqlType)
+            switch (ConfigManager.DBSqlType)
             {
-                case 0:
+                case DBSqlType.SQLSERVER:
                     // The T-SQL loops over every employee with IfCheck = '1' and rebuilds the
                     // trigger on that employee's Check_ table if the table exists. @name escapes ]
                     // for bracketed names, and @lit doubles quotes for the literals inside the
@@ -416,7 +415,7 @@ DEALLOCATE cursor_emp
             {
                 switch (ConfigManager.DBSqlType)
                 {
-                    case 0:
+                    case DBSqlType.SQLSERVER:
                         SqlConnection new_con1 = new SqlConnection();
                         try
                         {
@@ -452,7 +451,7 @@ CREATE DATABASE [{1}] ON  PRIMARY
                         {
                             new_con1.Dispose();
                         }
-                    case 1:
+                    case DBSqlType.MYSQL:
                         MySqlConnection new_con2 = new MySqlConnection();
                         try
                         {

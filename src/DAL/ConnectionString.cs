@@ -75,10 +75,9 @@ namespace BIMS_DBA.DAL
                                 sqlCMD.Connection = sqlCon;
                                 sqlCMD.CommandText = "select count(*) from master.dbo.sysdatabases where name=@dbName";
                                 sqlCMD.Parameters.AddWithValue("@dbName", (object)_dbName ?? DBNull.Value);
-                                object ret = sqlCMD.ExecuteScalar();
                                 // A count of 1 means the name is already taken. Any other value
                                 // falls through to creation.
-                                int exist = int.Parse(ret.ToString());
+                                int exist = int.Parse(sqlCMD.ExecuteScalar().ToString());
                                 //如果数据库已存在则直接跳出,不进行后续创建操作
                                 if (exist == 1)
                                 {
@@ -136,8 +135,7 @@ namespace BIMS_DBA.DAL
 set global max_allowed_packet = 2*1024*1024*10;
 select count(*) from information_schema.SCHEMATA WHERE SCHEMA_NAME=@dbName;";
                                 sqlCMD.Parameters.AddWithValue("@dbName", (object)_dbName ?? DBNull.Value);
-                                object ret = sqlCMD.ExecuteScalar();
-                                int exist = int.Parse(ret.ToString());
+                                int exist = int.Parse(sqlCMD.ExecuteScalar().ToString());
                                 //如果数据库已存在则直接跳出,不进行后续创建操作
                                 if (exist == 1)
                                 {
@@ -223,8 +221,7 @@ CREATE DATABASE `{0}` DEFAULT CHARACTER SET utf8 COLLATE utf8_general_ci;
                                 sqlCMD.Connection = sqlCon;
                                 sqlCMD.CommandText = "select count(*) from master.dbo.sysdatabases where name=@dbName";
                                 sqlCMD.Parameters.AddWithValue("@dbName", (object)_dbName ?? DBNull.Value);
-                                object ret = sqlCMD.ExecuteScalar();
-                                int exist = int.Parse(ret.ToString());
+                                int exist = int.Parse(sqlCMD.ExecuteScalar().ToString());
                                 //如果数据库已存在则直接跳出,不进行后续创建操作
                                 if (exist == 1)
                                 {
@@ -271,8 +268,7 @@ CREATE DATABASE [{1}] ON  PRIMARY
                                 sqlCMD.Connection = sqlCon;
                                 sqlCMD.CommandText = @"select count(*) from information_schema.SCHEMATA WHERE SCHEMA_NAME=@dbName;";
                                 sqlCMD.Parameters.AddWithValue("@dbName", (object)_dbName ?? DBNull.Value);
-                                object ret = sqlCMD.ExecuteScalar();
-                                int exist = int.Parse(ret.ToString());
+                                int exist = int.Parse(sqlCMD.ExecuteScalar().ToString());
                                 //如果数据库已存在则直接跳出,不进行后续创建操作
                                 if (exist == 1)
                                 {
@@ -416,7 +412,7 @@ COMMIT;
             // An empty or whitespace _connectString falls back to the static connectionString, so
             // GetConnectionString must have run first. The helper's return value is passed back
             // unchanged.
-            return MySql.SqlHelper.ExecuteNonQuery(string.IsNullOrWhiteSpace(_connectString) ? connectionString : _connectString, CommandType.Text, sb.ToString(), (MySqlParameter[])null);
+            return MySql.SqlHelper.ExecuteNonQuery(string.IsNullOrWhiteSpace(_connectString) ? connectionString : _connectString, CommandType.Text, sb.ToString(), null);
         }
         #endregion
 
@@ -470,7 +466,7 @@ UPDATE [{2}] SET ModifyTime=GETDATE() WHERE TabName='{1}'
 END
 ", dbname, TABEmployeeStandard, TABTableModify));
                         //第二步 再重新生成对应的触发器
-                        result = SqlServer.SqlHelper.ExecuteNonQuery(string.IsNullOrWhiteSpace(_connectString) ? connectionString : _connectString, CommandType.Text, sbCreateTrigger.ToString(), (SqlParameter[])null) >= -1;
+                        result = SqlServer.SqlHelper.ExecuteNonQuery(string.IsNullOrWhiteSpace(_connectString) ? connectionString : _connectString, CommandType.Text, sbCreateTrigger.ToString(), null) >= -1;
                         // result reflects only whether the create ran without error (DDL gives -1).
                         break;
                     case (int)SqlTypeEnum.MySql:
@@ -513,7 +509,7 @@ VALUES
 
 ", dbname, TABEmployeeStandard, TABTableModify));
                         //注：这种方式必须指定表的key值INT类型以及IDENTITY,MySql才认为是刷新.非常诡异？！
-                        result = MySql.SqlHelper.ExecuteNonQuery(string.IsNullOrWhiteSpace(_connectString) ? connectionString : _connectString, CommandType.Text, sbCreateTrigger.ToString(), (MySqlParameter[])null) >= 0;
+                        result = MySql.SqlHelper.ExecuteNonQuery(string.IsNullOrWhiteSpace(_connectString) ? connectionString : _connectString, CommandType.Text, sbCreateTrigger.ToString(), null) >= 0;
                         break;
 
                     default:
@@ -580,7 +576,7 @@ END
 
 ", dbname, TABEmployeeDetails, TABTableModify));
                         //第二步 再重新生成对应的触发器
-                        result = SqlServer.SqlHelper.ExecuteNonQuery(string.IsNullOrWhiteSpace(_connectString) ? connectionString : _connectString, CommandType.Text, sbCreateTrigger.ToString(), (SqlParameter[])null) >= -1;
+                        result = SqlServer.SqlHelper.ExecuteNonQuery(string.IsNullOrWhiteSpace(_connectString) ? connectionString : _connectString, CommandType.Text, sbCreateTrigger.ToString(), null) >= -1;
                         break;
                     case (int)SqlTypeEnum.MySql:
                         // The trigger names differ from the Standard ones, so both tables can
@@ -620,7 +616,7 @@ VALUES
 
 ", dbname, TABEmployeeDetails, TABTableModify));
                         //注：这种方式必须指定表的key值INT类型以及IDENTITY,MySql才认为是刷新.非常诡异？！
-                        result = MySql.SqlHelper.ExecuteNonQuery(string.IsNullOrWhiteSpace(_connectString) ? connectionString : _connectString, CommandType.Text, sbCreateTrigger.ToString(), (MySqlParameter[])null) >= 0;
+                        result = MySql.SqlHelper.ExecuteNonQuery(string.IsNullOrWhiteSpace(_connectString) ? connectionString : _connectString, CommandType.Text, sbCreateTrigger.ToString(), null) >= 0;
                         break;
                     default:
                         break;
@@ -686,7 +682,7 @@ END
 
 ", dbname, TABCardDetail, TABTableModify));
                         //第二步 再重新生成对应的触发器
-                        result = SqlServer.SqlHelper.ExecuteNonQuery(string.IsNullOrWhiteSpace(_connectString) ? connectionString : _connectString, CommandType.Text, sbCreateTrigger.ToString(), (SqlParameter[])null) >= -1;
+                        result = SqlServer.SqlHelper.ExecuteNonQuery(string.IsNullOrWhiteSpace(_connectString) ? connectionString : _connectString, CommandType.Text, sbCreateTrigger.ToString(), null) >= -1;
                         break;
                     case (int)SqlTypeEnum.MySql:
                         // These are three per-row triggers, one per event, each recreated after
@@ -717,7 +713,7 @@ VALUES
 
 ", dbname, TABCardDetail, TABTableModify));
                         //注：这种方式必须指定表的key值INT类型以及IDENTITY,MySql才认为是刷新.非常诡异？！
-                        result = MySql.SqlHelper.ExecuteNonQuery(string.IsNullOrWhiteSpace(_connectString) ? connectionString : _connectString, CommandType.Text, sbCreateTrigger.ToString(), (MySqlParameter[])null) >= 0;
+                        result = MySql.SqlHelper.ExecuteNonQuery(string.IsNullOrWhiteSpace(_connectString) ? connectionString : _connectString, CommandType.Text, sbCreateTrigger.ToString(), null) >= 0;
                         break;
                     default:
                         break;
