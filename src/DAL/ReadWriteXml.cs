@@ -210,8 +210,7 @@ namespace BIMS_DBA.DAL
                 xmlDoc.Load(xmlFileName);
                 // The caller gets null both when the file fails to load and when xpath matches
                 // nothing. Load errors are written to the trace.
-                XmlNode node = xmlDoc.SelectSingleNode(xpath);
-                return node;
+                return xmlDoc.SelectSingleNode(xpath);
             }
             catch (Exception exp)
             {
@@ -234,8 +233,7 @@ namespace BIMS_DBA.DAL
                 xmlDoc.Load(xmlFileName);
                 // SelectNodes returns an empty list when nothing matches, so null here means the
                 // file could not be loaded or the xpath could not be evaluated.
-                XmlNodeList nodeList = xmlDoc.SelectNodes(xpath);
-                return nodeList;
+                return xmlDoc.SelectNodes(xpath);
             }
             catch (Exception exp)
             {
@@ -266,8 +264,7 @@ namespace BIMS_DBA.DAL
                 XmlNode node = xmlDoc.SelectSingleNode(xpath);
                 // If xpath matches nothing, node is null, the access throws, and null is returned
                 // after an error trace.
-                XmlNodeList childNodeList = node.ChildNodes;
-                return childNodeList;
+                return node.ChildNodes;
             }
             catch (Exception exp)
             {
@@ -507,9 +504,9 @@ namespace BIMS_DBA.DAL
                     // get the parent path. For example, xpath "/Config//Item" with NodeName "Item"
                     // gives "/Config", and a new Item element is appended there. If the piece is
                     // absent, IndexOf returns -1 and Remove throws.
-                    XmlNode node1 = xmlDoc.SelectSingleNode(xpath.Remove(xpath.IndexOf(str), str.Length));
+                    XmlNode parentNode = xmlDoc.SelectSingleNode(xpath.Remove(xpath.IndexOf(str), str.Length));
                     XmlElement element = xmlDoc.CreateElement(NodeName);
-                    node1.AppendChild(element);
+                    parentNode.AppendChild(element);
                     xmlDoc.Save(xmlFileName);
                     // The new element is saved, the file is reloaded and the full xpath is
                     // selected again. From here on, node refers to the copy read back from disk.
@@ -518,13 +515,13 @@ namespace BIMS_DBA.DAL
                 }
                 if (node != null)
                 {
-                    foreach (XmlAttribute subNode in node.Attributes)
+                    foreach (XmlAttribute attr in node.Attributes)
                     {
                         // Attribute names are compared case-insensitively. The first match keeps
                         // its original spelling and takes the new value.
-                        if (subNode.Name.ToLower() == xmlAttributeName.ToLower())
+                        if (attr.Name.ToLower() == xmlAttributeName.ToLower())
                         {
-                            subNode.Value = value;
+                            attr.Value = value;
                             exists = true;
                             break;
                         }
@@ -600,24 +597,24 @@ namespace BIMS_DBA.DAL
             {
                 xmlDoc.Load(xmlFileName);
                 XmlNode node = xmlDoc.SelectSingleNode(xpath);
-                XmlAttribute attrribute = null;
+                XmlAttribute attribute = null;
 
                 if (node != null)
                 {
-                    foreach (XmlAttribute subNode in node.Attributes)
+                    foreach (XmlAttribute attr in node.Attributes)
                     {
                         // The first attribute whose name matches, ignoring case, is removed. With
                         // no match the file is saved unchanged.
-                        if (subNode.Name.ToLower() == xmlAttributeName.ToLower())
+                        if (attr.Name.ToLower() == xmlAttributeName.ToLower())
                         {
-                            attrribute = subNode;
+                            attribute = attr;
                             exists = true;
                             break;
                         }
                     }
                     if (exists)
                     {
-                        node.Attributes.Remove(attrribute);
+                        node.Attributes.Remove(attribute);
                     }
                 }
 

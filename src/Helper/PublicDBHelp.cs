@@ -20,24 +20,24 @@ namespace BIMS_DBA.Helper
             string tabname, string sqlcmdstr, 
             string guid = "")
         {
-            SQLFailedRecord.InsertRecord xx = new SQLFailedRecord.InsertRecord();
-            xx.ip_sql = ip;
+            SQLFailedRecord.InsertRecord record = new SQLFailedRecord.InsertRecord();
+            record.ip_sql = ip;
             // Credentials come from the current configuration, not from the caller, so a retry
             // uses whatever user and password are configured now.
-            xx.user_sql = BIMS_RuntimeObject.ConfigManager.SQLUser;
-            xx.pwd_sql = BIMS_RuntimeObject.ConfigManager.SQLPassword;
-            xx.name_db = dbname;
-            xx.name_tab = tabname;
-            xx.param_insert = sqlcmdstr;
+            record.user_sql = BIMS_RuntimeObject.ConfigManager.SQLUser;
+            record.pwd_sql = BIMS_RuntimeObject.ConfigManager.SQLPassword;
+            record.name_db = dbname;
+            record.name_tab = tabname;
+            record.param_insert = sqlcmdstr;
             // An empty or null guid leaves record_guid at whatever InsertRecord sets by default.
             if (string.IsNullOrEmpty(guid) != true)
             {
-                xx.record_guid = guid;
+                record.record_guid = guid;
             }
 
             // A nonzero result means the record was not stored; the XML list is rebuilt once and
             // the add retried, so a damaged file does not block recording.
-            if (0 != SQLFailedRecord.AddRecord(xx))
+            if (0 != SQLFailedRecord.AddRecord(record))
             {
                 if (0 != SQLFailedRecord.RecreateXmlDoc())
                 {
@@ -47,7 +47,7 @@ namespace BIMS_DBA.Helper
                 }
 
                 // The second add's result is ignored; there is no further retry.
-                SQLFailedRecord.AddRecord(xx);
+                SQLFailedRecord.AddRecord(record);
             }
         }
 
@@ -63,27 +63,27 @@ namespace BIMS_DBA.Helper
             string tabname, string sqlcmdstr,
             string guid = "")
         {
-            SQLFailedRecord.ModifyRecord xx = new SQLFailedRecord.ModifyRecord();
-            xx.ip_sql = ip;
-            xx.user_sql = BIMS_RuntimeObject.ConfigManager.SQLUser;
-            xx.pwd_sql = BIMS_RuntimeObject.ConfigManager.SQLPassword;
-            xx.name_db = dbname;
-            xx.name_tab = tabname;
-            xx.param_modify = sqlcmdstr;
+            SQLFailedRecord.ModifyRecord record = new SQLFailedRecord.ModifyRecord();
+            record.ip_sql = ip;
+            record.user_sql = BIMS_RuntimeObject.ConfigManager.SQLUser;
+            record.pwd_sql = BIMS_RuntimeObject.ConfigManager.SQLPassword;
+            record.name_db = dbname;
+            record.name_tab = tabname;
+            record.param_modify = sqlcmdstr;
             if (string.IsNullOrEmpty(guid) != true)
             {
-                xx.record_guid = guid;
+                record.record_guid = guid;
             }
 
             // Same single rebuild-and-retry rule as the insert path.
-            if (0 != SQLFailedRecord.AddRecord(xx))
+            if (0 != SQLFailedRecord.AddRecord(record))
             {
                 if (0 != SQLFailedRecord.RecreateXmlDoc())
                 {
                     return;
                 }
 
-                SQLFailedRecord.AddRecord(xx);
+                SQLFailedRecord.AddRecord(record);
             }
         }
 
