@@ -20,8 +20,7 @@ namespace BIMS_DBA.BLL {
         /// 取得所有员工得分,取得上个月的考核评分数据
         /// </summary>
         public static DataTable ExportSTD() {
-            DataTable dt = iEmployee.ExportSTD();
-            return dt;
+            return iEmployee.ExportSTD();
         }
 
         /// <summary>
@@ -33,8 +32,7 @@ namespace BIMS_DBA.BLL {
         /// <param name="validTime2">考核有效时间_结束</param>
         /// <param name="station">岗位</param>
         public static DataTable GetAssessReport(DateTime time1, DateTime time2,DateTime validTime1, DateTime validTime2,string station) {
-            DataTable dt = iEmployee.GetAssessReport(time1,time2, validTime1, validTime2,station);
-            return dt;
+            return iEmployee.GetAssessReport(time1,time2, validTime1, validTime2,station);
         }
 
         /// <summary>

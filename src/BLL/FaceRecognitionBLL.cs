@@ -135,12 +135,12 @@ namespace BIMS_DBA.BLL
                     List<NDBRecord_Model> datas = new List<NDBRecord_Model>();
                     for (int i = 0; i < dt.Rows.Count; i++)
                     {
-                        NDBRecord_FaceInfo player = new NDBRecord_FaceInfo();
-                        player.OnlyKey = Convert.ToInt32(dt.Rows[i]["OnlyKey"]);
-                        player.EmployeeId = dt.Rows[i]["EmployeeId"].ToString();
-                        player.FeatureData = (byte[])dt.Rows[i]["FeatureData"];
-                        player.CreateTime = (DateTime)dt.Rows[i]["CreateTime"];
-                        datas.Add(player);
+                        NDBRecord_FaceInfo faceInfo = new NDBRecord_FaceInfo();
+                        faceInfo.OnlyKey = Convert.ToInt32(dt.Rows[i]["OnlyKey"]);
+                        faceInfo.EmployeeId = dt.Rows[i]["EmployeeId"].ToString();
+                        faceInfo.FeatureData = (byte[])dt.Rows[i]["FeatureData"];
+                        faceInfo.CreateTime = (DateTime)dt.Rows[i]["CreateTime"];
+                        datas.Add(faceInfo);
                     }
                     return datas;
                 }
@@ -448,29 +448,29 @@ namespace BIMS_DBA.BLL
                     {
                         NDBRecord_HitRecordInfo model = new NDBRecord_HitRecordInfo();
 
-                        NDBQuery_HitRecord FactorFront = new NDBQuery_HitRecord();
-                        FactorFront.RecordKey = Convert.ToInt32(dt.Rows[i]["RecordKey"]);
+                        NDBQuery_HitRecord FactorRecord = new NDBQuery_HitRecord();
+                        FactorRecord.RecordKey = Convert.ToInt32(dt.Rows[i]["RecordKey"]);
                         // Runs one detail query per record and one face query per hit, so a page
                         // of 20 records with topnum 3 issues 1 + 20 + 60 queries.
-                        DataTable dtFront = iFaceRecognition.SelectHitRecordDetail(topnum,FactorFront,conn);
+                        DataTable dtDetail = iFaceRecognition.SelectHitRecordDetail(topnum,FactorRecord,conn);
 
                         List<byte[]> HitImage = new List<byte[]>();
                         // A record may have fewer than topnum detail rows, and a matched face
                         // record may have been deleted; such hits are skipped, not the record.
-                        for (int j = 0; j < topnum && j < dtFront.Rows.Count; j++)
+                        for (int j = 0; j < topnum && j < dtDetail.Rows.Count; j++)
                         {
                             NDBQuery_HitRecordDetail FactorDetail = new NDBQuery_HitRecordDetail();
-                            FactorDetail.EmployeeOnlykey = Convert.ToInt32(dtFront.Rows[j]["EmployeeOnlykey"]);
-                            DataTable dtBack = iFaceRecognition.GetFaceInfo(FactorDetail, conn);
-                            if (dtBack.Rows.Count == 0) continue;
-                            HitImage.Add((byte[])dtBack.Rows[0]["ThumbnailImage"]);
+                            FactorDetail.EmployeeOnlykey = Convert.ToInt32(dtDetail.Rows[j]["EmployeeOnlykey"]);
+                            DataTable dtFace = iFaceRecognition.GetFaceInfo(FactorDetail, conn);
+                            if (dtFace.Rows.Count == 0) continue;
+                            HitImage.Add((byte[])dtFace.Rows[0]["ThumbnailImage"]);
                             // Only the first hit found sets the reported employee, context and
                             // score. The remaining hits add only thumbnails to HitImage.
                             if(HitImage.Count == 1){
-                                model.EmployeeId = dtBack.Rows[0]["EmployeeId"].ToString();
-                                model.EmployeeName = dtBack.Rows[0]["EmployeeName"].ToString();
-                                model.ContextReserve = dtBack.Rows[0]["ContextReserve"].ToString();
-                                model.Score = Convert.ToSingle(dtFront.Rows[j]["Score"]);
+                                model.EmployeeId = dtFace.Rows[0]["EmployeeId"].ToString();
+                                model.EmployeeName = dtFace.Rows[0]["EmployeeName"].ToString();
+                                model.ContextReserve = dtFace.Rows[0]["ContextReserve"].ToString();
+                                model.Score = Convert.ToSingle(dtDetail.Rows[j]["Score"]);
                             }
                         }
 

@@ -220,8 +220,7 @@ namespace BIMS_DBA.BLL
         /// </summary>
         public static DataTable SelectCheckTaskdt(NDBQuery_Model _NDBQuery_Model)
         {
-            DataTable _dt = iManualCheck.SelectCheckTask(_NDBQuery_Model);
-            return _dt;
+            return iManualCheck.SelectCheckTask(_NDBQuery_Model);
         }
         #endregion
 
@@ -249,11 +248,11 @@ namespace BIMS_DBA.BLL
             List<NDBRecord_Model> _list = new List<NDBRecord_Model>();
             // The work IDs are read inside the caller's transaction, so uncommitted inserts made
             // through it are seen.
-            List<string> _workid = iManualCheck.SelectCheckersInMain(_code, tran);
-            foreach (string _str in _workid)
+            List<string> _workIDs = iManualCheck.SelectCheckersInMain(_code, tran);
+            foreach (string _workID in _workIDs)
             { 
                 //根据workid遍历插入list
-               _list.Add(PermissionBLL.SelectEmployeeDetails(_str));
+               _list.Add(PermissionBLL.SelectEmployeeDetails(_workID));
             }
             return _list;
         }
@@ -388,8 +387,7 @@ namespace BIMS_DBA.BLL
         /// <returns></returns>
         public static DataTable SelectManualReport(NDBQuery_Model _NDBQuery_Model)
         {
-            DataTable _dt = iManualCheck.SelectManualReport(_NDBQuery_Model);
-            return _dt;
+            return iManualCheck.SelectManualReport(_NDBQuery_Model);
         }
         #endregion
 

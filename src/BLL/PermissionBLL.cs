@@ -362,9 +362,7 @@ namespace BIMS_DBA.BLL
         {
             // This runs the same query as SelectPermission but returns the raw table, including
             // every row and column, with no integer conversion.
-            DataTable _dt = iPermission.SelectPermission(_WorkID);
-
-            return _dt;
+            return iPermission.SelectPermission(_WorkID);
         }
 
         /// <summary>
@@ -590,9 +588,7 @@ namespace BIMS_DBA.BLL
         /// <returns></returns>
         public static DataTable SelectNotedt(string _WorkID)
         {
-            DataTable _dt = iPermission.SelectNote(_WorkID);
-          
-            return _dt;
+            return iPermission.SelectNote(_WorkID);
         }
      
         /// <summary>
@@ -602,9 +598,7 @@ namespace BIMS_DBA.BLL
         /// <returns></returns>
         public static DataTable SelectNoteByKey(string _NoteKey)
         {
-            DataTable _dt = iPermission.SelectNoteByKey(_NoteKey);
-
-            return _dt;
+            return iPermission.SelectNoteByKey(_NoteKey);
         }
 
         /// <summary>
@@ -614,9 +608,7 @@ namespace BIMS_DBA.BLL
         /// <returns></returns>
         public static DataTable SelectEmployeeDetailsRange(string _WorkID)
         {
-            DataTable _dt = iPermission.SelectEmployeeDetailsRange(_WorkID);
-
-            return _dt;
+            return iPermission.SelectEmployeeDetailsRange(_WorkID);
         }
 
         /// <summary>
@@ -644,9 +636,7 @@ namespace BIMS_DBA.BLL
         /// <returns></returns>
         public static DataTable SelectEmployeeStation()
         {
-            DataTable _dt = iPermission.SelectEmployeeStation();
-
-            return _dt;
+            return iPermission.SelectEmployeeStation();
         }
 
         /// <summary>
@@ -657,9 +647,7 @@ namespace BIMS_DBA.BLL
         /// <returns></returns>
         public static DataTable CheckLogin(string _WorkID, string _PassWord)
         {
-            DataTable _dt = iPermission.CheckLogin(_WorkID, _PassWord);
-
-            return _dt;
+            return iPermission.CheckLogin(_WorkID, _PassWord);
         }
 
         /// <summary>
@@ -670,9 +658,7 @@ namespace BIMS_DBA.BLL
         public static DataTable CheckEmployeeAdmin(string Station, string P1002, string P1003)
         {
 
-            DataTable _dt = iPermission.CheckEmployeeAdmin(Station, P1002,P1003);
-          
-            return _dt;
+            return iPermission.CheckEmployeeAdmin(Station, P1002,P1003);
         }
 
         /// <summary>
@@ -801,8 +787,7 @@ namespace BIMS_DBA.BLL
         /// <returns></returns>
         public static DataTable SelectModifyTime(string conn)
         {
-            DataTable _dt = iPermission.SelectModifyTime(conn);
-            return _dt;
+            return iPermission.SelectModifyTime(conn);
         }
        
         #endregion 
@@ -816,8 +801,7 @@ namespace BIMS_DBA.BLL
         /// <returns></returns>
         public static DataTable SelectNoBinding(string Station, string conn)
         {
-            DataTable _dt = iPermission.SelectNoBinding(Station, conn);
-            return _dt;
+            return iPermission.SelectNoBinding(Station, conn);
         }
 
         /// <summary>
@@ -829,8 +813,7 @@ namespace BIMS_DBA.BLL
         /// <returns></returns>
         public static DataTable SelectIDBinding(string CodeID, string WorkID, string conn)
         {
-            DataTable _dt = iPermission.SelectIDBinding(CodeID, WorkID, conn);
-            return _dt;
+            return iPermission.SelectIDBinding(CodeID, WorkID, conn);
         }
 
         /// <summary>
@@ -1040,25 +1023,25 @@ namespace BIMS_DBA.BLL
 
                 // ModelHandler maps the header columns onto NDBRecord_STD_HARFS by reflection,
                 // producing one model per row.
-                List<NDBRecord_STD_HARFS> templet = modelHandler.FillModel(dt);
+                List<NDBRecord_STD_HARFS> headers = modelHandler.FillModel(dt);
 
-                foreach (var item in templet)
+                foreach (var item in headers)
                 {
                     // DataTable.Select takes a filter expression, so the WorkID is embedded inside
                     // single quotes as a string literal. Only detail rows whose WorkID equals the
                     // header's WorkID are taken.
-                    List<DataRow> dr = dtDetails.Select("WorkID = '" + item.WorkID + "'").ToList<DataRow>();
+                    List<DataRow> detailRows = dtDetails.Select("WorkID = '" + item.WorkID + "'").ToList<DataRow>();
 
                     // float.Parse and int.Parse use the current thread culture and throw on a
                     // blank or non-numeric cell. One bad detail row aborts the whole call with an
                     // exception, because this method has no catch.
-                    dr.ForEach(x => item.DetailList.Add(new NDBRecord_STD_HARFS_Detail() { WorkID = item.WorkID, CapturePath = x["CapturePath"].ToString(), BotAngle = float.Parse(x["BotAngle"].ToString()), LipRatio = float.Parse(x["LipRatio"].ToString()), DesiredScore = float.Parse(x["DesiredScore"].ToString()), FrameIndex = int.Parse(x["FrameIndex"].ToString()) }));
+                    detailRows.ForEach(x => item.DetailList.Add(new NDBRecord_STD_HARFS_Detail() { WorkID = item.WorkID, CapturePath = x["CapturePath"].ToString(), BotAngle = float.Parse(x["BotAngle"].ToString()), LipRatio = float.Parse(x["LipRatio"].ToString()), DesiredScore = float.Parse(x["DesiredScore"].ToString()), FrameIndex = int.Parse(x["FrameIndex"].ToString()) }));
 
                     list.Add(item);
                 }
                 // Clearing the temporary list only drops its references. The same model objects
                 // are still held by list, which is what gets returned.
-                templet.Clear();
+                headers.Clear();
             }
            
             // The tables are cleared only to release their rows early. The returned models do not
@@ -1152,8 +1135,7 @@ namespace BIMS_DBA.BLL
         /// <returns></returns>
         public static DataTable SelectManagement(string ManageName)
         {            
-            DataTable _dt = iPermission.SelectManagement(ManageName);
-            return _dt;
+            return iPermission.SelectManagement(ManageName);
         }
 
         /// <summary>
@@ -1489,17 +1471,17 @@ namespace BIMS_DBA.BLL
                 DataTable dt = iPermission.GetItemsRecordCount(begintime, endtime, _model, conn);
                 if (dt != null && dt.Rows.Count > 0)
                 {
-                    int k = 0;
-                    // This is a ceiling division. For example, t = 45 and pagesize = 20 gives 45 /
-                    // 20 = 2 with remainder 5, so k becomes 3. t = 40 gives exactly 2, and t = 0
+                    int pages = 0;
+                    // This is a ceiling division. For example, count = 45 and pagesize = 20 gives 45 /
+                    // 20 = 2 with remainder 5, so pages becomes 3. count = 40 gives exactly 2, and count = 0
                     // gives 0.
-                    int t = Convert.ToInt32(dt.Rows[0][0]);
+                    int count = Convert.ToInt32(dt.Rows[0][0]);
                     // A pagesize of 0 throws DivideByZeroException, which the catch turns into 0
                     // pages.
-                    k = t / pagesize;
-                    if (t % pagesize > 0)
-                        k++;
-                    return k;
+                    pages = count / pagesize;
+                    if (count % pagesize > 0)
+                        pages++;
+                    return pages;
                 }
 
                 return 0;
