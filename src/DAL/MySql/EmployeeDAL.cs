@@ -34,8 +34,7 @@ namespace BIMS_DBA.DAL.MySql
 
             // The table names are spliced in without parameters; Tables[0] holds the single SELECT
             // result.
-            DataTable dt = SqlHelper.ExecuteDataset(ConnectionString.connectionString, CommandType.Text, strSql.ToString()).Tables[0];
-            return dt;
+            return SqlHelper.ExecuteDataset(ConnectionString.connectionString, CommandType.Text, strSql.ToString()).Tables[0];
         }
         #endregion
 
@@ -71,8 +70,7 @@ namespace BIMS_DBA.DAL.MySql
 
             // A missing table for this WorkID makes the call throw rather than return an empty
             // table.
-            DataTable dt = SqlHelper.ExecuteDataset(ConnectionString.connectionString, CommandType.Text, strSql.ToString(), parameters).Tables[0];
-            return dt;
+            return SqlHelper.ExecuteDataset(ConnectionString.connectionString, CommandType.Text, strSql.ToString(), parameters).Tables[0];
         }
 
         /// <summary>
@@ -103,8 +101,7 @@ from {0} where year(RecordTime)=@Year and month(RecordTime)=@Month and day(Recor
 group by year(RecordTime),month(RecordTime),day(RecordTime),HOUR(RecordTime)", QuoteIdentifier(ConnectionString.check_prefix + WorkID)));
             #endregion
 
-            DataTable dt = SqlHelper.ExecuteDataset(ConnectionString.connectionString, CommandType.Text, strSql.ToString(), parameters).Tables[0];
-            return dt;
+            return SqlHelper.ExecuteDataset(ConnectionString.connectionString, CommandType.Text, strSql.ToString(), parameters).Tables[0];
         }
 
         /// <summary>
@@ -133,8 +130,7 @@ from {0} where  YEARWEEK(DATE_ADD(RecordTime,INTERVAL -1 DAY))=YEARWEEK(DATE_ADD
 group by year(RecordTime),month(RecordTime),day(RecordTime),DATE_FORMAT(DATE_ADD(RecordTime,INTERVAL -1 DAY),'%U'),DAYOFWEEK(DATE_ADD(RecordTime,INTERVAL -1 DAY))", QuoteIdentifier(ConnectionString.check_prefix + WorkID)));
             #endregion
 
-            DataTable dt = SqlHelper.ExecuteDataset(ConnectionString.connectionString, CommandType.Text, strSql.ToString(), parameters).Tables[0];
-            return dt;
+            return SqlHelper.ExecuteDataset(ConnectionString.connectionString, CommandType.Text, strSql.ToString(), parameters).Tables[0];
         }
         /// <summary>
         /// 查询小时考核度量
@@ -162,8 +158,7 @@ group by year(RecordTime),month(RecordTime),day(RecordTime),DATE_FORMAT(DATE_ADD
                 and DATE_FORMAT(RecordTime,'%H')=@Hour  order by RecordTime", QuoteIdentifier(ConnectionString.check_prefix + WorkID)));
             #endregion
 
-            DataTable dt = SqlHelper.ExecuteDataset(ConnectionString.connectionString, CommandType.Text, strSql.ToString(), parameters).Tables[0];
-            return dt;
+            return SqlHelper.ExecuteDataset(ConnectionString.connectionString, CommandType.Text, strSql.ToString(), parameters).Tables[0];
         }
 
         /// <summary>
@@ -203,7 +198,7 @@ group by year(RecordTime),month(RecordTime),day(RecordTime),DATE_FORMAT(DATE_ADD
             // the prepared statement reads that as O'B.
             string station_nested = MySqlHelper.EscapeString(station_literal);
 
-            StringBuilder mysql_temp = new StringBuilder();
+            StringBuilder strSql = new StringBuilder();
             // The whole batch runs on one connection. It creates a procedure, calls it, and drops
             // it; the procedure and the view tmp_view carry a name of their own per call, so
             // concurrent callers on the same schema do not share them. The temporary tables are
@@ -215,7 +210,7 @@ group by year(RecordTime),month(RecordTime),day(RecordTime),DATE_FORMAT(DATE_ADD
             // records, and the latest FinalTime among ties. The merged row gets the summed record
             // count, the latest FinalTime and a count-weighted average. Scores are rounded up
             // with CEILING.
-            mysql_temp.Append(string.Format(@"
+            strSql.Append(string.Format(@"
 SET SESSION tmp_table_size=64*1024*1024; 
 SET SESSION max_heap_table_size=64*1024*1024; 
 
@@ -350,8 +345,7 @@ DROP PROCEDURE IF EXISTS proc_{12};
 
             // Tables[0] is the final SELECT of the procedure. An empty result still yields a
             // table; a failed batch would throw here.
-            DataTable dt = SqlHelper.ExecuteDataset(ConnectionString.connectionString, CommandType.Text, mysql_temp.ToString()).Tables[0];
-            return dt;
+            return SqlHelper.ExecuteDataset(ConnectionString.connectionString, CommandType.Text, strSql.ToString()).Tables[0];
         }
 
         /// <summary>

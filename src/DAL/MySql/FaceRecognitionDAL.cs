@@ -35,8 +35,7 @@ namespace BIMS_DBA.DAL.MySql
             sbSql.Append(string.Format(@"Insert into {0} (CenterOnlyKey, EmployeeId, EmployeeName, FeatureData, FullImage, ThumbnailImage, CreateTime, UpdateTime, ContextReserve)
                                 values(@CenterOnlyKey, @EmployeeId, @EmployeeName, @FeatureData, @FullImage, @ThumbnailImage, @CreateTime, @UpdateTime, @ContextReserve);
                                 select @@identity;", ConnectionString.TABEmployeeFaceInfo));
-            DataTable reVal = SqlHelper.ExecuteDataset(conn, CommandType.Text, sbSql.ToString(), parameters).Tables[0];
-            return reVal;
+            return SqlHelper.ExecuteDataset(conn, CommandType.Text, sbSql.ToString(), parameters).Tables[0];
         }
 
         public bool DeleteFaceInfo(NDBQuery_Model _model, string conn)
@@ -64,8 +63,7 @@ namespace BIMS_DBA.DAL.MySql
             // empty, CreateTime is the only condition.
             sbSql.Append(" And CreateTime = @CreateTime");
             // This returns true when at least one row was removed, and false when nothing matched.
-            bool result = (SqlHelper.ExecuteNonQuery(conn, CommandType.Text, sbSql.ToString(), parameters) > 0) ? true : false;
-            return result;
+            return (SqlHelper.ExecuteNonQuery(conn, CommandType.Text, sbSql.ToString(), parameters) > 0) ? true : false;
         }
 
         public DataTable GetAllFeature(string conn)
@@ -76,8 +74,7 @@ namespace BIMS_DBA.DAL.MySql
             sbSql.Append(string.Format(@"select OnlyKey, CenterOnlyKey, EmployeeId, FeatureData, CreateTime from 
                                                 {0} where 1=1", ConnectionString.TABEmployeeFaceInfo));
 
-            DataTable dt = SqlHelper.ExecuteDataset(conn, CommandType.Text, sbSql.ToString()).Tables[0];
-            return dt;
+            return SqlHelper.ExecuteDataset(conn, CommandType.Text, sbSql.ToString()).Tables[0];
         }
 
         /// <summary>
@@ -99,8 +96,7 @@ namespace BIMS_DBA.DAL.MySql
             // matches no row.
             sbSql.Append(string.Format(@"select OnlyKey, CenterOnlyKey, EmployeeId, FeatureData, CreateTime from 
                                               {0} where 1=1 and EmployeeId = @EmployeeId", ConnectionString.TABEmployeeFaceInfo));
-            DataTable dt = SqlHelper.ExecuteDataset(conn, CommandType.Text, sbSql.ToString(), parameters).Tables[0];
-            return dt;
+            return SqlHelper.ExecuteDataset(conn, CommandType.Text, sbSql.ToString(), parameters).Tables[0];
         }
 
         /// <summary>
@@ -131,8 +127,7 @@ namespace BIMS_DBA.DAL.MySql
                 // @factor parameter does no harm.
                 sbSql.Append(" And EmployeeId like CONCAT(@factor, '%')");
             }
-            DataTable dt = SqlHelper.ExecuteDataset(conn, CommandType.Text, sbSql.ToString(), parameters).Tables[0];
-            return dt;
+            return SqlHelper.ExecuteDataset(conn, CommandType.Text, sbSql.ToString(), parameters).Tables[0];
         }
 
         /// <summary>
@@ -193,8 +188,7 @@ namespace BIMS_DBA.DAL.MySql
                 sbSql.Replace("tmpt where 1=1", "tmpt where 1=1 And EmployeeId like CONCAT(@factor, '%')");
             }
 
-            DataTable dr = SqlHelper.ExecuteDataset(conn, CommandType.Text, sbSql.ToString(), parameters).Tables[0];
-            return dr;
+            return SqlHelper.ExecuteDataset(conn, CommandType.Text, sbSql.ToString(), parameters).Tables[0];
         }
 
         /// <summary>
@@ -228,8 +222,7 @@ namespace BIMS_DBA.DAL.MySql
             {
                 sbSql.Append(" And EmployeeId like CONCAT(@EmployeeId, '%')");
             }
-            DataTable dt = SqlHelper.ExecuteDataset(conn, CommandType.Text, sbSql.ToString(), parameters).Tables[0];
-            return dt;
+            return SqlHelper.ExecuteDataset(conn, CommandType.Text, sbSql.ToString(), parameters).Tables[0];
         }
 
         public DataTable GetFaceInfo(NDBQuery_Model _model, bool getfullimage, string conn)
@@ -262,8 +255,7 @@ namespace BIMS_DBA.DAL.MySql
             {
                 sbSql.Append(" and EmployeeId = @EmployeeId");
             }
-            DataTable dt = SqlHelper.ExecuteDataset(conn, CommandType.Text, sbSql.ToString(), parameters).Tables[0];
-            return dt;
+            return SqlHelper.ExecuteDataset(conn, CommandType.Text, sbSql.ToString(), parameters).Tables[0];
         }
 
         /// <summary>
@@ -318,8 +310,7 @@ namespace BIMS_DBA.DAL.MySql
             }
             // The UPDATE yields no result set; the SELECT returns one row when it matched a row.
             sbSql.Append("; select 1 from dual where ROW_COUNT() > 0");
-            DataTable dt = SqlHelper.ExecuteDataset(conn, CommandType.Text, sbSql.ToString(), parameters).Tables[0];
-            return dt;
+            return SqlHelper.ExecuteDataset(conn, CommandType.Text, sbSql.ToString(), parameters).Tables[0];
         }
 
         #region 命中历史记录操作
@@ -339,8 +330,7 @@ namespace BIMS_DBA.DAL.MySql
             sbSql.Append(string.Format(@"Insert into {0} (SourceId, QueryImage, QueryTime)
                                 values(@SourceId, @QueryImage, @QueryTime);
                                 select @@identity;", ConnectionString.TABEmployeeHitRecord));
-            DataTable reVal = SqlHelper.ExecuteDataset(conn, CommandType.Text, sbSql.ToString(), parameters).Tables[0];
-            return reVal;
+            return SqlHelper.ExecuteDataset(conn, CommandType.Text, sbSql.ToString(), parameters).Tables[0];
         }
         public DataTable InsertHitRecordDetail(NDBRecord_Model _model, string conn)
         {
@@ -359,8 +349,7 @@ namespace BIMS_DBA.DAL.MySql
             sbSql.Append(string.Format(@"Insert into {0} (EmployeeOnlykey, HitRecordkey, Score, SerialNum)
                                 values(@EmployeeOnlykey, @HitRecordkey, @Score, @SerialNum);
                                 select @@identity ", ConnectionString.TABEmployeeHitRecordDetail));
-            DataTable reVal = SqlHelper.ExecuteDataset(conn, CommandType.Text, sbSql.ToString(), parameters).Tables[0];
-            return reVal;
+            return SqlHelper.ExecuteDataset(conn, CommandType.Text, sbSql.ToString(), parameters).Tables[0];
         }
 
         public DataTable GetHitRecordCount(DateTime begintime, DateTime endtime, string factor, string conn)
@@ -380,8 +369,7 @@ namespace BIMS_DBA.DAL.MySql
             {
                 sbSql.Append(" And SourceId like CONCAT(@factor, '%')");
             }
-            DataTable dt = SqlHelper.ExecuteDataset(conn, CommandType.Text, sbSql.ToString(), parameters).Tables[0];
-            return dt;
+            return SqlHelper.ExecuteDataset(conn, CommandType.Text, sbSql.ToString(), parameters).Tables[0];
         }
 
         /// <summary>
@@ -414,8 +402,7 @@ namespace BIMS_DBA.DAL.MySql
             {
                 sbSql.Replace("tmpt where 1=1", "tmpt where 1=1 And SourceId like CONCAT(@factor, '%')");
             }
-            DataTable dr = SqlHelper.ExecuteDataset(conn, CommandType.Text, sbSql.ToString(), parameters).Tables[0];
-            return dr;
+            return SqlHelper.ExecuteDataset(conn, CommandType.Text, sbSql.ToString(), parameters).Tables[0];
         }
 
         /// <summary>
@@ -433,8 +420,7 @@ namespace BIMS_DBA.DAL.MySql
             // negative value makes the statement fail in MySQL, and 0 returns no rows.
             sbSql.Append(string.Format(@"select EmployeeOnlyKey, Score from {0} where 1=1 and HitRecordKey = @HitRecordKey LIMIT {1}", ConnectionString.TABEmployeeHitRecordDetail, topnum.ToString()));
 
-            DataTable dr = SqlHelper.ExecuteDataset(conn, CommandType.Text, sbSql.ToString(), parameters).Tables[0];
-            return dr;
+            return SqlHelper.ExecuteDataset(conn, CommandType.Text, sbSql.ToString(), parameters).Tables[0];
         }
 
         /// <summary>
@@ -457,8 +443,7 @@ namespace BIMS_DBA.DAL.MySql
 
             sbSql.Append(string.Format(@"select CenterOnlyKey, EmployeeId, EmployeeName, ThumbnailImage, ContextReserve from 
                                             {0} where 1=1 and OnlyKey = @OnlyKey", ConnectionString.TABEmployeeFaceInfo));
-            DataTable dt = SqlHelper.ExecuteDataset(conn, CommandType.Text, sbSql.ToString(), parameters).Tables[0];
-            return dt;
+            return SqlHelper.ExecuteDataset(conn, CommandType.Text, sbSql.ToString(), parameters).Tables[0];
         }
         #endregion
 
@@ -483,8 +468,7 @@ namespace BIMS_DBA.DAL.MySql
             sbSql.Append(string.Format(@"Insert into {0} (SourceId, QueryImage, QueryTime)
                                 values(@SourceId, @QueryImage, @QueryTime);
                                 select @@identity;", ConnectionString.TABEmployeeNotHitRecord));
-            DataTable reVal = SqlHelper.ExecuteDataset(conn, CommandType.Text, sbSql.ToString(), parameters).Tables[0];
-            return reVal;
+            return SqlHelper.ExecuteDataset(conn, CommandType.Text, sbSql.ToString(), parameters).Tables[0];
         }
 
         /// <summary>
@@ -512,8 +496,7 @@ namespace BIMS_DBA.DAL.MySql
             {
                 sbSql.Append(" And SourceId like CONCAT(@factor, '%')");
             }
-            DataTable dt = SqlHelper.ExecuteDataset(conn, CommandType.Text, sbSql.ToString(), parameters).Tables[0];
-            return dt;
+            return SqlHelper.ExecuteDataset(conn, CommandType.Text, sbSql.ToString(), parameters).Tables[0];
         }
 
         /// <summary>
@@ -552,8 +535,7 @@ namespace BIMS_DBA.DAL.MySql
             {
                 sbSql.Replace("tmpt where 1=1", "tmpt where 1=1 And SourceId like CONCAT(@factor, '%')");
             }
-            DataTable dr = SqlHelper.ExecuteDataset(conn, CommandType.Text, sbSql.ToString(), parameters).Tables[0];
-            return dr;
+            return SqlHelper.ExecuteDataset(conn, CommandType.Text, sbSql.ToString(), parameters).Tables[0];
         }
         #endregion
         /// <summary>

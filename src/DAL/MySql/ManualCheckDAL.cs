@@ -111,8 +111,7 @@ namespace BIMS_DBA.DAL.MySql
                 strSql.Append(" WHERE ").Append(strWhere);
 
             // Only the first result set is read.
-            DataTable dt = SqlHelper.ExecuteDataset(ConnectionString.connectionString, CommandType.Text, strSql.ToString(), parameters).Tables[0];
-            return dt;
+            return SqlHelper.ExecuteDataset(ConnectionString.connectionString, CommandType.Text, strSql.ToString(), parameters).Tables[0];
         }
 
         /// <summary>
@@ -185,12 +184,12 @@ namespace BIMS_DBA.DAL.MySql
             }
             // The list holds one OnlyKey per header row with this code and checker. It is empty
             // when no row matched.
-            List<string> datatable = new List<string>();
+            List<string> keys = new List<string>();
             for (int i = 0; i < dt.Rows.Count; i++)
             {
-                datatable.Add(dt.Rows[i][0].ToString());
+                keys.Add(dt.Rows[i][0].ToString());
             }
-            return datatable;
+            return keys;
         }
         #endregion
 
@@ -224,12 +223,12 @@ namespace BIMS_DBA.DAL.MySql
             MySqlParameter[] parameters = { new MySqlParameter("@cCode", _code ?? string.Empty) };
             DataTable dt = SqlHelper.ExecuteDataset((MySqlTransaction)tran, CommandType.Text, strSql.ToString(), parameters).Tables[0];
             if (null == dt) return null;
-            List<string> keys = new List<string>();
+            List<string> checkers = new List<string>();
             for (int i = 0; i < dt.Rows.Count; i++)
             {
-                keys.Add(dt.Rows[i][0].ToString());
+                checkers.Add(dt.Rows[i][0].ToString());
             }
-            return keys;
+            return checkers;
         }
         #endregion
 
@@ -282,8 +281,7 @@ namespace BIMS_DBA.DAL.MySql
             if (strWhere.Length > 0)
                 strSql.Append(" WHERE ").Append(strWhere);
 
-            DataTable dt = SqlHelper.ExecuteDataset(ConnectionString.connectionString, CommandType.Text, strSql.ToString(), parameters).Tables[0];
-            return dt;
+            return SqlHelper.ExecuteDataset(ConnectionString.connectionString, CommandType.Text, strSql.ToString(), parameters).Tables[0];
         }
 
         /// <summary>
@@ -363,8 +361,7 @@ namespace BIMS_DBA.DAL.MySql
 
             // Rows are always sorted by sample index, filtered or not.
             strSql.Append(" order by  cSampleIndex");
-            DataTable dt = SqlHelper.ExecuteDataset(ConnectionString.connectionString, CommandType.Text, strSql.ToString(), parameters).Tables[0];
-            return dt;
+            return SqlHelper.ExecuteDataset(ConnectionString.connectionString, CommandType.Text, strSql.ToString(), parameters).Tables[0];
         }
 
         public string InsertDetail(NDBRecord_Model _NDBRecord_Model, DbTransaction tran)
@@ -536,8 +533,7 @@ LEFT JOIN {1} d ON m.OnlyKey=d.cMainKey WHERE m.cScore IS NOT NULL AND m.cScore 
             // and month. CAST rounds the averages to one decimal.
             strSql.Append(" GROUP BY WorkID,WorkName,cYear,cMonth ");
 
-            DataTable dt = SqlHelper.ExecuteDataset(ConnectionString.connectionString, CommandType.Text, strSql.ToString(), parameters).Tables[0];
-            return dt;
+            return SqlHelper.ExecuteDataset(ConnectionString.connectionString, CommandType.Text, strSql.ToString(), parameters).Tables[0];
         }
         /// <summary>
         /// 手工考核报表
@@ -687,8 +683,7 @@ DROP PROCEDURE IF EXISTS proc_{0};", proc);
 
             // Tables[0] holds the final SELECT from the fifth temporary table. The DECLAREs,
             // CREATEs and DROPs return no rows.
-            DataTable dt = SqlHelper.ExecuteDataset(ConnectionString.connectionString, CommandType.Text, strSql.ToString(), parameters).Tables[0];
-            return dt;
+            return SqlHelper.ExecuteDataset(ConnectionString.connectionString, CommandType.Text, strSql.ToString(), parameters).Tables[0];
         }
         #endregion
 
@@ -778,8 +773,7 @@ DROP PROCEDURE IF EXISTS proc_{0};", proc);
             if (strWhere.Length > 0)
                 strSql.Append(" WHERE ").Append(strWhere);
 
-            DataTable dt = SqlHelper.ExecuteDataset(ConnectionString.connectionString, CommandType.Text, strSql.ToString(), parameters).Tables[0];
-            return dt;
+            return SqlHelper.ExecuteDataset(ConnectionString.connectionString, CommandType.Text, strSql.ToString(), parameters).Tables[0];
         }
 
         public bool InsertCheckTask(NDBRecord_Model _ManualTask, DbTransaction tran)
@@ -813,8 +807,7 @@ DROP PROCEDURE IF EXISTS proc_{0};", proc);
                                 Insert into {0} (WorkID,WorkName,Station,cCode,cYear,cMonth,cTurn,CheckManID,CheckMan,HandoutManID,HandoutMan,HandoutTime,CheckTime,Memo,Status)
                                 values(@WorkID,@WorkName,@Station,@cCode,@cYear,@cMonth,@cTurn,@CheckManID,@CheckMan,@HandoutManID,@HandoutMan,@HandoutTime,@CheckTime,@Memo,@Status);
                                 ", ConnectionString.TABManualCheckTask));
-            bool rlt = SqlHelper.ExecuteNonQuery((MySqlTransaction)tran, CommandType.Text, strSql.ToString(), parameters) > 0;
-            return rlt;
+            return SqlHelper.ExecuteNonQuery((MySqlTransaction)tran, CommandType.Text, strSql.ToString(), parameters) > 0;
         }
 
 
@@ -913,8 +906,7 @@ DROP PROCEDURE IF EXISTS proc_{0};", proc);
                 strSql.Append(" WHERE ").Append(strWhere);
 
             // Returns true when at least one row matched.
-            bool rlt = SqlHelper.ExecuteNonQuery((MySqlTransaction)tran, CommandType.Text, strSql.ToString(), parameters) > 0;
-            return rlt;
+            return SqlHelper.ExecuteNonQuery((MySqlTransaction)tran, CommandType.Text, strSql.ToString(), parameters) > 0;
         }
 
         public DataTable SelectAssessDetail(string workID, int key)
@@ -922,8 +914,7 @@ DROP PROCEDURE IF EXISTS proc_{0};", proc);
             // The table name is built from the prefix plus the worker ID and quoted as a single
             // identifier. The key is an int, so it is written as a plain number.
             string strSql = string.Format(@"select * from {0} where OnlyKey={1}", QuoteIdentifier(ConnectionString.check_prefix + workID), key);
-            DataTable dt = SqlHelper.ExecuteDataset(ConnectionString.connectionString, CommandType.Text, strSql).Tables[0];
-            return dt;
+            return SqlHelper.ExecuteDataset(ConnectionString.connectionString, CommandType.Text, strSql).Tables[0];
 
         }
 
@@ -990,8 +981,7 @@ DROP PROCEDURE IF EXISTS proc_{0};", proc);
                 strSql += " WHERE " + strWhere;
             whereSet.Clear();
             // Returns true when at least one row was updated.
-            bool rlt = SqlHelper.ExecuteNonQuery(ConnectionString.connectionString, CommandType.Text, strSql, parameters) > 0;
-            return rlt;
+            return SqlHelper.ExecuteNonQuery(ConnectionString.connectionString, CommandType.Text, strSql, parameters) > 0;
         }
 
 

@@ -16,11 +16,11 @@ namespace BIMS_DBA.DAL.SqlServer
         /// </summary>
         public DataTable ExportSTD()
         {
-            StringBuilder strSql_1 = new StringBuilder();
+            StringBuilder strSql = new StringBuilder();
             // Joins the standard table with the details table on WorkID, so employees missing from
             // either table are left out. The temp table is dropped first in case an earlier run on
             // the same pooled session left one behind.
-            strSql_1.Append(string.Format(@"
+            strSql.Append(string.Format(@"
 IF Object_id('Tempdb..#TEMP_STD') IS NOT NULL   
 BEGIN
 DROP TABLE #TEMP_STD
@@ -38,12 +38,10 @@ DROP TABLE #TEMP_STD
                 ConnectionString.TABEmployeeDetails
             ));
 
-            DataTable dt = SqlHelper.ExecuteDataset(ConnectionString.connectionString,
+            return SqlHelper.ExecuteDataset(ConnectionString.connectionString,
                 CommandType.Text,
-                strSql_1.ToString(),
+                strSql.ToString(),
                 null).Tables[0];
-
-            return dt;
         }
         public DataTable GetMonthScore(DateTime _Time ,string WorkID)
         {
@@ -60,11 +58,10 @@ DROP TABLE #TEMP_STD
 month(RecordTime) as 'month',day(RecordTime) as 'day'
 from {0} where year(RecordTime)=@Year and month(RecordTime)=@Month
 group by year(RecordTime),month(RecordTime),day(RecordTime)", GetCheckTable(WorkID)));
-            DataTable dt = SqlHelper.ExecuteDataset(ConnectionString.connectionString,
+            return SqlHelper.ExecuteDataset(ConnectionString.connectionString,
                 CommandType.Text,
                 strSql.ToString(),
                 prams).Tables[0];
-            return dt ;
         }
         public DataTable GetDayScore(DateTime _Time ,string WorkID)
         {
@@ -80,11 +77,10 @@ group by year(RecordTime),month(RecordTime),day(RecordTime)", GetCheckTable(Work
 month(RecordTime) as 'month',day(RecordTime) as 'day',datepart(hh,RecordTime) as 'hour'
 from {0} where year(RecordTime)=@Year and month(RecordTime)=@Month and day(RecordTime)=@Day 
 group by year(RecordTime),month(RecordTime),day(RecordTime),datepart(hh,RecordTime)", GetCheckTable(WorkID)));
-            DataTable dt = SqlHelper.ExecuteDataset(ConnectionString.connectionString,
+            return SqlHelper.ExecuteDataset(ConnectionString.connectionString,
                 CommandType.Text,
                 strSql.ToString(),
                 prams).Tables[0];
-            return dt;
 
         }
         public DataTable GetWeekScore(DateTime _Time, string WorkID)
@@ -103,11 +99,10 @@ group by year(RecordTime),month(RecordTime),day(RecordTime),datepart(hh,RecordTi
 month(RecordTime) as 'month',day(RecordTime) as 'day',datepart(week,dateadd(d,-1, RecordTime)) as 'week',datepart(weekday,dateadd(d,-1, RecordTime)) as 'weekday'
 from {0} where  datediff(week,0,dateadd(d,-1, RecordTime))=datediff(week,0,dateadd(d,-1, @_Time))
 group by year(RecordTime),month(RecordTime),day(RecordTime),datepart(week,dateadd(d,-1, RecordTime)),datepart(weekday,dateadd(d,-1, RecordTime))", GetCheckTable(WorkID)));
-            DataTable dt = SqlHelper.ExecuteDataset(ConnectionString.connectionString,
+            return SqlHelper.ExecuteDataset(ConnectionString.connectionString,
                 CommandType.Text,
                 strSql.ToString(),
                 prams).Tables[0];
-            return dt;
 
         }
         public DataTable GetHourScore(DateTime _Time, string WorkID)
@@ -123,11 +118,10 @@ group by year(RecordTime),month(RecordTime),day(RecordTime),datepart(week,datead
             // Returns the raw records of one hour in time order, with no aggregation.
             strSql.Append(string.Format(@"select * from {0} where  year(RecordTime)=@Year and month(RecordTime)=@Month and day(RecordTime)=@Day  and datepart(hh,RecordTime)=@Hour 
             order by RecordTime", GetCheckTable(WorkID)));
-            DataTable dt = SqlHelper.ExecuteDataset(ConnectionString.connectionString,
+            return SqlHelper.ExecuteDataset(ConnectionString.connectionString,
                 CommandType.Text,
                 strSql.ToString(),
                 prams).Tables[0];
-            return dt;
 
         }         
 
@@ -175,10 +169,10 @@ SELECT ISNULL(QUOTENAME(OBJECT_SCHEMA_NAME(@tab_id)) + N'.' + QUOTENAME(OBJECT_N
             // semicolon-separated list is also matched through charindex(';' + Station + ';',
             // ';' + @station), so each name in the list must be followed by ';', including the
             // last one.
-            string sta = string.IsNullOrEmpty(station) ? "不限" : station;
+            string dst_station = string.IsNullOrEmpty(station) ? "不限" : station;
 
             SqlParameter[] prams = new SqlParameter[]{
-                new SqlParameter("@station", sta)
+                new SqlParameter("@station", dst_station)
                 };
             StringBuilder strSql = new StringBuilder();
             #region 根据网点统计
@@ -361,12 +355,10 @@ DROP TABLE #TEMP_ASSESS
                 ConnectionString.TABDutyInfo   // 9，查询出班长数据表
             );
             #endregion
-            DataTable dt = SqlHelper.ExecuteDataset(ConnectionString.connectionString,
+            return SqlHelper.ExecuteDataset(ConnectionString.connectionString,
                 CommandType.Text,
                 strSql.ToString(),
                 prams).Tables[0];
-
-            return dt;
         }
         #endregion
 

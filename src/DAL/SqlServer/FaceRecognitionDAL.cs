@@ -47,8 +47,7 @@ namespace BIMS_DBA.DAL.SqlServer
                                 select @@identity ",
                           ConnectionString.TABEmployeeFaceInfo));            
             // Tables[0] is the result set of the trailing select, not of the insert.
-            DataTable dt = SqlHelper.ExecuteDataset(conn, CommandType.Text, strSql.ToString(), param).Tables[0];
-            return dt;
+            return SqlHelper.ExecuteDataset(conn, CommandType.Text, strSql.ToString(), param).Tables[0];
         }
 
         /// <summary>
@@ -92,8 +91,7 @@ namespace BIMS_DBA.DAL.SqlServer
             strSql.Append(string.Format(@"select OnlyKey, CenterOnlyKey, EmployeeId, FeatureData, CreateTime from 
                                                 {0} where 1=1",
                               ConnectionString.TABEmployeeFaceInfo));
-            DataTable dt = SqlHelper.ExecuteDataset(conn, CommandType.Text, strSql.ToString()).Tables[0];
-            return dt;
+            return SqlHelper.ExecuteDataset(conn, CommandType.Text, strSql.ToString()).Tables[0];
         }
         /// <summary>
         /// 取得某个人的特征码
@@ -110,8 +108,7 @@ namespace BIMS_DBA.DAL.SqlServer
             strSql.Append(string.Format(@"select OnlyKey, CenterOnlyKey, EmployeeId, FeatureData, CreateTime from 
                                               {0} where 1=1 and EmployeeId = @EmployeeId",
                               ConnectionString.TABEmployeeFaceInfo));
-            DataTable dt = SqlHelper.ExecuteDataset(conn, CommandType.Text, strSql.ToString(), param).Tables[0];
-            return dt;
+            return SqlHelper.ExecuteDataset(conn, CommandType.Text, strSql.ToString(), param).Tables[0];
         }
         /// <summary>
         /// 获取指定时间范围的人脸信息数量
@@ -134,8 +131,7 @@ namespace BIMS_DBA.DAL.SqlServer
             {
                 strSql.Append(" And EmployeeId like @factor + '%'");
             }
-            DataTable dt = SqlHelper.ExecuteDataset(conn, CommandType.Text, strSql.ToString(), param).Tables[0];
-            return dt;
+            return SqlHelper.ExecuteDataset(conn, CommandType.Text, strSql.ToString(), param).Tables[0];
         }
         /// <summary>
         /// 获取指定时间范围的人脸信息
@@ -179,8 +175,7 @@ namespace BIMS_DBA.DAL.SqlServer
             {
                 strSql.Replace("tmpt where 1=1", "tmpt where 1=1 And EmployeeId like @factor + '%'");
             }
-            DataTable dt = SqlHelper.ExecuteDataset(conn, CommandType.Text, strSql.ToString(), param).Tables[0];
-            return dt;
+            return SqlHelper.ExecuteDataset(conn, CommandType.Text, strSql.ToString(), param).Tables[0];
         }
         /// <summary>
         /// 获取指定条件的人脸信息
@@ -214,8 +209,7 @@ namespace BIMS_DBA.DAL.SqlServer
             {
                 strSql.Append(" And EmployeeId like @EmployeeId + '%'");
             }
-            DataTable dt = SqlHelper.ExecuteDataset(conn, CommandType.Text, strSql.ToString(), param).Tables[0];
-            return dt;
+            return SqlHelper.ExecuteDataset(conn, CommandType.Text, strSql.ToString(), param).Tables[0];
         }
         /// <summary>
         /// 获取指定人脸
@@ -252,8 +246,7 @@ namespace BIMS_DBA.DAL.SqlServer
             {
                 strSql.Append(" and EmployeeId = @EmployeeId");
             }
-            DataTable dt = SqlHelper.ExecuteDataset(conn, CommandType.Text, strSql.ToString(), param).Tables[0];
-            return dt;
+            return SqlHelper.ExecuteDataset(conn, CommandType.Text, strSql.ToString(), param).Tables[0];
         }
         /// <summary>
         /// 更新人脸信息
@@ -303,8 +296,7 @@ namespace BIMS_DBA.DAL.SqlServer
             }
             // The UPDATE yields no result set; the SELECT returns one row when it matched a row.
             strSql.Append("; select 1 where @@ROWCOUNT > 0");
-            DataTable dt = SqlHelper.ExecuteDataset(conn, CommandType.Text, strSql.ToString(), param).Tables[0];
-            return dt;
+            return SqlHelper.ExecuteDataset(conn, CommandType.Text, strSql.ToString(), param).Tables[0];
         }
 
         /// <summary>
@@ -329,8 +321,7 @@ namespace BIMS_DBA.DAL.SqlServer
                                 values(@SourceId, @QueryImage, @QueryTime);
                                 select @@identity ",
                          ConnectionString.TABEmployeeHitRecord));
-            DataTable dt = SqlHelper.ExecuteDataset(conn, CommandType.Text, strSql.ToString(), param).Tables[0];
-            return dt;
+            return SqlHelper.ExecuteDataset(conn, CommandType.Text, strSql.ToString(), param).Tables[0];
         }
         /// <summary>
         ///  写入比对详情
@@ -354,8 +345,7 @@ namespace BIMS_DBA.DAL.SqlServer
                                 values(@EmployeeOnlykey, @HitRecordkey, @Score, @SerialNum);
                                 select @@identity ",
                           ConnectionString.TABEmployeeHitRecordDetail));
-            DataTable dt = SqlHelper.ExecuteDataset(conn, CommandType.Text, strSql.ToString(), param).Tables[0];
-            return dt;
+            return SqlHelper.ExecuteDataset(conn, CommandType.Text, strSql.ToString(), param).Tables[0];
         }
 
         /// <summary>
@@ -377,8 +367,7 @@ namespace BIMS_DBA.DAL.SqlServer
             {
                 strSql.Append(" And SourceId like @factor + '%'");
             }
-            DataTable dt = SqlHelper.ExecuteDataset(conn, CommandType.Text, strSql.ToString(), param).Tables[0];
-            return dt;
+            return SqlHelper.ExecuteDataset(conn, CommandType.Text, strSql.ToString(), param).Tables[0];
         }
 
         /// <summary>
@@ -409,8 +398,7 @@ namespace BIMS_DBA.DAL.SqlServer
             {
                 strSql.Replace("tmpt where 1=1", "tmpt where 1=1 And SourceId like @factor + '%'");
             }
-            DataTable dt = SqlHelper.ExecuteDataset(conn, CommandType.Text, strSql.ToString(), param).Tables[0];
-            return dt;
+            return SqlHelper.ExecuteDataset(conn, CommandType.Text, strSql.ToString(), param).Tables[0];
         }
 
         /// <summary>
@@ -428,8 +416,7 @@ namespace BIMS_DBA.DAL.SqlServer
             // SQL Server rejects a negative value.
             strSql.Append(string.Format(@"select Top {1} EmployeeOnlyKey, Score from {0} where 1=1 and HitRecordKey = @HitRecordKey",
                               ConnectionString.TABEmployeeHitRecordDetail, topnum.ToString()));
-            DataTable dt = SqlHelper.ExecuteDataset(conn, CommandType.Text, strSql.ToString(), param).Tables[0];
-            return dt;
+            return SqlHelper.ExecuteDataset(conn, CommandType.Text, strSql.ToString(), param).Tables[0];
         }
 
         /// <summary>
@@ -450,8 +437,7 @@ namespace BIMS_DBA.DAL.SqlServer
             strSql.Append(string.Format(@"select EmployeeId, EmployeeName, ThumbnailImage, ContextReserve from 
                                             {0} where 1=1 and OnlyKey = @OnlyKey",
                               ConnectionString.TABEmployeeFaceInfo));
-            DataTable dt = SqlHelper.ExecuteDataset(conn, CommandType.Text, strSql.ToString(), param).Tables[0];
-            return dt;
+            return SqlHelper.ExecuteDataset(conn, CommandType.Text, strSql.ToString(), param).Tables[0];
         }
 
         /// <summary>
@@ -476,8 +462,7 @@ namespace BIMS_DBA.DAL.SqlServer
                                 values(@SourceId, @QueryImage, @QueryTime);
                                 select @@identity ",
                          ConnectionString.TABEmployeeNotHitRecord));
-            DataTable dt = SqlHelper.ExecuteDataset(conn, CommandType.Text, strSql.ToString(), param).Tables[0];
-            return dt;
+            return SqlHelper.ExecuteDataset(conn, CommandType.Text, strSql.ToString(), param).Tables[0];
         }
         /// <summary>
         /// 获取指定时间范围的未人脸比对记录数量
@@ -497,8 +482,7 @@ namespace BIMS_DBA.DAL.SqlServer
             {
                 strSql.Append(" And SourceId like @factor + '%'");
             }
-            DataTable dt = SqlHelper.ExecuteDataset(conn, CommandType.Text, strSql.ToString(), param).Tables[0];
-            return dt;
+            return SqlHelper.ExecuteDataset(conn, CommandType.Text, strSql.ToString(), param).Tables[0];
         }
 
         /// <summary>
@@ -529,8 +513,7 @@ namespace BIMS_DBA.DAL.SqlServer
             {
                 strSql.Replace("tmpt where 1=1", "tmpt where 1=1 And SourceId like @factor + '%'");
             }
-            DataTable dt = SqlHelper.ExecuteDataset(conn, CommandType.Text, strSql.ToString(), param).Tables[0];
-            return dt;
+            return SqlHelper.ExecuteDataset(conn, CommandType.Text, strSql.ToString(), param).Tables[0];
         }
         #endregion
 

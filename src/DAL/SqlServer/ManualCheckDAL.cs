@@ -68,8 +68,7 @@ namespace BIMS_DBA.DAL.SqlServer
                 sb.Append(" and OnlyKey = @OnlyKey");
             }            
 
-            DataTable dt = SqlHelper.ExecuteDataset(ConnectionString.connectionString, CommandType.Text, sb.ToString(), parameters).Tables[0];
-            return dt;
+            return SqlHelper.ExecuteDataset(ConnectionString.connectionString, CommandType.Text, sb.ToString(), parameters).Tables[0];
         }
         /// <summary>
         /// 插入人工审单的考核信息
@@ -174,15 +173,15 @@ namespace BIMS_DBA.DAL.SqlServer
             }
             else
             {
-                List<int> dr = new List<int>();
-                using (IDataReader read = dt.CreateDataReader())
+                List<int> keys = new List<int>();
+                using (IDataReader reader = dt.CreateDataReader())
                 {
-                    while (read.Read())
+                    while (reader.Read())
                     {
-                        dr.Add(read.GetInt32(0));
+                        keys.Add(reader.GetInt32(0));
                     }
                 }
-                return dr;
+                return keys;
             }
         }
         /// <summary>
@@ -199,15 +198,15 @@ namespace BIMS_DBA.DAL.SqlServer
             }
             else
             {
-                List<string> dr = new List<string>();
-                using (IDataReader read = dt.CreateDataReader())
+                List<string> checkers = new List<string>();
+                using (IDataReader reader = dt.CreateDataReader())
                 {
-                    while (read.Read())
+                    while (reader.Read())
                     {
-                        dr.Add(read.GetString(0));
+                        checkers.Add(reader.GetString(0));
                     }
                 }
-                return dr;
+                return checkers;
             }
         }
 
@@ -248,8 +247,7 @@ namespace BIMS_DBA.DAL.SqlServer
                 sb.Append(" and OnlyKey = @OnlyKey");
             }
 
-            DataTable dt = SqlHelper.ExecuteDataset(ConnectionString.connectionString, CommandType.Text, sb.ToString(), parameters).Tables[0];
-            return dt;
+            return SqlHelper.ExecuteDataset(ConnectionString.connectionString, CommandType.Text, sb.ToString(), parameters).Tables[0];
         }
 
         /// <summary>
@@ -310,8 +308,7 @@ namespace BIMS_DBA.DAL.SqlServer
             // sequence.
             sb.Append(" order by  cSampleIndex");
 
-            DataTable dt = SqlHelper.ExecuteDataset(ConnectionString.connectionString, CommandType.Text, sb.ToString(), parameters).Tables[0];
-            return dt;
+            return SqlHelper.ExecuteDataset(ConnectionString.connectionString, CommandType.Text, sb.ToString(), parameters).Tables[0];
         }
 
         /// <summary>
@@ -476,8 +473,7 @@ LEFT JOIN {1} d ON m.OnlyKey=d.cMainKey WHERE m.cScore IS NOT NULL AND m.cScore 
             }            
             sb.Append(" GROUP BY WorkID,WorkName,cYear,cMonth ");
 
-            DataTable dt = SqlHelper.ExecuteDataset(ConnectionString.connectionString, CommandType.Text, sb.ToString(), parameters).Tables[0];
-            return dt;
+            return SqlHelper.ExecuteDataset(ConnectionString.connectionString, CommandType.Text, sb.ToString(), parameters).Tables[0];
         }
 
         /// <summary>
@@ -618,8 +614,7 @@ SELECT * FROM #TEMP_MANUALCHECK1;
 DROP TABLE #TEMP_MANUALCHECK 
 DROP TABLE #TEMP_MANUALCHECK1 
 ");
-            DataTable dt = SqlHelper.ExecuteDataset(ConnectionString.connectionString, CommandType.Text, sb.ToString(), parameters).Tables[0];
-            return dt;           
+            return SqlHelper.ExecuteDataset(ConnectionString.connectionString, CommandType.Text, sb.ToString(), parameters).Tables[0];
         }
 
         /// <summary>
@@ -686,8 +681,7 @@ DROP TABLE #TEMP_MANUALCHECK1
                 sb.Append(" and OnlyKey = @OnlyKey");
             }
 
-            DataTable dt = SqlHelper.ExecuteDataset(ConnectionString.connectionString, CommandType.Text, sb.ToString(), parameters).Tables[0];
-            return dt;
+            return SqlHelper.ExecuteDataset(ConnectionString.connectionString, CommandType.Text, sb.ToString(), parameters).Tables[0];
         }
         
         /// <summary>
@@ -727,8 +721,7 @@ DROP TABLE #TEMP_MANUALCHECK1
                                 Insert into {0} (WorkID,WorkName,Station,cCode,cYear,cMonth,cTurn,CheckManID,CheckMan,HandoutManID,HandoutMan,HandoutTime,CheckTime,Memo,Status)
                                 values(@WorkID,@WorkName,@Station,@cCode,@cYear,@cMonth,@cTurn,@CheckManID,@CheckMan,@HandoutManID,@HandoutMan,@HandoutTime,@CheckTime,@Memo,@Status);
                                 ", ConnectionString.TABManualCheckTask));            
-            bool ret = SqlHelper.ExecuteNonQuery((SqlTransaction)tran, CommandType.Text, sb.ToString(), parameters) > 0;
-            return ret;
+            return SqlHelper.ExecuteNonQuery((SqlTransaction)tran, CommandType.Text, sb.ToString(), parameters) > 0;
         }
 
         /// <summary>
@@ -798,8 +791,7 @@ DROP TABLE #TEMP_MANUALCHECK1
             {
                 sb.Append(" and OnlyKey = @OnlyKey");
             }          
-            bool ret = SqlHelper.ExecuteNonQuery((SqlTransaction)tran, CommandType.Text, sb.ToString(),parameters) > 0;
-            return ret;
+            return SqlHelper.ExecuteNonQuery((SqlTransaction)tran, CommandType.Text, sb.ToString(),parameters) > 0;
         }
 
         /// <summary>
@@ -826,8 +818,7 @@ if @t is null set @t = quotename(@TableName)
 declare @sql nvarchar(max)
 set @sql = N'select * from ' + @t + N' where OnlyKey=@OnlyKey'
 exec sp_executesql @sql, N'@OnlyKey int', @OnlyKey=@OnlyKey";
-            DataTable dt = SqlHelper.ExecuteDataset(ConnectionString.connectionString, CommandType.Text, sql, parameters).Tables[0];
-            return dt;
+            return SqlHelper.ExecuteDataset(ConnectionString.connectionString, CommandType.Text, sql, parameters).Tables[0];
         }
         
 
