@@ -396,10 +396,9 @@ SET = utf8 COLLATE = utf8_general_ci;", CheckTable(newWorkID)));
         /// </summary>
         public bool TableIsExistByTableName(String _tableName, string conn)
         {
-            DataTable dt = GetDataTable(conn,
+            return GetDataTable(conn,
                 "SELECT 1 FROM information_schema.TABLES WHERE TABLE_SCHEMA = DATABASE() AND TABLE_NAME = @name AND TABLE_TYPE = 'BASE TABLE'",
-                new MySqlParameter("@name", _tableName));
-            return dt.Rows.Count > 0;
+                new MySqlParameter("@name", _tableName)).Rows.Count > 0;
         }
 
         #endregion
@@ -471,11 +470,11 @@ where d.IfCheck = '1' and (d.Station = @station or @station = '不限' or INSTR(
                 List<MySqlParameter> ps = new List<MySqlParameter>();
                 List<string> where = AssessFilters(_QueryModel, ps);
                 where.Add("TotalScore > 0");
-                DataRow a = SqlHelper.ExecuteDataset(conn, CommandType.Text, string.Format("select IFNULL(CEILING(AVG(TotalScore)), 0), COUNT(*), MAX(RecordTime) from {0}{1}",
+                DataRow stats = SqlHelper.ExecuteDataset(conn, CommandType.Text, string.Format("select IFNULL(CEILING(AVG(TotalScore)), 0), COUNT(*), MAX(RecordTime) from {0}{1}",
                     CheckTable(row["WorkID"].ToString()), WhereText(where)), ps.ToArray()).Tables[0].Rows[0];
-                row["AvgScore"] = a[0];
-                row["RecordNum"] = a[1];
-                row["FinalTime"] = a[2];
+                row["AvgScore"] = stats[0];
+                row["RecordNum"] = stats[1];
+                row["FinalTime"] = stats[2];
             }
             return dt;
         }

@@ -416,10 +416,9 @@ END", CheckTable(newWorkID, conn)), new SqlParameter("@TableName", ConnectionStr
         /// </summary>
         public bool TableIsExistByTableName(String _tableName, string conn)
         {
-            DataTable dt = GetDataTable(conn,
+            return GetDataTable(conn,
                 "SELECT 1 FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_NAME = @name AND TABLE_TYPE = 'BASE TABLE'",
-                new SqlParameter("@name", _tableName));
-            return dt.Rows.Count > 0;
+                new SqlParameter("@name", _tableName)).Rows.Count > 0;
         }
 
         #endregion
@@ -490,11 +489,11 @@ where d.IfCheck = '1' and (d.Station = @station or @station = '不限' or charin
                 List<SqlParameter> ps = new List<SqlParameter>();
                 List<string> where = AssessFilters(_QueryModel, ps);
                 where.Add("TotalScore > 0");
-                DataRow a = SqlHelper.ExecuteDataset(conn, CommandType.Text, string.Format("select ISNULL(CEILING(AVG(CAST(TotalScore AS float))), 0), COUNT(*), MAX(RecordTime) from {0}{1}",
+                DataRow stats = SqlHelper.ExecuteDataset(conn, CommandType.Text, string.Format("select ISNULL(CEILING(AVG(CAST(TotalScore AS float))), 0), COUNT(*), MAX(RecordTime) from {0}{1}",
                     CheckTable(row["WorkID"].ToString(), conn), WhereText(where)), ps.ToArray()).Tables[0].Rows[0];
-                row["AvgScore"] = a[0];
-                row["RecordNum"] = a[1];
-                row["FinalTime"] = a[2];
+                row["AvgScore"] = stats[0];
+                row["RecordNum"] = stats[1];
+                row["FinalTime"] = stats[2];
             }
             return dt;
         }
