@@ -82,7 +82,7 @@ namespace BIMS_DBA.Tests
             Assert.True(PermissionBLL.InsertEmployeeDetails(new NDBRecord_EmployeeDetails { WorkID = workID, WorkName = workID + "-name", CreateTime = DateTime.Now, PermitRange = permitRange }, Conn));
         }
 
-        #region M1 record a spot check
+        #region Record a spot check
 
         [Fact]
         public void SpotCheckIsRecordedInOneTransaction()
@@ -170,7 +170,7 @@ namespace BIMS_DBA.Tests
 
         #endregion
 
-        #region M2 browse
+        #region Browse
 
         [Fact]
         public void BrowsingFindsTheRecordedCheck()
@@ -234,7 +234,7 @@ namespace BIMS_DBA.Tests
 
         #endregion
 
-        #region M3 check tasks
+        #region Check tasks
 
         [Fact]
         public void CheckTasksAreHandedOutAndClosed()
@@ -265,7 +265,7 @@ namespace BIMS_DBA.Tests
 
         #endregion
 
-        #region M4 reports
+        #region Reports
 
         [Fact]
         public void MonthReportAveragesPerWorkerAndMonth()

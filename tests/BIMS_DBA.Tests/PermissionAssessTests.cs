@@ -11,7 +11,9 @@ using Xunit;
 namespace BIMS_DBA.Tests
 {
     /// <summary>
-    /// PermissionBLL jobs P11 to P20 (MySQL PermissionDAL, part 2) on MariaDB.
+    /// PermissionBLL on MariaDB (MySQL PermissionDAL): assessment tables and reports, base info,
+    /// standards, cards, management units, lookup lists, video backups, capture backlog, server
+    /// monitor and items records.
     /// </summary>
     public class PermissionAssessTests
     {

@@ -9,7 +9,8 @@ using Xunit;
 namespace BIMS_DBA.Tests
 {
     /// <summary>
-    /// Jobs P1 to P10 of PermissionBLL on MariaDB (MySQL branch).
+    /// PermissionBLL on MariaDB (MySQL branch): card reads, photos and images, permissions and
+    /// presets, employee records, logins, notes, admins, failed SQL and ID bindings.
     /// </summary>
     public class PermissionTests
     {
@@ -40,7 +41,7 @@ namespace BIMS_DBA.Tests
         }
 
         [Fact]
-        public void P1_CardReaderGivesLatestReadOrEmptyModel()
+        public void CardReaderGivesLatestReadOrEmptyModel()
         {
             Assert.Null(((NDBRecord_WorkNumberCardInfo)PermissionBLL.SelectWorkNumberCardInfo(Conn)).WorkID);
             Assert.True(PermissionBLL.InsertWorkNumberCardInfo(new NDBRecord_WorkNumberCardInfo { WorkID = "E1", CardID = "C1" }, Conn));
@@ -51,7 +52,7 @@ namespace BIMS_DBA.Tests
         }
 
         [Fact]
-        public void P2_PhotosAndImagesAreStoredReplacedAndDeleted()
+        public void PhotosAndImagesAreStoredReplacedAndDeleted()
         {
             Assert.True(PermissionBLL.InsertEmployeePhotoInfo(new NDBRecord_EmployeePhotoInfo { WorkID = "E1", WorkName = "A", ImgDATA = new byte[] { 1 } }, Conn));
             Assert.True(PermissionBLL.InsertEmployeePhotoInfo(new NDBRecord_EmployeePhotoInfo { WorkID = "E2", WorkName = "B", ImgDATA = new byte[] { 2 } }, Conn));
@@ -78,7 +79,7 @@ namespace BIMS_DBA.Tests
         }
 
         [Fact]
-        public void P3_PermissionFlagsAndPresetsReadBack()
+        public void PermissionFlagsAndPresetsReadBack()
         {
             Assert.True(PermissionBLL.InsertPermission(new NDBRecord_PermissionDistribution { WorkID = "E1", P1002 = 1, PS010 = 3 }, Conn));
             Assert.True(PermissionBLL.InsertPermission(new NDBRecord_PermissionDistribution { WorkID = "E2", P1002 = 1 }, Conn));
@@ -106,7 +107,7 @@ namespace BIMS_DBA.Tests
         }
 
         [Fact]
-        public void P4_EmployeeRecordsAreAddedChangedAndRemoved()
+        public void EmployeeRecordsAreAddedChangedAndRemoved()
         {
             AddEmployees(Employee("E1", "S1"), Employee("E2", "S1"));
             var e2 = Employee("E2", "S2");
@@ -127,14 +128,14 @@ namespace BIMS_DBA.Tests
         }
 
         [Fact]
-        public void P4_DuplicateWorkIDIsRefused()
+        public void DuplicateWorkIDIsRefused()
         {
             AddEmployees(Employee("E1", "S1"));
             Assert.ThrowsAny<Exception>(() => PermissionBLL.InsertEmployeeDetails(Employee("E1", "S2"), Conn));
         }
 
         [Fact]
-        public void P5_LookupsMapRowsAndSkipOthers()
+        public void LookupsMapRowsAndSkipOthers()
         {
             var gone = Employee("E4", "S1");
             AddEmployees(Employee("E1", "S1"), Employee("E2", "S1", "0"), Employee("E3", "S2"), gone);
@@ -157,7 +158,7 @@ namespace BIMS_DBA.Tests
         }
 
         [Fact]
-        public void P6_LoginRangeAndBehaviour()
+        public void LoginRangeAndBehaviour()
         {
             AddEmployees(Employee("E1", "S1"), Employee("E2", "S2"));
             Assert.Equal("NE1", PermissionBLL.CheckLogin("E1", "pwE1").Rows[0]["WorkName"]);
@@ -178,7 +179,7 @@ namespace BIMS_DBA.Tests
         }
 
         [Fact]
-        public void P7_NotesAreListedAndMarked()
+        public void NotesAreListedAndMarked()
         {
             var t = new DateTime(2024, 5, 6, 7, 8, 9);
             Assert.True(PermissionBLL.InsertNote(new NDBRecord_NoteDetails { NoteWorkID = "E1", NoteClass = "a", NoteDetail = "first", NoteTime = t, state = "0" }, Conn));
@@ -199,7 +200,7 @@ namespace BIMS_DBA.Tests
         }
 
         [Fact]
-        public void P8_AdminsAreFoundAndAssigned()
+        public void AdminsAreFoundAndAssigned()
         {
             AddEmployees(Employee("E1", "S1"), Employee("E2", "S1"), Employee("E3", "S2"));
             foreach (var id in new[] { "E1", "E2", "E3" })
@@ -219,7 +220,7 @@ namespace BIMS_DBA.Tests
         }
 
         [Fact]
-        public void P9_FailedSqlIsQueuedReplayedAndRemoved()
+        public void FailedSqlIsQueuedReplayedAndRemoved()
         {
             AddEmployees(Employee("E1", "S1"));
             string upd = "UPDATE EmployeeDetails SET Class = 'C9' WHERE WorkID = 'E1'";
@@ -246,7 +247,7 @@ namespace BIMS_DBA.Tests
         }
 
         [Fact]
-        public void P10_BindingsAreMadeMovedAndRemoved()
+        public void BindingsAreMadeMovedAndRemoved()
         {
             AddEmployees(Employee("E1", "S1"), Employee("E2", "S1"), Employee("E3", "S2"));
             Assert.Equal(3, PermissionBLL.SelectNoBinding("", Conn).Rows.Count);
